@@ -1,0 +1,88 @@
+using UnityEngine;
+using DG.Tweening;
+
+/// <summary>
+/// Slides the lobby content horizontally in fixed steps and keeps its x position within ±550.
+/// </summary>
+public class SwipeLobby : MonoBehaviour
+{
+    [Header ("Swipe")]
+    private Vector2 fp;
+    private Vector2 lp;
+    private float angle;
+
+    [Header("Content")]
+    public GameObject LobbyContent;
+
+    // Start is called before the first frame update
+    void Start()
+    {
+        
+    }
+
+    private float TotalMoved;
+
+    bool MovingBool;
+    int Signe;
+    float Speed=15;
+
+    /// <summary>
+    /// Runs on the fixed timestep, so the slide advances a constant Speed per physics tick rather
+    /// than per rendered frame.
+    /// </summary>
+    void FixedUpdate()
+    {
+        GetSwipe();
+
+        if (MovingBool)
+        {
+            Moving();
+        }
+    }
+
+    /// <summary>
+    /// Each tick moves Speed units in the Signe direction and takes Speed off the remaining
+    /// distance. A 100-unit move at Speed 15 takes 7 ticks and can overshoot by up to 5 units
+    /// before stopping.
+    /// </summary>
+    void Moving()
+    {
+        MoveLobby(Speed*Signe);
+        TotalMoved -= Speed;
+        
+        if (TotalMoved <= 0)
+        {
+            MovingBool = false;
+            TotalMoved = 0;
+        }
+    }
+
+    void GetSwipe ()
+    {
+    }
+
+    /// <summary>
+    /// pos is the distance left to travel and sign is the direction; both are read by Moving on
+    /// later ticks.
+    /// </summary>
+    void InitMove (float pos, int sign)
+    {
+        TotalMoved = pos;
+        MovingBool = true;
+        Signe = sign;
+    }
+
+    void MoveLobby (float pos)
+    {
+        LobbyContent.GetComponent<RectTransform>().anchoredPosition = new Vector2(LobbyContent.GetComponent<RectTransform>().anchoredPosition.x + pos, LobbyContent.GetComponent<RectTransform>().anchoredPosition.y);
+        // Clamps after the move, so a step that would pass ±550 ends exactly on the limit.
+        if (LobbyContent.GetComponent<RectTransform>().anchoredPosition.x > 550)
+        {
+            LobbyContent.GetComponent<RectTransform>().anchoredPosition = new Vector2(550, LobbyContent.GetComponent<RectTransform>().anchoredPosition.y);
+        }
+        else if (LobbyContent.GetComponent<RectTransform>().anchoredPosition.x < -550)
+        {
+            LobbyContent.GetComponent<RectTransform>().anchoredPosition = new Vector2(-550, LobbyContent.GetComponent<RectTransform>().anchoredPosition.y);
+        }
+    }
+}

@@ -1,0 +1,15 @@
+using UnityEngine;
+
+/// <summary>
+/// Adds no behaviour of its own beyond Enemy.
+/// </summary>
+public class Yamata : Enemy
+{
+    void Start()
+    {
+    }
+
+    void Update()
+    {
+    }
+}
