@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using Onboarding;
 using UnityEngine;
-using EasyCanvasTransitionTransform;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using UnityEngine.UI.Extensions;

@@ -1,5 +1,3 @@
-using CompleteProject;
-using EasyCanvasTransitionTransform;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;

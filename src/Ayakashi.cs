@@ -1,9 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.AI;
 using UnityEngine.UI;
-using UnityStandardAssets;
-using UnityStandardAssets.Effects;
 
 /// <summary>
 /// Pairs a spawned ultimate sphere with the slash type that breaks it.

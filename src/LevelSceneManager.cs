@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using static Tile;
 using System.Runtime.CompilerServices;
-using Doozy.Engine;
 
 /// <summary>
 /// Places two copies of the chosen dungeon scenery at the Scene1 and Scene2 anchors and hands both

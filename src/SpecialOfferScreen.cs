@@ -643,11 +643,3 @@ public class ElementOffer
     public int Quantity;
 
 }
-
-[Serializable]
-public enum OfferType
-{
-    Object,
-    Special,
-    Event
-}

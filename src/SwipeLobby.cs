@@ -57,8 +57,24 @@ public class SwipeLobby : MonoBehaviour
         }
     }
 
+    /// <summary>
+    /// A horizontal swipe of at least a tenth of the screen starts a one-page (550) slide the way
+    /// the finger moved.
+    /// </summary>
     void GetSwipe ()
     {
+        if (Input.touchCount == 0 || MovingBool)
+            return;
+        Touch touch = Input.GetTouch(0);
+        if (touch.phase == TouchPhase.Began)
+            fp = touch.position;
+        else if (touch.phase == TouchPhase.Ended)
+        {
+            lp = touch.position;
+            angle = Mathf.Atan2(lp.y - fp.y, lp.x - fp.x) * Mathf.Rad2Deg;
+            if (Mathf.Abs(lp.x - fp.x) > Screen.width / 10f && (Mathf.Abs(angle) < 45 || Mathf.Abs(angle) > 135))
+                InitMove(550, (int)Mathf.Sign(lp.x - fp.x));
+        }
     }
 
     /// <summary>
