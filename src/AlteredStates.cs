@@ -50,7 +50,7 @@ public class AlteredStates : MonoBehaviour
     /// <param name="State">Temp ID of state</param>
     /// <param name="_time">Time cooldown</param>
     /// <param name="_player">Bool check if it is player is true</param>
-    public void ActiveState(string State, float _time, bool _player)
+    public void ActiveState(string State, float _time, bool _player = false)
     {
         // Stun and FrozenCure read this duration later when they schedule their cooldowns, so it
         // has to be set before the Invoke below.

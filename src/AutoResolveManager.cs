@@ -66,9 +66,10 @@ public class AutoResolveManager : MonoBehaviour
     void Start()
     {
         // Server replies to a reset come back through the "ResetAttempts" event, which refreshes
-        // this screen.
+        // this screen, and those to an auto-clear through "AutoResolveWS".
         ResetAttemptsWSListener = new UnityAction(ListenerResetAttempts);
         EventManager.StartListening("ResetAttempts", ResetAttemptsWSListener);
+        EventManager.StartListening("AutoResolveWS", new UnityAction(EndAutoDungeon));
     }
     #region SelectDungeon
     public void OpenDungeonScreen(int idDungeon)

@@ -175,7 +175,7 @@ public class CanvasDungeonController : MonoBehaviour
         // five would ask for a negative child index.
         for (int i = 0; i < AppController.instance.GetInventoryActive().Length; i++)
         {
-            if(AppController.instance.GetInventoryActive()[i] != null && AppController.instance.GetInventoryActive()[i].IDType != ElementType.Null)
+            if(AppController.instance.GetInventoryActive()[i] != null && AppController.instance.GetInventoryActive()[i].IDType != ObjectType.None)
             {
                 Potions_Stay.transform.GetChild(0).transform.GetChild(0).transform.GetChild(4 - i).gameObject.SetActive(true);
             }

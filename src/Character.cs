@@ -5,6 +5,11 @@ using UnityEngine;
 using UnityEngine.UI;
 
 public class Character : MonoBehaviour {
+    /// <summary>
+    /// The damage type of a hit by its number, as DamageType: 3 is magic (status effects).
+    /// </summary>
+    public enum DMGTtype { None, Smash, Cut, Magic }
+
     public bool CanCancelBlocked;
     protected bool InitCooldownBlock;
     public GameObject _target;

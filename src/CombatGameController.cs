@@ -1016,7 +1016,7 @@ public class CombatGameController : MonoBehaviour
             Database.instance.SaveConfigurationInventory();
         }
 
-        ServerController.instance.DungeonFinished();
+        ServerController.instance.DungeonFinished(FinishDungeon);
     }
 
     public void SendDungeonFinished()

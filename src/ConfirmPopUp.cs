@@ -1,4 +1,3 @@
-using Stores;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
@@ -154,7 +153,7 @@ public class ConfirmPopUp : MonoBehaviour
         // The sprite path uses the coin enum's name.
         CoinSprite.sprite = Resources.Load<Sprite>("Icons/Coins/"+_market.Coin.ToString());
 
-        if (_market.Coin == CoinType.Coin)
+        if (_market.Coin == CoinType.Gold)
         {
             if (_market.Price > (int)DataManager.instance.loginModel.mons)
             {

@@ -34,10 +34,10 @@ public class Enemy : Character
     // Start is called before the first frame update
     protected void Start()
     {
-        // Outside the NONE tutorial state the stats come from the database model; in the NONE
+        // Outside the StartGame onboarding state the stats come from the database model; in that
         // state fixed onboarding stats at level 100 are used instead and no difficulty material is
         // applied.
-        if (OnboardingController.instance.OBState != OnboardingController.TutorialState.NONE)
+        if (OnboardingController.instance.OBState != OnBoardingState.StartGame)
         {
             StopUpdate = true;
             CooldownStart();
@@ -369,7 +369,7 @@ public class Enemy : Character
             }
             
 
-            PaintDamage(-Result);
+            PaintDamage(-Result, false);
             CheckDeath();
         }
 
@@ -696,9 +696,9 @@ public class Enemy : Character
 
         FmodDungeonController.instance.PlayExplore();
 
-        // Loot, sounds and the exit are handled here only outside the NONE tutorial state; in the
-        // NONE state death is reported to the onboarding controller.
-        if (OnboardingController.instance.OBState != OnboardingController.TutorialState.NONE)
+        // Loot, sounds and the exit are handled here only outside the StartGame onboarding state; in
+        // that state death is reported to the onboarding controller.
+        if (OnboardingController.instance.OBState != OnBoardingState.StartGame)
         {
             if (!CombatGameController.instance.isinBoss)
             {

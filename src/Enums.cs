@@ -77,7 +77,9 @@ public enum Language
 }
 public enum SlashType
 {
-    Up, Center, Down, None
+    Up, Center, Down, None,
+    // Ayakashi's sphere names for the three slash heights.
+    Thurst = Up, Cross = Center, Slash = Down
 }
 
 public enum DropElementType  {
@@ -115,7 +117,9 @@ public enum PortraitType
     //Main Characters
     Sensei_normal, Sensei_injured, Player_tutorial, Player_normal,
     //Special Cases
-    General, Narrator, None
+    General, Narrator, None,
+    // A new dialogue line shows the sensei until its portrait is set.
+    Default = Sensei_normal
 }
 public enum Charactertype
 {
@@ -216,7 +220,9 @@ public enum RarityType
 public enum DungeonType
 {
     Campaign,
-    Cursed
+    Cursed,
+    // The campaign dungeon under the name the dungeon scene reads it by.
+    Normal = Campaign
 }
 public enum DungeonCamDirEnum
 {
@@ -359,7 +365,9 @@ public enum MagatamaChestState
     Conversation4, PressMarketplace,
     Conversation5, PressChest,
     Conversation6, PressBuyChest, PressConfirm,
-    Conversation7
+    Conversation7,
+    // A tutorial not started yet: its first step.
+    None = Conversation1
 }
 public enum QuestType
 {
@@ -384,14 +392,17 @@ public enum OnBoardingState
     SenseiCombat, Register, NavigationDungeon, 
     EquipmentTutorial, CampaignTutorial,MagatamaChestTutorial,
     TutorialPotion, ImproveTutorial, OmamorisTutorial, 
-    FuseTutorial, CursedDungeon, LoopDungeon,None
+    FuseTutorial, CursedDungeon, LoopDungeon,None,
+    Start, StartGame, Waiting
 }
 public enum OmamoriTutorial
 {
     PressHereDailyFooter, PressHereQuest, PressReclaim, PressConfirmReclaim,
     Conversation1, PressHereCampaignFooter, PressCampaign , PressStartAct, 
     Conversation2, PressHereDungeon,
-    Conversation3, PressAuto
+    Conversation3, PressAuto,
+    // The act selection's checks run from this step on (the campaign is open).
+    TutorialStep3 = PressCampaign
 }
 public enum ImproveTutorial
 {
@@ -408,7 +419,9 @@ public enum FuseTutorial
     Conversation4, PressFuse, 
     Conversation5, PressAddItem, PressItem1, PressAdd1, PressItem2, PressAdd2,
     Conversation6, PressFusion,
-    Conversation7
+    Conversation7,
+    // A tutorial not started yet: its first step.
+    None = PressHereDailyFooter
 }
 
 public enum CorruptionText

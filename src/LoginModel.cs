@@ -49,6 +49,7 @@ public class LoginModel
     public List<UserLevelCurveModel> user_level_curve;
     public bool cursed_dungeon_has_done_today;
     public bool has_cursed_dungeon_session;
+    public UserCursedDungeonStatusModel user_cursed_dungeon_status;
     public bool is_available_today_gem_dungeon;
     public List<VipModel> all_vip_list;
     public List<BuyMonsPriceModel> buy_mons_price_list;

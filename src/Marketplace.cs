@@ -6,7 +6,6 @@ using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
 using UnityEngine.UI.Extensions;
-using WebServiceModel;
 using TMPro;
 using UnityEngine.SceneManagement;
 
@@ -550,6 +549,9 @@ public class Marketplace : MonoBehaviour
     /// <param name="pos"></param>
     public void BuyObject(int pos)
     {
+        // The chosen element and its index are saved for ConfirmBuyWebService and EndBuy,
+        // which run after the popup.
+        ActElementBuy = _Markets[(int) ActMarket].Elements[pos]._Element;
         // The purchase goes ahead when CheckInventoryFull(1) returns true, or when the selected
         // element has type id 6, 8 or 9.
         if (DataManager.instance.CheckInventoryFull(1) ||
@@ -562,9 +564,6 @@ public class Marketplace : MonoBehaviour
             NotAvailable = false;
 
             ActPosBuy = pos;
-            // The chosen element and its index are saved for ConfirmBuyWebService and EndBuy,
-            // which run after the popup.
-            ActElementBuy = _Markets[(int) ActMarket].Elements[pos]._Element;
             ConfirmBuyPopUP.SetActive(true);
             ConfirmBuyPopUP.GetComponent<ConfirmPopUp>()
                 .InitConfirmPopUp(_Markets[(int) ActMarket].Elements[pos], pos);

@@ -298,7 +298,7 @@ public class ParticleController : MonoBehaviour {
         ExecuteParticleEnemy("FCHitCharge");
     }
 
-    public void ActivateWeaponPS(int id, bool bol) {
+    public void ActivateWeaponPS(int id, bool bol = true) {
         Weapon.transform.GetChild(id).gameObject.SetActive(bol);
     }
 

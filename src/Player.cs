@@ -1033,7 +1033,7 @@ public class Player : Character
     void cooldowncheck()
     {
         CombatGameController.instance.TapRender();
-        CheckAttackRecived(tempdmg, temptype, tempfeedback, tempcritic);
+        CheckAttackRecived(tempdmg, temptype, tempfeedback, tempcritic, true);
     }
 
     public void EndHitAnim()

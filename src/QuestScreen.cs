@@ -4,7 +4,6 @@ using UnityEngine.UI;
 using System.Collections;
 using System;
 using System.Collections.Generic;
-using ManageIcons;
 using ManagePlayerInfo;
 using UnityEngine.UI.Extensions;
 using TMPro;

@@ -94,9 +94,9 @@ public class SplashScreen : MonoBehaviour
         CanvasLobbyController.instance.Init();
         CanvasLobbyController.instance._footer.CheckNewIcons();
         CanvasLobbyController.instance.SplashScreen.SetActive(false);
-        // The loading screen is closed here only after a lost dungeon. On other outcomes it stays
-        // open for some other step to close it.
-        if (DataManager.instance._DST == DungeonState.Lose)
+        // The loading screen is closed here only after a lost dungeon (the reward screen leaves
+        // Normal then). On other outcomes it stays open for some other step to close it.
+        if (DataManager.instance._DST == DungeonStateTemp.Normal)
         {
             PermanentCanvasController.instance.EndLoadingScreen();
         }

@@ -9,8 +9,8 @@ public class Tengu : Enemy {
     }
     void Update()
     {
-        // The base Enemy update runs in every onboarding state except Step_01.
-        if(OnboardingController.instance.OBState!=OnboardingController.OnboardingState.Step_01)
+        // The base Enemy update runs in every onboarding state except StartGame.
+        if(OnboardingController.instance.OBState!=OnBoardingState.StartGame)
         {
             base.Update();
         }

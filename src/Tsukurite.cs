@@ -24,7 +24,7 @@ public class Tsukurite : Enemy
         this.Stats.SetVelocityCD(1.75f);
         _AS.SetStunBosS();
         // During this onboarding step the boss starts frozen and does not attack on its own.
-        if (OnboardingController.instance.OBState == Onboarding.CONTROLS_F)
+        if (OnboardingController.instance.OBState == OnBoardingState.StartGame)
         {
             StopUpdate = true;
         }

@@ -378,15 +378,9 @@ namespace UnityEngine.StandIn
 
         static void CopyFields(Component src, Component dst, Dictionary<Object, Object> map)
         {
-            for (var t = src.GetType(); t != null && t.Assembly != engineAssembly || t == src.GetType(); t = t.BaseType)
-            {
-                if (t == null || t == typeof(object)) break;
+            for (var t = src.GetType(); t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component); t = t.BaseType)
                 foreach (var f in t.GetFields(AnyInstance | BindingFlags.DeclaredOnly))
-                {
-                    if (f.IsInitOnly && t.Assembly != engineAssembly) continue;
-                    f.SetValue(dst, Remap(f.GetValue(src), map));
-                }
-            }
+                    if (!f.IsInitOnly) f.SetValue(dst, Remap(f.GetValue(src), map));
         }
 
         static object Remap(object value, Dictionary<Object, Object> map)

@@ -120,11 +120,15 @@ namespace UnityEngine
         public float speed => 1f;
     }
 
-    /// <summary>Keeps its parameters and the state last played; the clips and their events are art not here.</summary>
+    /// <summary>Keeps its parameters and the state last played; the clips and their events are art not here.
+    /// The first state played is the entry state: Rebind goes back to it, and another state played goes
+    /// back to it once its clip (length 1) is over, as a clip with exit time does.</summary>
     public class Animator : Behaviour
     {
         readonly Dictionary<string, object> values = new Dictionary<string, object>();
-        public string State { get; private set; } = "";
+        string entry;
+        string state = "";
+        public string State { get { if (entry != null && state != entry && (Time.time - playedAt) * speed >= 1f) state = entry; return state; } private set => state = value; }
         float playedAt;
         public float speed { get; set; } = 1f;
         public bool applyRootMotion { get; set; }
@@ -137,9 +141,9 @@ namespace UnityEngine
         }).ToArray();
         public void Play(string stateName) => Play(stateName, -1, 0f);
         public void Play(string stateName, int layer) => Play(stateName, layer, 0f);
-        public void Play(string stateName, int layer, float normalizedTime) { State = stateName; playedAt = Time.time - normalizedTime; }
+        public void Play(string stateName, int layer, float normalizedTime) { if (entry == null) entry = stateName; State = stateName; playedAt = Time.time - normalizedTime; }
         public void CrossFade(string stateName, float t) => Play(stateName);
-        public void Rebind() { values.Clear(); State = ""; }
+        public void Rebind() { values.Clear(); State = entry ?? ""; playedAt = Time.time; }
         public bool IsInTransition(int layer) => false;
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layer) => new AnimatorStateInfo { state = State, time = (Time.time - playedAt) * speed };
         public void SetBool(string n, bool v) => values[n] = v;

@@ -55,7 +55,9 @@ namespace UnityEngine.UI
 
     public class Text : MaskableGraphic
     {
-        public virtual string text { get; set; } = "";
+        string content = "";
+        // As Unity's Text, null is kept as an empty text.
+        public virtual string text { get => content; set => content = value ?? ""; }
         public Font font { get; set; }
         public int fontSize { get; set; } = 14;
         public FontStyle fontStyle { get; set; }

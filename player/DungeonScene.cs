@@ -1,0 +1,173 @@
+using System;
+using UnityEngine;
+using UnityEngine.StandIn;
+
+/// <summary>
+/// The "Dungeon" scene: the combat controllers, the dungeon map and its camera, the player, the
+/// HUD canvas, and the enemy prefabs that Resources.Load("Enemies/" + name) finds. The persistent
+/// controllers (AppController, DataManager, Database, OnboardingController …) come from the login.
+/// </summary>
+public static class DungeonScene
+{
+    /// <summary>
+    /// Every enemy class, registered at "Enemies/&lt;name&gt;" with that name as its NameEnemy (the
+    /// dungeon model's asset_name): the class name, KasaObake for KasaObakeController.
+    /// </summary>
+    public static readonly Type[] EnemyTypes =
+    {
+        typeof(Akki), typeof(Ayakashi), typeof(BarrelCoin), typeof(BombEnemy), typeof(Hiderigami),
+        typeof(Kappa), typeof(KasaObakeController), typeof(Katawaguruma), typeof(Masuku), typeof(Ningyo),
+        typeof(Orochi), typeof(PayaSako), typeof(PlayerBot), typeof(Ranpu), typeof(SpiderWood),
+        typeof(Tanuki), typeof(Tengu), typeof(Tsukurite), typeof(Yamata), typeof(YukiOnna), typeof(Yurei),
+    };
+
+    public static string EnemyName(Type type)
+    {
+        return type == typeof(KasaObakeController) ? "KasaObake" : type.Name;
+    }
+
+    public static void Build()
+    {
+        GameObject damageNumber = Engine.Asset("DamageNumb", go => go.AddComponent<MovingText>());
+        foreach (Type type in EnemyTypes)
+        {
+            Resources.Register("Enemies/" + EnemyName(type), EnemyPrefab(type, damageNumber));
+        }
+
+        new GameObject("FmodDungeonController").AddComponent<FmodDungeonController>();
+        new GameObject("Main Camera") { tag = "MainCamera" }.AddComponent<Camera>();
+
+        GameObject player = Fighter(new GameObject("Player") { tag = "Player" }, typeof(Player), damageNumber);
+
+        GameObject combat = new GameObject("CombatGameController");
+        CombatGameController cgc = combat.AddComponent<CombatGameController>();
+        cgc._player = player;
+        // ActivateTapTutorial and ResetAllTabs go through seven tutorial taps.
+        cgc.TapsTutorial = new GameObject[7];
+        for (int i = 0; i < cgc.TapsTutorial.Length; i++)
+        {
+            cgc.TapsTutorial[i] = Child(combat, "TapTutorial" + i);
+            cgc.TapsTutorial[i].SetActive(false);
+        }
+
+        new GameObject("DungeonCombatController").AddComponent<DungeonCombatController>();
+        ChestController chests = new GameObject("ChestController").AddComponent<ChestController>();
+        Loot(chests);
+        new GameObject("ObjectManager").AddComponent<ObjectManager>();
+        new GameObject("DungeonController").AddComponent<DungeonController>();
+        new GameObject("DungeonCamera").AddComponent<DungeonCamera>();
+        new GameObject("LevelSceneManager").AddComponent<LevelSceneManager>().LevelScenes.Add(new LevelScene { Name = "Scenario", Scene = new GameObject("Scenario") });
+        new GameObject("ParticleController").AddComponent<ParticleController>();
+        new GameObject("ArmoryController").AddComponent<ArmoryController>();
+
+        GameObject canvas = new GameObject("CanvasDungeon");
+        canvas.AddComponent<RectTransform>();
+        canvas.AddComponent<UIdetector>();
+        canvas.AddComponent<ComboSystem>();
+        UICombatController hud = canvas.AddComponent<UICombatController>();
+        // The eight slots of the loot bags picked up.
+        hud.Bags = new UnityEngine.UI.Image[8];
+        for (int i = 0; i < hud.Bags.Length; i++)
+        {
+            hud.Bags[i] = Child(canvas, "Bag" + i).AddComponent<UnityEngine.UI.Image>();
+            hud.Bags[i].gameObject.SetActive(false);
+        }
+        CanvasDungeonController cdc = canvas.AddComponent<CanvasDungeonController>();
+        // The cursed dungeon's NPC, hidden until leaving a floor summons it.
+        cdc.NCPCursed = Child(canvas, "NPCCursed");
+        cdc.NCPCursed.SetActive(false);
+        cdc.npc = cdc.NCPCursed.AddComponent<NPCCursed>();
+        GameObject overlay = Child(canvas, "OverlayParticles");
+        overlay.AddComponent<OverlayParticles>();
+        foreach (string effect in new[] { "Slash", "Tap", "BlockTap0", "BlockTap1", "BlockTap2", "StartFC", "LeftBar", "RightBar", "IdleFC", "TapAltar" })
+        {
+            Child(overlay, effect).AddComponent<ParticleSystem>();
+        }
+    }
+
+    /// <summary>
+    /// The pickups a run drops: coins and essence that fly to their counters, the potion, and a bag
+    /// of each rarity that flies to the bag slots.
+    /// </summary>
+    static void Loot(ChestController chests)
+    {
+        Resources.Register("Objects/Coins", Engine.Asset("Coins", go => go.AddComponent<CoinsSpawned>().isCoin = true));
+        Resources.Register("Objects/Esencia", Engine.Asset("Esencia", go => go.AddComponent<CoinsSpawned>().Essence = true));
+        chests.Potion = Engine.Asset("Potion", go =>
+        {
+            go.AddComponent<MeshRenderer>();
+            go.AddComponent<CoinsSpawned>();
+        });
+        chests.ChestNormal = Bag("Common");
+        chests.ChestMagic = Bag("Magic");
+        chests.ChestRare = Bag("Rare");
+        chests.ChestEncanted = Bag("Enchanted");
+        chests.ChestDamned = Bag("Cursed");
+        chests.ChestLegendary = Bag("Divine");
+        chests.Bag = chests.ChestNormal;
+    }
+
+    static GameObject Bag(string rarity)
+    {
+        return Engine.Asset("Bag" + rarity, go =>
+        {
+            go.AddComponent<Rigidbody>();
+            go.AddComponent<BoxCollider>();
+            go.AddComponent<Animator>();
+            go.AddComponent<bagmovement>().rarity = rarity;
+        });
+    }
+
+    /// <summary>
+    /// An enemy prefab: its class, its name, the tag AssignEnemy looks for, and its own parts.
+    /// </summary>
+    static GameObject EnemyPrefab(Type type, GameObject damageNumber)
+    {
+        return Engine.Asset(type.Name, go =>
+        {
+            go.tag = "Enemy";
+            Fighter(go, type, damageNumber);
+            Enemy enemy = (Enemy)go.GetComponent(type);
+            enemy.NameEnemy = EnemyName(type);
+            // The model's renderer holds the body materials the difficulty colours replace.
+            enemy.Skeleton = Child(go, "Skeleton");
+            enemy.Skeleton.AddComponent<SkinnedMeshRenderer>().materials = new[] { new Material(), new Material(), new Material() };
+            if (enemy is Orochi orochi)
+            {
+                orochi.Heads = new[] { Child(go, "Head0"), Child(go, "Head1"), Child(go, "Head2") };
+            }
+            if (enemy is YukiOnna yukiOnna)
+            {
+                yukiOnna.Spheres = new[] { Child(go, "Sphere0"), Child(go, "Sphere1"), Child(go, "Sphere2") };
+            }
+            if (enemy is PlayerBot bot)
+            {
+                for (int i = 0; i < bot.Elements.Length; i++)
+                {
+                    bot.Elements[i] = new Element();
+                }
+            }
+        });
+    }
+
+    /// <summary>
+    /// A fighter's parts the art would hold: its animator in IDLE, its altered states, the
+    /// anchor of its damage numbers and the damage number prefab.
+    /// </summary>
+    internal static GameObject Fighter(GameObject go, Type type, GameObject damageNumber)
+    {
+        Character character = (Character)go.AddComponent(type);
+        go.AddComponent<Animator>().Play("IDLE");
+        character._AS = go.AddComponent<AlteredStates>();
+        character._DamageNumb = damageNumber;
+        Child(go, "DamageNumbPos");
+        return go;
+    }
+
+    internal static GameObject Child(GameObject parent, string name)
+    {
+        GameObject child = new GameObject(name);
+        child.transform.SetParent(parent.transform, false);
+        return child;
+    }
+}

@@ -1,0 +1,36 @@
+using System.Collections.Generic;
+using Facebook.Unity;
+using UnityEngine;
+
+/// <summary>
+/// Kept across scenes: starts the Facebook SDK and logs the tutorial funnel's steps as app events;
+/// each step also reaches the server, which keeps the player's last one.
+/// </summary>
+public class FacebookController : MonoBehaviour
+{
+    public static FacebookController instance;
+
+    void Awake()
+    {
+        if (instance != null && instance != this)
+        {
+            Destroy(gameObject);
+            return;
+        }
+        instance = this;
+        DontDestroyOnLoad(gameObject);
+        if (!FB.IsInitialized)
+            FB.Init(FB.ActivateApp);
+        else
+            FB.ActivateApp();
+    }
+
+    public void LogAppEventTutorial(int order)
+    {
+        Dictionary<string, object> tutParams = new Dictionary<string, object>();
+        tutParams["fb_content_id"] = order.ToString();
+        tutParams["fb_success"] = 1;
+        FB.LogAppEvent("fb_mobile_tutorial_completion", null, tutParams);
+        ServerController.instance.CompleteTutorial(order);
+    }
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+/// <summary>
+/// A gem a gem dungeon gives.
+/// </summary>
+[System.Serializable]
+public class GemRewardModel
+{
+    public string name;
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+/// <summary>
+/// Raid tickets won in a dungeon.
+/// </summary>
+[System.Serializable]
+public class RaidTicketLootModel
+{
+    public int quantity;
+}

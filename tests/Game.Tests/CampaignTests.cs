@@ -1,0 +1,107 @@
+using System;
+using System.Net;
+using System.Net.Sockets;
+using UnityEngine;
+using UnityEngine.StandIn;
+using Xunit;
+
+public class CampaignTests : IDisposable
+{
+    readonly GameServer.Server server = new GameServer.Server();
+
+    /// <summary>
+    /// The server stand-in on a free port, with the player's energy set first; then the start's
+    /// own scenes up to the lobby.
+    /// </summary>
+    public CampaignTests()
+    {
+        TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+        probe.Start();
+        int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+        probe.Stop();
+        server.Start(port);
+        Environment.SetEnvironmentVariable("GAME_SERVER_URL", "http://127.0.0.1:" + port + "/");
+    }
+
+    public void Dispose() => server.Stop();
+
+    void StartLobby(int energy)
+    {
+        server.Player["current_energy"] = energy;
+        Program.Start();
+        Assert.True(Engine.RunUntil(() => AppController.instance != null && AppController.instance.InitGame, 600));
+        Engine.Frames(2);
+    }
+
+    /// <summary>
+    /// Campaign button, the first act's page, then the marker of the chapter's dungeon at that index.
+    /// </summary>
+    static AutoResolveManager OpenDungeon(int marker)
+    {
+        CanvasLobbyController lobby = CanvasLobbyController.instance;
+        lobby.OpenActSelection();
+        Engine.Frames(2);
+        lobby.ActContent.transform.GetChild(0).GetComponent<ActSelectionRowController>().LoadChapterList();
+        Engine.Frames(2);
+        lobby.CampaignContent.transform.GetChild(0).GetComponent<MapDungeonListController>().mapMarkerList[marker].GotoCampaign();
+        Engine.Frames(2);
+        return lobby._ARM;
+    }
+
+    static void RunRequest()
+    {
+        Assert.True(DataManager.instance.ConectingBool);
+        Assert.True(Engine.RunUntil(() => !DataManager.instance.ConectingBool, 300));
+        Engine.Frames(2);
+    }
+
+    [Fact]
+    public void Auto_clearing_a_cleared_dungeon_sends_the_count_the_energy_allows_and_adds_the_servers_rewards()
+    {
+        // 5 raid tickets, 12 energy: dungeon 1-1-2 costs 5 energy, so two runs fit.
+        StartLobby(12);
+        AutoResolveManager screen = OpenDungeon(1);
+        Assert.Equal("Dungeon 1-1-2", screen.CampaignTexts[1].text);
+        Assert.Equal("2", screen.CampaignTexts[12].text);
+        double mons = DataManager.instance.loginModel.mons;
+        double essence = DataManager.instance.loginModel.essence;
+
+        screen.MakeAutomaticDungeon(false);
+        RunRequest();
+
+        Assert.Equal(2, DataManager.instance.NumberAutoDungeons);
+        Assert.Equal(3, (double)server.Player["raid_tickets"]);
+        Assert.Equal(2, (double)server.Player["current_energy"]);
+        Assert.Equal(mons + 2 * 100, DataManager.instance.loginModel.mons);
+        Assert.Equal(essence + 2 * 20, DataManager.instance.loginModel.essence);
+        Assert.Equal("200", screen.MonsAuto.text);
+        Assert.Equal(3, DataManager.instance.loginModel.raid_tickets);
+    }
+
+    [Fact]
+    public void An_elite_dungeon_with_its_three_attempts_used_is_auto_cleared_only_after_the_reset()
+    {
+        StartLobby(60);
+        AutoResolveManager screen = OpenDungeon(2);
+        Assert.Equal("Attempts: 0/3", screen.CampaignTexts[3].text);
+        Assert.True(screen.ButtonAttempts.activeSelf);
+
+        screen.MakeAutomaticDungeon(false);
+        Assert.False(DataManager.instance.ConectingBool);
+        Assert.Equal(5, (double)server.Player["raid_tickets"]);
+
+        // The reset costs the price of tier total_attempts / 3 = 1: 40 magatamas.
+        screen.ConfirmResetAttempts();
+        Assert.True(Engine.RunUntil(() => Database.instance.dungeonModelTemp.attempts == 0, 300));
+        Engine.Frames(2);
+        Assert.Equal(300 - 40, DataManager.instance.loginModel.magatamas);
+        Assert.Equal("Attempts: 3/3", screen.CampaignTexts[3].text);
+        Assert.Equal("3", screen.CampaignTexts[12].text);
+
+        screen.MakeAutomaticDungeon(false);
+        RunRequest();
+        Assert.Equal(3, DataManager.instance.NumberAutoDungeons);
+        Assert.Equal(2, (double)server.Player["raid_tickets"]);
+        Assert.Equal(3, Database.instance.dungeonModelTemp.attempts);
+    }
+}

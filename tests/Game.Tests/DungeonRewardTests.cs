@@ -1,0 +1,165 @@
+using System;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Text.Json.Nodes;
+using TMPro;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.StandIn;
+using Xunit;
+
+public class DungeonRewardTests : IDisposable
+{
+    readonly GameServer.Server server = new GameServer.Server();
+
+    /// <summary>
+    /// The server stand-in on a free port and the start's own scenes up to the lobby.
+    /// </summary>
+    public DungeonRewardTests()
+    {
+        TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+        probe.Start();
+        int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+        probe.Stop();
+        server.Start(port);
+        Environment.SetEnvironmentVariable("GAME_SERVER_URL", "http://127.0.0.1:" + port + "/");
+    }
+
+    public void Dispose() => server.Stop();
+
+    static void StartToLobby()
+    {
+        UnityEngine.Random.InitState(7);
+        Program.Start();
+        Assert.True(Engine.RunUntil(() => AppController.instance != null && AppController.instance.InitGame, 600));
+        Engine.Frames(2);
+    }
+
+    static bool InScene(string name) => SceneManager.GetActiveScene().name == name;
+
+    static void Swipe(Vector2 from, Vector2 to)
+    {
+        Input.AddTouch(new Touch { phase = TouchPhase.Began, position = from });
+        Input.AddTouch(new Touch { phase = TouchPhase.Ended, position = to }, 1);
+        Engine.Frames(2);
+    }
+
+    static int Quantity(JsonNode player, int usableItem) =>
+        player["inventory_usable_item"].AsArray().Where(i => (int)i["id_usable_item"] == usableItem).Select(i => (int)i["quantity"]).DefaultIfEmpty(0).First();
+
+    [Fact]
+    public void A_won_run_sends_the_rewards_it_collected_and_the_reward_screen_shows_what_the_server_returned()
+    {
+        StartToLobby();
+        int potions = Quantity(server.Player, 1);
+        int pieces = server.Player["inventory_equipment"].AsArray().Count;
+        UnityEngine.Object.FindObjectOfType<SplashScreen>().LoadDungeon(1);
+        Assert.True(Engine.RunUntil(() => InScene("Dungeon") && CombatGameController.instance != null, 300));
+        Engine.Frames(10);
+
+        // Past the cleared rooms into the boss room; the boss comes in and falls to one slash.
+        DungeonController map = DungeonController.instance;
+        int bossRoom = map.currentDungeon.roomList.Length - 1;
+        for (int i = 0; i < bossRoom; i++)
+        {
+            map.currentDungeon.roomList[i].Clean = true;
+        }
+        map.currentDungeon.currentRoomId = bossRoom - 1;
+        Swipe(new Vector2(100, 500), new Vector2(600, 500));
+        Assert.True(Engine.RunUntil(() => UnityEngine.Object.FindObjectOfType<Katawaguruma>() != null, 600));
+        Engine.Frames(30);
+        Enemy boss = UnityEngine.Object.FindObjectOfType<Katawaguruma>();
+        boss.Stats._CRRHP = 1;
+        Player player = CombatGameController.instance._player.GetComponent<Player>();
+        Swipe(new Vector2(100, 500), new Vector2(600, 520));
+        player.ApplyDmg();
+        player.EndAttack();
+        Assert.True(boss.getDeath());
+
+        // The boss's bag: the dungeon's helmet (base 2) with a rarity rolled from the server's odds.
+        ChestController chests = DungeonCombatController.instance._CC;
+        RewardEquipmentListPostModel bag = Assert.Single(chests._DropedEquipment.DropedEquipment);
+        Assert.Equal(2, bag.id_equipment_base);
+        Assert.Single(AppController.instance._DropedBags);
+        Engine.Frames(150);
+
+        // A potion chest opens on a tap and drops the dungeon's potion.
+        GameObject chest = null;
+        Engine.Build(() =>
+        {
+            chest = new GameObject("Chest");
+            chest.AddComponent<Animator>();
+            chest.AddComponent<Chest>()._ChestType = ChestType.POTION;
+        });
+        Engine.Frames(2);
+        chest.SendMessage("OnMouseDown");
+        Engine.Frames(60);
+        Assert.Equal(new[] { 1 }, chests._DropedEquipment.UsableItem);
+
+        // The altar's tap ends the run: it is won and its result goes to the server.
+        DungeonCombatController.instance.Altar.SendMessage("OnMouseDown");
+        Assert.True(Engine.RunUntil(() => PermanentCanvasController.instance.RewardScreenGO.activeSelf, 300));
+        DungeonFinishedPostModel sent = CombatGameController.instance.FinishDungeon;
+        Assert.Equal(1, sent.id_dungeon);
+        Assert.InRange(sent.id_status, (int)StatusDungeon.OneStar, (int)StatusDungeon.ThreeStar);
+        Assert.Same(bag, Assert.Single(sent.reward_equipment_list));
+        Assert.Equal(new[] { 1 }, sent.reward_usable_item_list);
+
+        // The server added the helmet of that rarity and the potion to the player.
+        JsonNode piece = server.Player["inventory_equipment"].AsArray().Last();
+        Assert.Equal(pieces + 1, server.Player["inventory_equipment"].AsArray().Count);
+        Assert.Equal(2, (int)piece["equipment_base_id"]);
+        Assert.Equal(bag.id_rarity, (int)piece["equipment_rarity_id"]);
+        Assert.Equal(potions + 1, Quantity(server.Player, 1));
+
+        // The reward screen lists what the server returned: the new helmet, still in its bag, and
+        // the potion.
+        RewardScreen screen = PermanentCanvasController.instance.RewardScreenGO.GetComponent<RewardScreen>();
+        Assert.Equal(2, screen.ListReward.Count);
+        Assert.Equal((double)piece["equipment_id"], screen.ListReward[0].element.ID);
+        Assert.Equal("Small potion", screen.ListReward[1].element.Name);
+        Engine.Frames(30);
+        string[] cards = screen.ListPages.Select(c => c.transform.GetChild(2).GetChild(2).GetComponent<TextMeshProUGUI>().text).ToArray();
+        Assert.Equal(new[] { ((string)piece["equipment_rarity_name"]).Split('_')[0] + " Item", "SMALL POTION" }, cards);
+
+        // Continue goes back to the lobby, where the helmet is in the inventory.
+        screen.BarDungeon.GetComponent<PlayerBarExperience>().ButtonContinue.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+        Assert.True(Engine.RunUntil(() => InScene("Lobby") && !DataManager.instance.GetChestTemp && AppController.instance._Inventory.Count == pieces + 1, 600));
+        Assert.Contains(AppController.instance._Inventory, e => e.ID == (double)piece["equipment_id"]);
+    }
+
+    [Fact]
+    public void A_cursed_death_resurrects_only_with_the_magatamas_its_price_asks()
+    {
+        // 5 magatamas, while a resurrection costs at least 10.
+        server.Player["magatamas"] = 5.0;
+        StartToLobby();
+        CanvasLobbyController.instance.OpenCursedDungeonService();
+        Engine.Frames(2);
+        CanvasLobbyController.instance.CursedScreen.Elements[0].GetComponent<BlockCursedElement>().InitCursedDungeon(1);
+        PopUpController.instance.ContinueCursed();
+        Assert.True(Engine.RunUntil(() => InScene("Dungeon") && CombatGameController.instance != null, 300));
+        Engine.Frames(2);
+
+        // The player dies: the revive offer opens, and with too few magatamas nothing is bought.
+        double price = DataManager.instance.getCursedDungeonModel.cursed_dungeon_resurrect_price_list[AppController.instance._DInf._Floor].price;
+        Assert.True(price > 5);
+        CombatGameController.instance.SetStateDungeon((int)DungeonState.Dead);
+        Assert.True(CombatGameController.instance.CursedFailed.activeSelf);
+        CombatGameController.instance.RebornPlayer();
+        Engine.Frames(30);
+        Assert.True(CombatGameController.instance.CursedFailed.activeSelf);
+        Assert.Equal(DungeonState.Dead, CombatGameController.instance._DungeonState);
+        Assert.Equal(5, (double)server.Player["magatamas"]);
+
+        // With enough, the server takes the price and the player plays on.
+        server.Player["magatamas"] = 50.0;
+        DataManager.instance.loginModel.magatamas = 50;
+        CombatGameController.instance.RebornPlayer();
+        Assert.True(Engine.RunUntil(() => !CombatGameController.instance.CursedFailed.activeSelf, 300));
+        Assert.Equal(DungeonState.Playing, CombatGameController.instance._DungeonState);
+        Assert.Equal(50 - price, (double)server.Player["magatamas"]);
+        Assert.Equal(50 - price, DataManager.instance.loginModel.magatamas);
+    }
+}

@@ -1,0 +1,79 @@
+using System;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using UnityEngine;
+using UnityEngine.StandIn;
+using Xunit;
+
+public class MagatamaStoreTests : IDisposable
+{
+    readonly GameServer.Server server = new GameServer.Server();
+
+    public MagatamaStoreTests()
+    {
+        TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+        probe.Start();
+        int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+        probe.Stop();
+        server.Start(port);
+        Environment.SetEnvironmentVariable("GAME_SERVER_URL", "http://127.0.0.1:" + port + "/");
+    }
+
+    public void Dispose() => server.Stop();
+
+    /// <summary>
+    /// The start's scenes up to the lobby, the market, its magatama store (the subscription and
+    /// the three packs, three a row), and the confirm popup of the first pack (100 magatamas).
+    /// </summary>
+    static StoreMagatamaScreen OpenFirstPack()
+    {
+        Program.Start();
+        Assert.True(Engine.RunUntil(() => AppController.instance != null && AppController.instance.InitGame, 600));
+        Engine.Frames(2);
+        CanvasLobbyController.instance._footer.PressAction(0);
+        Engine.Frames(30);
+        CanvasLobbyController.instance._market.ChangeMarket(3);
+        StoreMagatamaScreen store = CanvasLobbyController.instance._SMS;
+        Assert.True(Engine.RunUntil(() => store.ListButtons.Count == 4, 300));
+        store.ListButtons.Select(b => b.GetComponent<ObjectMarketplace>()).First(b => b.IDMagatama == 1).OnPointerClick(null);
+        Assert.True(store.ConfirmBuyGO.activeSelf);
+        return store;
+    }
+
+    [Fact]
+    public void A_pack_bought_while_billing_answers_unpaid_grants_nothing()
+    {
+        StoreMagatamaScreen store = OpenFirstPack();
+        double magatamas = DataManager.instance.loginModel.magatamas;
+        GameObject row = store.ListPages[0];
+
+        store.BuyMagatama();
+        Engine.Frames(60);
+
+        Assert.Equal(magatamas, DataManager.instance.loginModel.magatamas);
+        Assert.Equal(magatamas, (double)server.Player["magatamas"]);
+        Assert.Equal(0, (double)server.Player["vip_points"]);
+        Assert.True(store.ConfirmBuyGO.activeSelf);
+        Assert.Same(row, store.ListPages[0]);
+    }
+
+    [Fact]
+    public void With_billing_set_to_pay_magatama_rises_by_the_pack_and_the_store_rebuilds()
+    {
+        StoreMagatamaScreen store = OpenFirstPack();
+        double magatamas = DataManager.instance.loginModel.magatamas;
+        GameObject row = store.ListPages[0];
+        server.BillingPays = true;
+
+        store.BuyMagatama();
+        Assert.True(Engine.RunUntil(() => !store.ConfirmBuyGO.activeSelf, 300));
+        Assert.True(Engine.RunUntil(() => store.ListButtons.Count == 4, 300));
+
+        Assert.Equal(magatamas + 100, DataManager.instance.loginModel.magatamas);
+        Assert.Equal(magatamas + 100, (double)server.Player["magatamas"]);
+        Assert.NotSame(row, store.ListPages[0]);
+        Assert.Equal("10/100", store.TextCorrupted[2].text);
+        Assert.Equal((magatamas + 100).ToString(), CanvasLobbyController.instance._market.Magatama.text);
+    }
+}

@@ -1,0 +1,117 @@
+using System;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Text.Json.Nodes;
+using UnityEngine;
+using UnityEngine.StandIn;
+using Xunit;
+
+public class UpgradeTests : IDisposable
+{
+    readonly GameServer.Server server = new GameServer.Server();
+
+    public UpgradeTests()
+    {
+        TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+        probe.Start();
+        int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+        probe.Stop();
+        server.Start(port);
+        Environment.SetEnvironmentVariable("GAME_SERVER_URL", "http://127.0.0.1:" + port + "/");
+    }
+
+    public void Dispose() => server.Stop();
+
+    static string Text(GameObject go) => go.GetComponent<TMPro.TextMeshProUGUI>().text;
+
+    /// <summary>
+    /// The piece chosen in the slot's list, then the improve panel open on it (its preview in).
+    /// </summary>
+    static UpgradeController OpenImprove(TavernScreen ts, double id)
+    {
+        EquipmentTests.Tap(EquipmentTests.Button(ts.Content, id));
+        Program.Tap("UpgradeButton");
+        Assert.True(Engine.RunUntil(() => ts.UC.ImprovePopUp.activeSelf, 300));
+        Engine.Frames(2);
+        return ts.UC;
+    }
+
+    [Fact]
+    public void An_improve_charges_the_price_the_screen_showed_and_raises_the_piece_to_the_servers_level()
+    {
+        TavernScreen ts = EquipmentTests.OpenSlot(EquipType.Legs);
+        UpgradeController uc = OpenImprove(ts, 115);
+        double magatamas = DataManager.instance.loginModel.magatamas;
+        int shown = int.Parse(Text(uc.ButtonUpImproveMagatama.transform.GetChild(2).gameObject));
+
+        Program.Tap("ButtonUpImproveMagatama");
+        Assert.True(Engine.RunUntil(() => uc.ActElement._LVL == 2, 300));
+        Engine.Frames(15);
+
+        JsonObject piece = EquipmentTests.Piece(server, 115);
+        Assert.Equal(2, (int)piece["equipment_level"]);
+        Assert.Equal(magatamas - shown, (double)server.Player["magatamas"]);
+        Assert.Equal(magatamas - shown, DataManager.instance.loginModel.magatamas);
+        Assert.Equal("2", uc.UpgradeStats[0].text);
+        Assert.Equal(2, AppController.instance._Inventory[AppController.instance.getPositionByID(115)]._LVL);
+    }
+
+    [Fact]
+    public void A_fuse_consumes_the_two_sacrificed_pieces_and_raises_the_rarity()
+    {
+        TavernScreen ts = EquipmentTests.OpenSlot(EquipType.Trousers);
+        UpgradeController uc = ts.UC;
+        EquipmentTests.Tap(EquipmentTests.Button(ts.Content, 37));
+        Program.Tap("FuseButton");
+        Assert.True(Engine.RunUntil(() => uc.FusePopUp.activeSelf, 300));
+        Assert.Equal(2, uc.numberFuse);
+
+        Program.Tap("AddItem");
+        Assert.True(Engine.RunUntil(() => uc.ContentFuse.transform.childCount == 2, 300));
+        Engine.Frames(2);
+        double[] sacrificed = new double[2];
+        for (int i = 0; i < 2; i++)
+        {
+            ButtonTavernScreen candidate = uc.ContentFuse.transform.GetChild(i).GetComponent<ButtonTavernScreen>();
+            sacrificed[i] = candidate.IDObject;
+            candidate.ShowStats();
+            Program.Tap("AddToFuse");
+        }
+        Assert.True(uc.CanFuse);
+        Program.Tap("FuseObjects");
+        Assert.True(Engine.RunUntil(() => AppController.instance._Inventory[AppController.instance.getPositionByID(37)].RarityID == 2, 300));
+        Engine.Frames(30);
+
+        foreach (double id in sacrificed)
+        {
+            Assert.Null(EquipmentTests.Piece(server, id));
+            Assert.Equal(-1, AppController.instance.getPositionByID(id));
+        }
+        Assert.Equal(2, (int)EquipmentTests.Piece(server, 37)["equipment_rarity_id"]);
+    }
+
+    [Fact]
+    public void A_piece_at_its_tiers_level_cap_cannot_be_improved_further()
+    {
+        // A player above the cap of the first rarity (10), with a piece of it at level 10.
+        server.Player["level"] = 30;
+        EquipmentTests.Piece(server, 115)["equipment_level"] = 10;
+        TavernScreen ts = EquipmentTests.OpenSlot(EquipType.Legs);
+        Assert.False(DataManager.instance.CanImprove(115));
+        UpgradeController uc = OpenImprove(ts, 115);
+        double magatamas = DataManager.instance.loginModel.magatamas;
+
+        Assert.True(uc.MaxLevelReachedGO.activeSelf);
+        Assert.Equal("Upgrade Rarity to unlock more levels", Text(uc.MaxLevelReachedGO.transform.GetChild(2).gameObject));
+        Program.Tap("ButtonUpImproveMagatama");
+        uc.StartUpgrade();
+        Engine.Frames(60);
+
+        Assert.False(DataManager.instance.ConectingBool);
+        Assert.Equal(10, (int)EquipmentTests.Piece(server, 115)["equipment_level"]);
+        Assert.Equal(magatamas, (double)server.Player["magatamas"]);
+        Assert.Equal(DataManager.instance.loginModel.essence, (double)server.Player["essence"]);
+        Assert.Equal(10, uc.ActElement._LVL);
+    }
+}
