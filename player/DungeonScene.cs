@@ -42,8 +42,9 @@ public static class DungeonScene
         GameObject combat = new GameObject("CombatGameController");
         CombatGameController cgc = combat.AddComponent<CombatGameController>();
         cgc._player = player;
-        // ActivateTapTutorial and ResetAllTabs go through seven tutorial taps.
-        cgc.TapsTutorial = new GameObject[7];
+        // ActivateTapTutorial and ResetAllTabs go through seven tutorial taps; the navigation
+        // tutorial's chest shows an eighth (its tap hint, 7).
+        cgc.TapsTutorial = new GameObject[8];
         for (int i = 0; i < cgc.TapsTutorial.Length; i++)
         {
             cgc.TapsTutorial[i] = Child(combat, "TapTutorial" + i);

@@ -231,8 +231,8 @@ public static class LobbyScene
     /// act, ActSelectionRowController) and the cursed dungeon. An act opens its chapters' map pages
     /// (three markers each, MapDungeonListController); a marker opens the dungeon screen
     /// (AutoResolveManager: its thirteen texts, four loot slots, the play, auto and reset buttons). The
-    /// gem dungeons' screen shows three. The cursed dungeon's map has a checkpoint every third
-    /// floor, from floor 3 to floor 30.
+    /// gem dungeons' screen shows three. The cursed dungeon's map (its start and close buttons)
+    /// has a checkpoint every third floor, from floor 3 to floor 30.
     /// </summary>
     static void Campaign(CanvasLobbyController clc, GameObject canvas)
     {
@@ -306,6 +306,9 @@ public static class LobbyScene
         clc.CursedButton = Child(clc.Lobby, "CursedButton");
         clc.CursedButton.AddComponent<Button>().onClick.AddListener(clc.OpenCursedDungeonService);
         clc.CursedScreen = Off(canvas, "CursedDungeon").AddComponent<CursedDungeonScreen>();
+        clc.CursedScreen.InitButton = Child(clc.CursedScreen.gameObject, "StartFloor1Button");
+        clc.CursedScreen.InitButton.AddComponent<Button>().onClick.AddListener(clc.CursedScreen.StartPosition1);
+        Child(clc.CursedScreen.gameObject, "CloseCursedButton").AddComponent<Button>().onClick.AddListener(clc.CursedScreen.CloseScreen);
         clc.CursedScreen.CheckPoints = new bool[31];
         for (int floor = 3; floor <= 30; floor += 3)
             clc.CursedScreen.CheckPoints[floor - 1] = true;

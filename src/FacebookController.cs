@@ -3,8 +3,8 @@ using Facebook.Unity;
 using UnityEngine;
 
 /// <summary>
-/// Kept across scenes: starts the Facebook SDK and logs the tutorial funnel's steps as app events;
-/// each step also reaches the server, which keeps the player's last one.
+/// Kept across scenes: starts the Facebook SDK and logs the tutorial funnel's steps as app events
+/// (and through the analytics); each step also reaches the server, which keeps the player's last one.
 /// </summary>
 public class FacebookController : MonoBehaviour
 {
@@ -31,6 +31,7 @@ public class FacebookController : MonoBehaviour
         tutParams["fb_content_id"] = order.ToString();
         tutParams["fb_success"] = 1;
         FB.LogAppEvent("fb_mobile_tutorial_completion", null, tutParams);
+        AnalyticsController.instance.SendTutorialFunnel(tutParams);
         ServerController.instance.CompleteTutorial(order);
     }
 }

@@ -40,11 +40,23 @@ public class OnboardingController : MonoBehaviour
     public PressHereController PHC;
 
     private UnityEngine.Events.UnityAction EndConversationListener;
+    private UnityEngine.Events.UnityAction EquipListener;
 
     void Start()
     {
         EndConversationListener = EndConversation;
         EventManager.StartListening("EndConversation", EndConversationListener);
+        EquipListener = EquipTutorial;
+        EventManager.StartListening("EquipWS", EquipListener);
+    }
+
+    /// <summary>
+    /// The katana the equipment tutorial asked for is equipped: its last dialogue comes next.
+    /// </summary>
+    void EquipTutorial()
+    {
+        if (OBState == OnBoardingState.EquipmentTutorial)
+            PHC.CheckStateEquipmentTutorial();
     }
 
     /// <summary>
@@ -107,6 +119,10 @@ public class OnboardingController : MonoBehaviour
         return true;
     }
 
+    /// <summary>
+    /// A slash and a block done in combat. Only the sensei's combat lessons wait for them, and those
+    /// lessons (scene content) are not here; nothing else waits.
+    /// </summary>
     public void CheckSwipe()
     {
     }
@@ -116,11 +132,12 @@ public class OnboardingController : MonoBehaviour
     }
 
     /// <summary>
-    /// The navigation tutorial's hint goes once every direction has been tried.
+    /// The navigation tutorial's hint goes once every direction has been tried (the swipes are
+    /// marked while BGW plays).
     /// </summary>
     public void CheckSwipeNavigation()
     {
-        if (OBState == OnBoardingState.NavigationDungeon && AdviceText != null)
+        if (OBState == OnBoardingState.NavigationDungeon)
         {
             bool all = true;
             for (int i = 0; i < NavigationsBools.Length; i++)
@@ -149,8 +166,7 @@ public class OnboardingController : MonoBehaviour
         RoomState = 0;
         for (int i = 0; i < NavigationsBools.Length; i++)
             NavigationsBools[i] = false;
-        if (AdviceText != null)
-            AdviceText.SetActive(OBState == OnBoardingState.NavigationDungeon);
+        AdviceText.SetActive(OBState == OnBoardingState.NavigationDungeon);
     }
 
     public void EnemyDeath()

@@ -386,6 +386,15 @@ namespace UnityEngine.StandIn
         static object Remap(object value, Dictionary<Object, Object> map)
         {
             if (value is Object o) return map.TryGetValue(o, out var m) ? m : o;
+            if (value != null && Listeners(value.GetType()) is FieldInfo lf)
+            {
+                // A copied event calls the copy's own objects, as the prefab's saved listeners would.
+                var copy = Activator.CreateInstance(value.GetType(), true);
+                var calls = (IList)lf.GetValue(copy);
+                foreach (Delegate d in (IList)lf.GetValue(value))
+                    calls.Add(d.Target is Object t && map.TryGetValue(t, out var mt) ? Delegate.CreateDelegate(d.GetType(), mt, d.Method) : d);
+                return copy;
+            }
             if (value is Array a && typeof(Object).IsAssignableFrom(a.GetType().GetElementType()))
             {
                 var na = (Array)a.Clone();
@@ -399,6 +408,14 @@ namespace UnityEngine.StandIn
                 return nl;
             }
             return value;
+        }
+
+        static FieldInfo Listeners(Type t)
+        {
+            for (; t != null; t = t.BaseType)
+                if (t == typeof(Events.UnityEvent) || t.IsGenericType && t.GetGenericTypeDefinition() == typeof(Events.UnityEvent<>))
+                    return t.GetField("listeners", AnyInstance);
+            return null;
         }
 
         // ---------- message methods ----------
