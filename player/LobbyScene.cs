@@ -294,6 +294,9 @@ public static class LobbyScene
         Child(clc._ARM.PopUpResetAttempts, "ConfirmResetButton").AddComponent<Button>().onClick.AddListener(clc._ARM.ConfirmResetAttempts);
         Child(clc._ARM.SelectDungeon, "BackButton").AddComponent<Button>().onClick.AddListener(clc._ARM.Back);
 
+        // The map's loading of a chosen dungeon (DemoLoading.LoadDungeon): dungeon 5 is the dojo.
+        Child(canvas, "DemoLoading").AddComponent<DemoLoading>();
+
         // The gem dungeons: their button asks the server for them, and the answer opens their screen.
         GameObject gems = Off(canvas, "GemDungeons");
         JewelDungeonScreen jewels = gems.AddComponent<JewelDungeonScreen>();

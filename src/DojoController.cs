@@ -65,9 +65,9 @@ public class DojoController : MonoBehaviour
 
     private void ShowSlashes()
     {
-        string text = string.Empty;
+        string text = "Slashes";
         for (int i = 0; i < Slashes.Length; i++)
-            text += "Slash " + i + ": " + Slashes[i] + "/" + SlashesBasic[i] + "\n";
+            text += "  " + i + ": " + Slashes[i] + "/" + SlashesBasic[i];
         SlashesText.text = text;
     }
 }

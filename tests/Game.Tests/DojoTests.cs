@@ -1,54 +1,44 @@
-using System.Collections.Generic;
+using System;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using UnityEngine.StandIn;
 using Xunit;
 
-public class DojoTests
+public class DojoTests : IDisposable
 {
+    readonly GameServer.Server server = new GameServer.Server();
+
     /// <summary>
-    /// The controllers the login leaves (the player with strength 20, life 200), then dungeon 5
+    /// The server stand-in on a free port, the start's own scenes up to the lobby, then dungeon 5
     /// chosen on the map: the dojo opens with its pole stick.
     /// </summary>
-    static DojoController EnterDojo()
+    public DojoTests()
     {
-        Engine.Reset();
-        Random.InitState(7);
-        Engine.SceneBuilder = name => { if (name == "Dojo") DojoScene.Build(); };
-        DemoLoading loading = null;
-        Engine.Build(() =>
-        {
-            new GameObject("AppController").AddComponent<AppController>();
-            new GameObject("DataManager").AddComponent<DataManager>();
-            new GameObject("Database").AddComponent<Database>();
-            new GameObject("OnboardingController").AddComponent<OnboardingController>();
-            new GameObject("PermanentCanvasController").AddComponent<PermanentCanvasController>();
-            new GameObject("AnalyticsController").AddComponent<AnalyticsController>();
-            new GameObject("PopUpController").AddComponent<PopUpController>();
-            loading = new GameObject("DemoLoading").AddComponent<DemoLoading>();
-        });
-        Engine.Frames(1);
-        for (int i = 0; i < AppController.instance._Elements.Length; i++)
-        {
-            AppController.instance._Elements[i] = new Element { _MagicMain = new List<MagicMainStatsModel>(), _MagicSecondary = new List<MagicSecondaryModel>(), FullCounter = new FullcounterModel { id = 1 } };
-        }
-        CharacterStats stats = AppController.instance.PlayerStats;
-        stats._STRB = 20; stats._VTB = 200; stats._DEFB = 20; stats._AtkSpeed = 3; stats._BLCKTime = 1; stats._FCTime = 0.2;
-
-        loading.LoadDungeon(5);
+        TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+        probe.Start();
+        int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+        probe.Stop();
+        server.Start(port);
+        Environment.SetEnvironmentVariable("GAME_SERVER_URL", "http://127.0.0.1:" + port + "/");
+        Program.Start();
+        Assert.True(Engine.RunUntil(() => AppController.instance != null && AppController.instance.InitGame, 600));
+        UnityEngine.Object.FindObjectOfType<DemoLoading>().LoadDungeon(5);
+        Assert.True(Engine.RunUntil(() => SceneManager.GetActiveScene().name == "Dojo" && Pole != null, 60));
         Engine.Frames(2);
-        Assert.Equal("Dojo", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
-        return DojoController.instance;
     }
+
+    public void Dispose() => server.Stop();
 
     static PoleStick Pole => UnityEngine.Object.FindObjectOfType<PoleStick>();
 
     static int Flying(PoleStick pole) => pole.CilinderParts.Count(p => !p.GetComponent<Rigidbody>().isKinematic);
 
     [Fact]
-    public void A_slash_on_the_pole_stick_knocks_a_part_off_and_is_counted()
+    public void Dungeon_5_opens_the_dojo_where_a_slash_knocks_parts_off_the_pole_stick_and_is_counted()
     {
-        EnterDojo();
         PoleStick pole = Pole;
         Player player = CombatGameController.instance._player.GetComponent<Player>();
 
@@ -60,14 +50,15 @@ public class DojoTests
         player.ApplyDmg();
         player.EndAttack();
 
-        Assert.True(Flying(pole) >= 1);
-        Assert.Contains(": 1/", DojoController.instance.SlashesText.text);
+        // A center slash is a type 1 hit: two parts fly off.
+        Assert.Equal(2, Flying(pole));
+        Assert.Equal("Slashes  0: 0/3  1: 1/3  2: 0/3", DojoController.instance.SlashesText.text);
     }
 
     [Fact]
     public void Pole_sticks_break_by_hit_type_and_the_basic_drill_ends_after_the_slashes_it_asks_for()
     {
-        DojoController dojo = EnterDojo();
+        DojoController dojo = DojoController.instance;
         PoleStick pole = Pole;
 
         // Four light hits (type 0) leave 2 life; a type 2 hit then takes only the 2 parts left

@@ -269,9 +269,25 @@ namespace UnityEngine.StandIn
             if (c.GetType().Assembly == engineAssembly) return;
             foreach (var f in SerializedFields(c.GetType()))
             {
-                if (f.GetValue(c) != null) continue;
+                var current = f.GetValue(c);
+                if (current != null) { if (Plain(f.FieldType)) FillPlain(c, current, 1); continue; }
                 var value = Placeholder(c, f.FieldType, f.Name, 0);
                 if (value != null) f.SetValue(c, value);
+            }
+        }
+
+        static bool Plain(Type type) => type.IsClass && type.IsDefined(typeof(SerializableAttribute)) && !typeof(Object).IsAssignableFrom(type) && type.GetConstructor(Type.EmptyTypes) != null;
+
+        // A plain serializable class is filled as the engine loads it: its strings, lists and nested
+        // serializable classes too, to a fixed depth.
+        static void FillPlain(Component owner, object obj, int depth)
+        {
+            foreach (var f in obj.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public))
+            {
+                if (typeof(Object).IsAssignableFrom(f.FieldType)) continue;
+                var current = f.GetValue(obj);
+                if (current == null) f.SetValue(obj, Placeholder(owner, f.FieldType, f.Name, depth));
+                else if (depth < 7 && Plain(f.FieldType)) FillPlain(owner, current, depth + 1);
             }
         }
 
@@ -301,12 +317,10 @@ namespace UnityEngine.StandIn
                 asset.name = name;
                 return asset;
             }
-            if (depth < 3 && type.IsClass && type.IsDefined(typeof(SerializableAttribute)) && type.GetConstructor(Type.EmptyTypes) != null)
+            if (depth < 7 && Plain(type))
             {
                 var obj = Activator.CreateInstance(type);
-                foreach (var f in type.GetFields(BindingFlags.Instance | BindingFlags.Public))
-                    if (f.GetValue(obj) == null && (f.FieldType == typeof(string) || f.FieldType.IsArray || f.FieldType.IsGenericType && f.FieldType.GetGenericTypeDefinition() == typeof(List<>)))
-                        f.SetValue(obj, Placeholder(owner, f.FieldType, f.Name, depth + 1));
+                FillPlain(owner, obj, depth + 1);
                 return obj;
             }
             return null;
