@@ -57,7 +57,12 @@ public static class DungeonScene
         new GameObject("ObjectManager").AddComponent<ObjectManager>();
         new GameObject("DungeonController").AddComponent<DungeonController>();
         new GameObject("DungeonCamera").AddComponent<DungeonCamera>();
-        new GameObject("LevelSceneManager").AddComponent<LevelSceneManager>().LevelScenes.Add(new LevelScene { Name = "Scenario", Scene = new GameObject("Scenario") });
+        // The scenery; the onboarding's start takes slot 1 and its dungeon navigation slot 2.
+        LevelSceneManager scenery = new GameObject("LevelSceneManager").AddComponent<LevelSceneManager>();
+        for (int i = 0; i < 3; i++)
+        {
+            scenery.LevelScenes.Add(new LevelScene { Name = "Scenario" + i, Scene = new GameObject("Scenario" + i) });
+        }
         new GameObject("ParticleController").AddComponent<ParticleController>();
         new GameObject("ArmoryController").AddComponent<ArmoryController>();
 

@@ -50,7 +50,7 @@ public class DungeonController : MonoBehaviour
 
     void Start()
     {
-        if (currentDungeon.roomList == null)
+        if (currentDungeon.roomList == null || currentDungeon.roomList.Length == 0)
             return;
         camera.Init();
         ChangeNextSprites();

@@ -123,14 +123,18 @@ public class DungeonRewardTests : IDisposable
         string[] cards = screen.ListPages.Select(c => c.transform.GetChild(2).GetChild(2).GetComponent<TextMeshProUGUI>().text).ToArray();
         Assert.Equal(new[] { ((string)piece["equipment_rarity_name"]).Split('_')[0] + " Item", "SMALL POTION" }, cards);
 
-        // Continue goes back to the lobby, where the helmet is in the inventory.
-        screen.BarDungeon.GetComponent<PlayerBarExperience>().ButtonContinue.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+        // The experience bar fills with the run's experience, then Continue goes back to the
+        // lobby, where the helmet is in the inventory.
+        PlayerBarExperience bar = screen.BarDungeon.GetComponent<PlayerBarExperience>();
+        Assert.Equal("+ " + sent.reward_experience + " EXP", bar.EXPUPText.text);
+        Assert.True(Engine.RunUntil(() => bar.ButtonContinue.activeSelf, 300));
+        bar.ButtonContinue.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
         Assert.True(Engine.RunUntil(() => InScene("Lobby") && !DataManager.instance.GetChestTemp && AppController.instance._Inventory.Count == pieces + 1, 600));
         Assert.Contains(AppController.instance._Inventory, e => e.ID == (double)piece["equipment_id"]);
     }
 
     [Fact]
-    public void A_cursed_death_resurrects_only_with_the_magatamas_its_price_asks()
+    public void A_cursed_death_resurrects_only_with_the_magatamas_its_price_asks_or_ends_in_defeat()
     {
         // 5 magatamas, while a resurrection costs at least 10.
         server.Player["magatamas"] = 5.0;
@@ -161,5 +165,13 @@ public class DungeonRewardTests : IDisposable
         Assert.Equal(DungeonState.Playing, CombatGameController.instance._DungeonState);
         Assert.Equal(50 - price, (double)server.Player["magatamas"]);
         Assert.Equal(50 - price, DataManager.instance.loginModel.magatamas);
+
+        // A second death given up: the floor is reported lost and the defeat's reward screen shows.
+        CombatGameController.instance.SetStateDungeon((int)DungeonState.Dead);
+        CombatGameController.instance.NotRebornPlayer();
+        Assert.True(Engine.RunUntil(() => PermanentCanvasController.instance.RewardScreenGO.activeSelf, 300));
+        RewardScreen screen = PermanentCanvasController.instance.RewardScreenGO.GetComponent<RewardScreen>();
+        Assert.False(screen.Victory);
+        Assert.Equal("DEFEAT", screen.CursedReward.transform.GetChild(0).GetComponent<TextMeshProUGUI>().text);
     }
 }
