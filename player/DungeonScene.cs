@@ -37,7 +37,10 @@ public static class DungeonScene
         new GameObject("FmodDungeonController").AddComponent<FmodDungeonController>();
         new GameObject("Main Camera") { tag = "MainCamera" }.AddComponent<Camera>();
 
-        GameObject player = Fighter(new GameObject("Player") { tag = "Player" }, typeof(Player), damageNumber);
+        // The block transition goes first, so the player's FixedUpdate sees the block state.
+        GameObject player = new GameObject("Player") { tag = "Player" };
+        player.AddComponent<BlockTransition>();
+        Fighter(player, typeof(Player), damageNumber);
 
         GameObject combat = new GameObject("CombatGameController");
         CombatGameController cgc = combat.AddComponent<CombatGameController>();
@@ -54,6 +57,12 @@ public static class DungeonScene
         new GameObject("DungeonCombatController").AddComponent<DungeonCombatController>();
         ChestController chests = new GameObject("ChestController").AddComponent<ChestController>();
         Loot(chests);
+        // The dungeon's chests, one of each kind, at "Chests/" + the floor's asset name.
+        foreach (ChestType type in Enum.GetValues(typeof(ChestType)))
+        {
+            string name = "Chest" + type.ToString()[0] + type.ToString().Substring(1).ToLower();
+            Resources.Register("Chests/" + name, Engine.Asset(name, go => go.AddComponent<Chest>()._ChestType = type));
+        }
         new GameObject("ObjectManager").AddComponent<ObjectManager>();
         new GameObject("DungeonController").AddComponent<DungeonController>();
         new GameObject("DungeonCamera").AddComponent<DungeonCamera>();
@@ -78,6 +87,15 @@ public static class DungeonScene
             hud.Bags[i] = Child(canvas, "Bag" + i).AddComponent<UnityEngine.UI.Image>();
             hud.Bags[i].gameObject.SetActive(false);
         }
+        // The potion slots taken into the dungeon: a slot's button drinks its potion.
+        cgc.Inventory = Child(canvas, "Inventory");
+        for (int i = 0; i < AppController.instance.GetInventoryActive().Length; i++)
+        {
+            int slot = i;
+            GameObject button = Child(cgc.Inventory, "PotionSlot" + i);
+            button.AddComponent<UnityEngine.UI.Button>().onClick.AddListener(() => CombatGameController.instance.UsePotion(slot));
+            button.SetActive(AppController.instance.GetInventoryActive()[i] != null);
+        }
         CanvasDungeonController cdc = canvas.AddComponent<CanvasDungeonController>();
         // The cursed dungeon's NPC, hidden until leaving a floor summons it.
         cdc.NCPCursed = Child(canvas, "NPCCursed");
@@ -88,6 +106,20 @@ public static class DungeonScene
         foreach (string effect in new[] { "Slash", "Tap", "BlockTap0", "BlockTap1", "BlockTap2", "StartFC", "LeftBar", "RightBar", "IdleFC", "TapAltar" })
         {
             Child(overlay, effect).AddComponent<ParticleSystem>();
+        }
+    }
+
+    /// <summary>
+    /// The player's animator controller (art not here) goes from IDLE to the block state once
+    /// InitBlocking is set, as the block clip then holds the block until its end.
+    /// </summary>
+    public class BlockTransition : MonoBehaviour
+    {
+        void FixedUpdate()
+        {
+            Animator animator = GetComponent<Animator>();
+            if (animator.GetBool("InitBlocking") && animator.GetCurrentAnimatorStateInfo(0).IsName("IDLE"))
+                animator.Play("InitBlocking");
         }
     }
 

@@ -3,6 +3,7 @@ using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.UI.Extensions;
+using static SceneParts;
 
 /// <summary>
 /// The "Lobby" scene: the lobby canvas (CanvasLobbyController) with the splash and its
@@ -37,10 +38,28 @@ public static class LobbyScene
         clc._QS = clc.QuestScreen.AddComponent<QuestScreen>();
         QuestTabs(clc._QS);
         clc.SocialScreen = Off(canvas, "Social");
-        clc.SocialScreen.AddComponent<SocialScreenController>();
+        SocialScreenController social = clc.SocialScreen.AddComponent<SocialScreenController>();
+        // Its info and community buttons, each wired to the handler of its name.
+        foreach (string action in new[] { "InfoArenaBattle", "InfoGuildSystem", "InfoRaidBattles", "OpenDiscord", "OpenFacebook", "OpenTwitter", "OpenYoutube", "OpenInstagram" })
+        {
+            System.Reflection.MethodInfo handler = typeof(SocialScreenController).GetMethod(action);
+            Child(clc.SocialScreen, action + "Button").AddComponent<Button>().onClick.AddListener(() => handler.Invoke(social, null));
+        }
         // The settings, opened by the header's button as the scene wires it.
         GameObject settings = Off(canvas, "Settings");
-        settings.AddComponent<SettingsController>();
+        SettingsController sc = settings.AddComponent<SettingsController>();
+        // Its buttons, each wired to the handler of its name.
+        sc.IdUserButton = Child(settings, "IdUserButton").AddComponent<Button>();
+        sc.IdUserButton.onClick.AddListener(sc.CopyClipBoardIdUser);
+        sc.MusicButton = Child(settings, "MusicButton").AddComponent<Button>();
+        sc.MusicButton.onClick.AddListener(sc.ToggleMusic);
+        sc.SFXButton = Child(settings, "SFXButton").AddComponent<Button>();
+        sc.SFXButton.onClick.AddListener(sc.ToggleSFX);
+        foreach (string action in new[] { "ChangeUsername", "RedeemCode", "Logout", "OpenTermsURL", "OpenPrivacyURL", "Contact" })
+        {
+            System.Reflection.MethodInfo handler = typeof(SettingsController).GetMethod(action);
+            Child(settings, action + "Button").AddComponent<Button>().onClick.AddListener(() => handler.Invoke(sc, null));
+        }
         Child(canvas, "SettingsButton").AddComponent<Button>().onClick.AddListener(() => settings.SetActive(true));
         clc._SMS = Off(canvas, "StoreMagatama").AddComponent<StoreMagatamaScreen>();
         clc.DSC = Off(canvas, "DemoStore").AddComponent<DemoStoreController>();
@@ -158,14 +177,24 @@ public static class LobbyScene
         store.ElementButton = UnityEngine.StandIn.Engine.Asset("ChestRow", row =>
         {
             row.AddComponent<RectTransform>();
-            Child(row, "Chest").AddComponent<ButtonDemoStore>();
+            GameObject chest = Child(row, "Chest");
+            chest.AddComponent<ButtonDemoStore>();
+            // Child 0 its name; children 1 and 2 the buttons that buy one chest and ten.
+            Child(chest, "ChestName");
+            Child(chest, "BuyOneChest").AddComponent<BuyChestButton>().Quantity = 1;
+            Child(chest, "BuyTenChests").AddComponent<BuyChestButton>().Quantity = 10;
         });
         store.ConfirmChestBuy = Off(store.gameObject, "ConfirmChest");
+        // Child 1 holds the chosen chest's name, prices and rarities (OpenConfirmChestBuy).
+        Child(store.ConfirmChestBuy, "ChestWindow");
+        Child(store.ConfirmChestBuy, "ChestInfo");
         clc.ConfirmButtonChest = Child(store.ConfirmChestBuy, "ConfirmChestButton");
         clc.ConfirmButtonChest.AddComponent<Button>().onClick.AddListener(store.ConfirmBuy);
         Child(store.ConfirmChestBuy, "CancelChestButton").AddComponent<Button>().onClick.AddListener(store.CloseConfirmBuy);
 
         StoreMagatamaScreen magatama = clc._SMS;
+        // The store's own hero, in the subscription's gear.
+        magatama.EC = Child(magatama.gameObject, "Hero").AddComponent<EquipController>();
         magatama.Content = Child(magatama.gameObject, "Packs");
         magatama.ElementButton = UnityEngine.StandIn.Engine.Asset("MagatamaRow", row =>
         {
@@ -248,7 +277,12 @@ public static class LobbyScene
         acts.Page = UnityEngine.StandIn.Engine.Asset("ActPage", page =>
         {
             page.AddComponent<RectTransform>();
-            page.AddComponent<ActSelectionRowController>();
+            ActSelectionRowController row = page.AddComponent<ActSelectionRowController>();
+            // The page's button opens the act's chapters; its preview button shows the act's set.
+            row.Button = Child(page, "OpenActButton");
+            row.Button.AddComponent<Image>();
+            row.Button.AddComponent<Button>().onClick.AddListener(row.LoadChapterList);
+            Child(page, "PreviewActButton").AddComponent<Button>().onClick.AddListener(row.Preview);
         });
         clc.ActPreview = Off(canvas, "ActPreview");
         TavernBuilder.Preview(clc);
@@ -270,7 +304,11 @@ public static class LobbyScene
             GameObject markers = Child(page, "Map");
             map.mapMarkerList = new MapMarker[3];
             for (int i = 0; i < map.mapMarkerList.Length; i++)
+            {
+                // A tap on a marker reached opens its dungeon's screen.
                 map.mapMarkerList[i] = Child(markers, "Marker" + i).AddComponent<MapMarker>();
+                map.mapMarkerList[i].gameObject.AddComponent<Button>().onClick.AddListener(map.mapMarkerList[i].GotoCampaign);
+            }
         });
 
         GameObject dungeon = Child(canvas, "DungeonScreen");
@@ -287,6 +325,11 @@ public static class LobbyScene
         clc.PlayDungeon.AddComponent<Button>().onClick.AddListener(clc.GotoCampaignDungeon);
         clc.AutoButtonGO = Child(clc._ARM.SelectDungeon, "AutoButton");
         clc.AutoButtonGO.AddComponent<Button>().onClick.AddListener(() => clc._ARM.MakeAutomaticDungeon(false));
+        // The auto-clear count's minus and plus buttons.
+        clc._ARM.MinusButton = Child(clc._ARM.SelectDungeon, "MinusButton").AddComponent<Button>();
+        clc._ARM.MinusButton.onClick.AddListener(() => clc._ARM.AddAutomaticLoot(-1));
+        clc._ARM.PlusButton = Child(clc._ARM.SelectDungeon, "PlusButton").AddComponent<Button>();
+        clc._ARM.PlusButton.onClick.AddListener(() => clc._ARM.AddAutomaticLoot(1));
         clc._ARM.ButtonAttempts = Child(clc._ARM.SelectDungeon, "ResetAttemptsButton");
         clc._ARM.ButtonAttempts.AddComponent<Button>().onClick.AddListener(clc._ARM.ResetAttempts);
         clc._ARM.PopUpResetAttempts = Off(dungeon, "PopUpResetAttempts");
@@ -336,9 +379,22 @@ public static class LobbyScene
         {
             qs.ListSelected[i] = Off(qs.gameObject, "Selected" + tabs[i]);
             qs.IconsImage[i] = Child(qs.gameObject, "Tab" + tabs[i]);
+            QuestType tab = (QuestType)i;
+            qs.IconsImage[i].AddComponent<Button>().onClick.AddListener(() => qs.OpenQuest(tab));
         }
         qs.Icons = new GameObject[] { Off(qs.gameObject, "NewDaily"), Off(qs.gameObject, "NewMisions") };
+        // The reward popup goes on by a tap; the claim-all button; a row's button claims its quest.
         qs.ReclaimPopUP = Off(qs.gameObject, "ReclaimPopUP");
+        qs.ReclaimPopUP.AddComponent<Button>().onClick.AddListener(qs.ContinueReclaim);
+        qs.ReclaimButton = Child(qs.gameObject, "ReclaimButton");
+        qs.ReclaimButton.AddComponent<Button>().onClick.AddListener(qs.ReclaimAll);
+        qs.ElementButton = UnityEngine.StandIn.Engine.Asset("QuestRow", row =>
+        {
+            row.AddComponent<RectTransform>();
+            ButtonQuest quest = row.AddComponent<ButtonQuest>();
+            quest.Button = Child(row, "ClaimButton");
+            quest.Button.AddComponent<Button>().onClick.AddListener(quest.ButtonGO);
+        });
         string[] rewards = System.Enum.GetNames(typeof(RewardQuestType));
         qs._rewardIcons = new Sprite[rewards.Length];
         for (int i = 0; i < rewards.Length; i++)
@@ -352,18 +408,12 @@ public static class LobbyScene
         badge.AddComponent<QuestIcon>()._type = type;
     }
 
-    static GameObject Child(GameObject parent, string name)
+    /// <summary>
+    /// A chest offer's buy button, as the scene wires it: ButtonDemoStore.BuyChest with its count.
+    /// </summary>
+    public class BuyChestButton : MonoBehaviour, UnityEngine.EventSystems.IPointerClickHandler
     {
-        GameObject child = new GameObject(name);
-        child.AddComponent<RectTransform>();
-        child.transform.SetParent(parent.transform, false);
-        return child;
-    }
-
-    static GameObject Off(GameObject parent, string name)
-    {
-        GameObject child = Child(parent, name);
-        child.SetActive(false);
-        return child;
+        public int Quantity;
+        public void OnPointerClick(UnityEngine.EventSystems.PointerEventData p) => transform.parent.GetComponent<ButtonDemoStore>().BuyChest(Quantity);
     }
 }

@@ -1,5 +1,6 @@
 using UnityEngine;
 using UnityEngine.SceneManagement;
+using static SceneParts;
 
 /// <summary>
 /// The "Login" scene, the first one: the controllers kept across scenes (each keeps itself with
@@ -36,7 +37,9 @@ public static class LoginScene
         pcc.ButtonsSmall = Sprites("Buttons/Small");
         pcc.PopUpPotions = Off(canvas, "PopUpPotions");
         pcc.InsertTextPopupScreen = Off(canvas, "InsertTextPopup");
-        pcc.InsertTextPopupScreen.AddComponent<InsertTextPopupController>();
+        InsertTextPopupController insertText = pcc.InsertTextPopupScreen.AddComponent<InsertTextPopupController>();
+        Child(pcc.InsertTextPopupScreen, "OKButton").AddComponent<UnityEngine.UI.Button>().onClick.AddListener(insertText.OK);
+        Child(pcc.InsertTextPopupScreen, "CancelButton").AddComponent<UnityEngine.UI.Button>().onClick.AddListener(insertText.Cancel);
         // The popup that buys mons (PopUpController opens it).
         // The potion slots before a dungeon, each opening the potions popup, and the popup's list:
         // a button a potion (ButtonPotion, the potion's id) that puts it in that slot.
@@ -113,6 +116,14 @@ public static class LoginScene
             stats.Bags = new Sprite[6];
             for (int i = 0; i < stats.Bags.Length; i++)
                 stats.Bags[i] = Resources.Load<Sprite>("Icons/Bags/Bag" + i);
+            // An equipment card's four stat texts and four stat bars (FillData).
+            stats.EquipStats = new TMPro.TextMeshProUGUI[4];
+            stats.BarsStats = new GameObject[4];
+            for (int i = 0; i < 4; i++)
+            {
+                stats.EquipStats[i] = Child(card, "EquipStat" + i).AddComponent<TMPro.TextMeshProUGUI>();
+                stats.BarsStats[i] = Child(card, "BarStat" + i);
+            }
         });
     }
 
@@ -194,20 +205,5 @@ public static class LoginScene
         for (int i = 0; i < sprites.Length; i++)
             sprites[i] = Resources.Load<Sprite>(path + i);
         return sprites;
-    }
-
-    static GameObject Child(GameObject parent, string name)
-    {
-        GameObject child = new GameObject(name);
-        child.AddComponent<RectTransform>();
-        child.transform.SetParent(parent.transform, false);
-        return child;
-    }
-
-    static GameObject Off(GameObject parent, string name)
-    {
-        GameObject child = Child(parent, name);
-        child.SetActive(false);
-        return child;
     }
 }

@@ -24,7 +24,7 @@ public static class Program
         GameServer.Server server = StartServer();
         Debug.Echo = args.Contains("--log");
         Start();
-        Console.WriteLine("Started. Commands: frames N | tap NAME | send NAME METHOD [ARG] | show | quit");
+        Console.WriteLine("Started. Commands: frames N | tap NAME | send NAME METHOD [ARG] | show | quit (NAME may be a path A/B; NAME#n is the n-th of that name)");
         Run(Console.In, Console.Out);
         server?.Stop();
         return 0;
@@ -97,7 +97,7 @@ public static class Program
     static int logged;
 
     /// <summary>
-    /// Runs one command and gives back what it prints; errors the scripts logged meanwhile follow.
+    /// Runs one command and gives back what it prints; errors and warnings the scripts logged meanwhile follow.
     /// </summary>
     public static string Command(string line)
     {
@@ -125,7 +125,7 @@ public static class Program
                     text.Append(Show());
                     break;
                 default:
-                    text.AppendLine("commands: frames N | tap NAME | send NAME METHOD [ARG] | show | quit");
+                    text.AppendLine("commands: frames N | tap NAME | send NAME METHOD [ARG] | show | quit (NAME may be a path A/B; NAME#n is the n-th of that name)");
                     break;
             }
         }
@@ -136,7 +136,8 @@ public static class Program
         for (; logged < Debug.Logged.Count; logged++)
         {
             string entry = Debug.Logged[logged];
-            if (entry.StartsWith("error") || entry.StartsWith("exception"))
+            // Errors, exceptions and warnings (a server's refusal is logged as one).
+            if (entry.StartsWith("error") || entry.StartsWith("exception") || entry.StartsWith("warning"))
             {
                 string[] lines = entry.Split('\n');
                 text.AppendLine("! " + lines[0].Trim() + (lines.Length > 1 ? " (" + lines[1].Trim() + ")" : ""));
@@ -154,14 +155,41 @@ public static class Program
     static string Rest(string[] words, int from) => string.Join(" ", words.Skip(from));
 
     /// <summary>
-    /// The active object of that name (or path "A/B"), first in the hierarchy.
+    /// The active object of that name (or path "A/B"), first in the hierarchy; "NAME#n" is the n-th
+    /// of several of that name (1 the first), in the order `show` lists them.
     /// </summary>
     public static GameObject Find(string name)
     {
-        GameObject go = GameObject.Find(name);
+        int n = 1;
+        int hash = name.LastIndexOf('#');
+        if (hash > 0 && int.TryParse(name.Substring(hash + 1), out n))
+            name = name.Substring(0, hash);
+        else
+            n = 1;
+        string[] path = name.TrimStart('/').Split('/');
+        GameObject go = Engine.Roots.SelectMany(r => Active(r.transform)).Where(t => OnPath(t, path))
+            .Skip(n - 1).Select(t => t.gameObject).FirstOrDefault();
         if (go == null)
-            throw new ArgumentException("no active object " + name);
+            throw new ArgumentException("no active object " + name + (n > 1 ? "#" + n : ""));
         return go;
+    }
+
+    static System.Collections.Generic.IEnumerable<Transform> Active(Transform t)
+    {
+        if (!t.gameObject.activeInHierarchy)
+            yield break;
+        yield return t;
+        for (int i = 0; i < t.childCount; i++)
+            foreach (Transform c in Active(t.GetChild(i)))
+                yield return c;
+    }
+
+    static bool OnPath(Transform t, string[] path)
+    {
+        for (int i = path.Length - 1; i >= 0; i--, t = t.parent)
+            if (t == null || t.name != path[i])
+                return false;
+        return true;
     }
 
     /// <summary>
@@ -222,31 +250,34 @@ public static class Program
     }
 
     /// <summary>
-    /// The active objects, indented by hierarchy, with their texts, sprites, fill amounts and
-    /// buttons; objects that show nothing and hold nothing that does are left out.
+    /// The active objects, indented by hierarchy, with their texts, sprites, models' materials, fill
+    /// amounts and buttons; objects that show nothing and hold nothing that does are left out.
     /// </summary>
     public static string Show()
     {
         StringBuilder text = new StringBuilder();
         text.AppendLine("[scene " + UnityEngine.SceneManagement.SceneManager.GetActiveScene().name + "]");
+        var seen = new System.Collections.Generic.Dictionary<string, int>();
         foreach (GameObject root in Engine.Roots)
-            Show(root.transform, 0, text);
+            Show(root.transform, 0, text, seen);
         return text.ToString();
     }
 
-    static bool Show(Transform t, int depth, StringBuilder text)
+    static bool Show(Transform t, int depth, StringBuilder text, System.Collections.Generic.Dictionary<string, int> seen)
     {
         GameObject go = t.gameObject;
         if (!go.activeInHierarchy)
             return false;
+        // The n-th active object of a name shows as NAME#n, as tap and send find it.
+        seen[go.name] = seen.TryGetValue(go.name, out int n) ? ++n : n = 1;
         string own = Describe(go);
         StringBuilder below = new StringBuilder();
         bool any = false;
         for (int i = 0; i < t.childCount; i++)
-            any |= Show(t.GetChild(i), depth + 1, below);
+            any |= Show(t.GetChild(i), depth + 1, below, seen);
         if (own.Length == 0 && !any)
             return false;
-        text.Append(new string(' ', depth * 2)).Append(go.name).AppendLine(own);
+        text.Append(new string(' ', depth * 2)).Append(go.name).Append(n > 1 ? "#" + n : "").AppendLine(own);
         text.Append(below);
         return true;
     }
@@ -263,6 +294,10 @@ public static class Program
                     break;
                 case Text t when t.text.Length > 0:
                     s.Append(" \"").Append(t.text).Append('"');
+                    break;
+                case Renderer r when r.sharedMaterial != null && r.sharedMaterial.name != go.name:
+                    // The art a model wears (the hero's equipped pieces).
+                    s.Append(" [material ").Append(r.sharedMaterial.name).Append(']');
                     break;
                 case Image image:
                     if (image.sprite != null)

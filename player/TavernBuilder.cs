@@ -4,6 +4,7 @@ using UnityEngine.Events;
 using UnityEngine.StandIn;
 using UnityEngine.UI;
 using UnityEngine.UI.Extensions;
+using static SceneParts;
 
 /// <summary>
 /// The equipment screens, as their scenes hold them: the compare screen on the permanent canvas
@@ -53,6 +54,8 @@ public static class TavernBuilder
         clc.TavernScript = ts;
         ts.UC = uc;
         uc.TS = ts;
+        // The tavern's own hero, dressed in the equipped pieces.
+        ts.EC = Child(go, "Hero").AddComponent<EquipController>();
 
         // The slots, indexed by the slot type (EquipType 0 to 5); a tap opens that slot's list.
         ts.ElementsButtons = new GameObject[6];
@@ -226,13 +229,5 @@ public static class TavernBuilder
         GameObject button = Child(parent, name);
         button.AddComponent<Button>().onClick.AddListener(action);
         return button;
-    }
-
-    static GameObject Child(GameObject parent, string name)
-    {
-        GameObject child = new GameObject(name);
-        child.AddComponent<RectTransform>();
-        child.transform.SetParent(parent.transform, false);
-        return child;
     }
 }

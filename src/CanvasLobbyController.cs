@@ -125,6 +125,10 @@ public class CanvasLobbyController : MonoBehaviour
     public void Init()
     {
         InitLobby();
+        // Back from a won dungeon (Continue or Retry) SplashScreen leaves the loading screen to
+        // this step.
+        if (DataManager.instance._DST != DungeonStateTemp.Normal)
+            PermanentCanvasController.instance.EndLoadingScreen();
     }
 
     public void InitLobby()
@@ -227,6 +231,15 @@ public class CanvasLobbyController : MonoBehaviour
         Campaign.SetActive(true);
         VSS.StartScroll();
         CheckStateCampaign();
+        // The chapters shown lead a tutorial on from its act step, as the act selection does.
+        if (OnboardingController.instance.OBState == OnBoardingState.CampaignTutorial)
+            OnboardingController.instance.PHC.CheckStateCampaignController();
+        if (OnboardingController.instance.OBState == OnBoardingState.TutorialPotion &&
+            OnboardingController.instance.PHC.TPS >= TutorialPotionState.TutorialStep3)
+            OnboardingController.instance.PHC.CheckPotionTutorialState();
+        if (OnboardingController.instance.OBState == OnBoardingState.OmamorisTutorial &&
+            OnboardingController.instance.PHC.OT >= OmamoriTutorial.TutorialStep3)
+            OnboardingController.instance.PHC.CheckOmamoriTutorialState();
     }
 
     public void CloseCampaign()

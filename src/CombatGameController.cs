@@ -1030,6 +1030,25 @@ public class CombatGameController : MonoBehaviour
     /// The id arrives as a double and is truncated to int for matching. An existing entry has its
     /// quantity raised by one, and a new id starts at 1.
     /// </summary>
+    /// <summary>
+    /// A potion slot of the HUD's Inventory: when an object may be used, its potion heals its value
+    /// in percent of life and is reported as used; the slot empties with its last unit.
+    /// </summary>
+    public void UsePotion(int slot)
+    {
+        EquipableObject potion = AppController.instance.GetInventoryActive()[slot];
+        if (potion == null || !CanUseObject())
+            return;
+        _player.GetComponent<Player>().Stats.Cure(potion.PW / 100f);
+        UpdateUI();
+        AddUsedPotion(potion.IDObject);
+        if (--potion.Quantity <= 0)
+        {
+            AppController.instance.GetInventoryActive()[slot] = null;
+            Inventory.transform.GetChild(slot).gameObject.SetActive(false);
+        }
+    }
+
     public void AddUsedPotion(double id)
     {
         bool found = false;

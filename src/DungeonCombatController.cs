@@ -1,9 +1,9 @@
 using UnityEngine;
 
 /// <summary>
-/// The fights of the dungeon: it spawns a room's enemy (or the boss) when the player enters it,
-/// holds the two scenarios LevelSceneManager places, and counts the mons and essence the run has
-/// won (enemies' shares, hits, chests).
+/// The fights of the dungeon: it spawns a room's enemy (or the boss), chest or barrel when the
+/// player enters it, holds the two scenarios LevelSceneManager places, and counts the mons and
+/// essence the run has won (enemies' shares, hits, chests).
 /// </summary>
 public class DungeonCombatController : MonoBehaviour
 {
@@ -46,6 +46,21 @@ public class DungeonCombatController : MonoBehaviour
             case RoomTypeEnum.ENEMY_ROOM:
                 DungeonController.instance.camera.DeactiveInput();
                 Spawn("Enemies/" + room.EnemyName);
+                break;
+            case RoomTypeEnum.ITEM_ROOM:
+                // The chest or barrel met: its type id goes to the run's report, and a barrel's
+                // decides what it drops.
+                CombatGameController.instance.LastIDChest = room.IdChest;
+                CombatGameController.instance.Idchest.Add(room.IdChest);
+                DungeonController.instance.camera.DeactiveInput();
+                if (room.EnemyName == "BarrelCoin")
+                {
+                    Spawn("Enemies/BarrelCoin");
+                }
+                else
+                {
+                    Instantiate(Resources.Load<GameObject>("Chests/" + room.EnemyName), _spawnEnemyPosition.position, _spawnEnemyPosition.rotation);
+                }
                 break;
             case RoomTypeEnum.BOSS_ROOM:
                 DungeonController.instance.camera.DeactiveInput();

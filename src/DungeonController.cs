@@ -4,7 +4,7 @@ using UnityEngine;
 
 /// <summary>
 /// The dungeon map: its rooms built from the floors the run plays (a start room, one room per
-/// enemy, the boss room last, in a row from left to right), the navigation between
+/// enemy, chest or barrel, the boss room last, in a row from left to right), the navigation between
 /// them (DungeonCamera), the minimap, the arrows to the next rooms and the attack cooldown bar.
 /// </summary>
 public class DungeonController : MonoBehaviour
@@ -82,7 +82,13 @@ public class DungeonController : MonoBehaviour
         {
             foreach (EnemyModel enemy in floor.enemies)
             {
-                if (!enemy.is_boss)
+                if (IsItem(enemy))
+                {
+                    // A chest or a barrel: an item room; its id is the chest type id the run reports.
+                    rooms.Add(NewRoom(rooms.Count, RoomTypeEnum.ITEM_ROOM, enemy.asset_name));
+                    rooms[rooms.Count - 1].IdChest = enemy.id;
+                }
+                else if (!enemy.is_boss)
                 {
                     rooms.Add(NewRoom(rooms.Count, RoomTypeEnum.ENEMY_ROOM, enemy.asset_name));
                 }
@@ -107,6 +113,14 @@ public class DungeonController : MonoBehaviour
 
         currentDungeon.roomList = rooms.ToArray();
         currentDungeon.currentRoomId = 0;
+    }
+
+    /// <summary>
+    /// The floor's chests (asset names Chest…) and coin barrels (BarrelCoin) hold no enemy to count.
+    /// </summary>
+    static bool IsItem(EnemyModel enemy)
+    {
+        return enemy.asset_name.StartsWith("Chest") || enemy.asset_name == "BarrelCoin";
     }
 
     DungeonRoom NewRoom(int id, RoomTypeEnum type, string enemy)
@@ -200,5 +214,7 @@ public class DungeonController : MonoBehaviour
         ShowMiniMap(true);
         ChangeNextSprites();
         camera.SetInput();
+        // A chest turned the swipes off while it opened.
+        CombatGameController.instance.UIDectector.EnableInputFunction(true);
     }
 }

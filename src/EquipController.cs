@@ -63,16 +63,10 @@ public class EquipController : MonoBehaviour
     }
 
     /// <summary>
-    /// The screen the avatar is dressed for ("Tavern", "Preview", "Magatama").
-    /// </summary>
-    public string Screen;
-
-    /// <summary>
     /// Starts dressing the avatar for a screen: no piece on, the hair showing.
     /// </summary>
     public void InitEquip(string screen)
     {
-        Screen = screen;
         ClearAllElements();
         Hair.SetActive(true);
     }

@@ -3,7 +3,7 @@ using Facebook.Unity;
 using UnityEngine;
 
 /// <summary>
-/// Kept across scenes: starts the Facebook SDK and logs the tutorial funnel's steps as app events
+/// Kept across scenes: logs the tutorial funnel's steps as Facebook app events
 /// (and through the analytics); each step also reaches the server, which keeps the player's last one.
 /// </summary>
 public class FacebookController : MonoBehaviour
@@ -19,10 +19,6 @@ public class FacebookController : MonoBehaviour
         }
         instance = this;
         DontDestroyOnLoad(gameObject);
-        if (!FB.IsInitialized)
-            FB.Init(FB.ActivateApp);
-        else
-            FB.ActivateApp();
     }
 
     public void LogAppEventTutorial(int order)

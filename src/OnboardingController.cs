@@ -120,15 +120,19 @@ public class OnboardingController : MonoBehaviour
     }
 
     /// <summary>
-    /// A slash and a block done in combat. Only the sensei's combat lessons wait for them, and those
-    /// lessons (scene content) are not here; nothing else waits.
+    /// A slash and a block done in combat. In the sensei's combat a lesson's hint (the combat's
+    /// tutorial taps, shown by the scene) waits for them: once done, the hint goes.
     /// </summary>
     public void CheckSwipe()
     {
+        if (OBState == OnBoardingState.StartGame)
+            CombatGameController.instance.ResetAllTabs();
     }
 
     public void CheckTap()
     {
+        if (OBState == OnBoardingState.StartGame)
+            CombatGameController.instance.ResetAllTabs();
     }
 
     /// <summary>

@@ -14,13 +14,6 @@ public class ServerController : MonoBehaviour
 {
     public static ServerController instance;
 
-    /// <summary>
-    /// The last chest replies; their pieces also become AppController's dropped elements, which
-    /// the chest scene reveals.
-    /// </summary>
-    public DropEquipmentFromChestModel dropEquipmentFromChestModel;
-    public ReclaimChapterChestModel reclaimChapterChestModel;
-
     void Awake()
     {
         if (instance == null)
@@ -163,7 +156,14 @@ public class ServerController : MonoBehaviour
 
     public void ReclaimCursed()
     {
-        Send<ReclaimCursedDungeonModel>("ReclaimCursed", Body(), r => DataManager.instance.reclaimCursedDungeonModel = r, "ReclaimCursedWS",
+        Send<ReclaimCursedDungeonModel>("ReclaimCursed", Body(), r =>
+        {
+            DataManager.instance.reclaimCursedDungeonModel = r;
+            // The session's chest first (the chest scene opens its three pieces), then the bags of
+            // the dungeon chests.
+            DroppedElements(r.equipment_looted_by_cursed_dungeon_chest);
+            DroppedElements(r.equipment_looted_by_dungeon_chest);
+        }, "ReclaimCursedWS",
             analytics: x => AnalyticsController.instance.SendReclaimCursedDungeon(AppController.instance._DInf._Floor, DataManager.instance._CursedInfo._PlayerLife > 0, x.reply));
     }
 
@@ -186,11 +186,7 @@ public class ServerController : MonoBehaviour
     {
         JsonData body = Body();
         body["chapter_id"] = chapterId;
-        Send<ReclaimChapterChestModel>("ReclaimChapter", body, r =>
-        {
-            reclaimChapterChestModel = r;
-            DroppedElements(r.equipment_looted);
-        }, "GetDropBuyChestWS", analytics: x => AnalyticsController.instance.SendReclaimChapterChestAnalytics(chapterId, x.reply));
+        Send<ReclaimChapterChestModel>("ReclaimChapter", body, r => DroppedElements(r.equipment_looted), "GetDropBuyChestWS", analytics: x => AnalyticsController.instance.SendReclaimChapterChestAnalytics(chapterId, x.reply));
     }
 
     public void GetChest()
@@ -205,11 +201,7 @@ public class ServerController : MonoBehaviour
         body["product_chest_id"] = idProductChest;
         body["quantity"] = quantity;
         body["is_free"] = isFree;
-        Send<DropEquipmentFromChestModel>("GetDropBuyChest", body, r =>
-        {
-            dropEquipmentFromChestModel = r;
-            DroppedElements(r.equipment_looted);
-        }, "GetDropBuyChestWS",
+        Send<DropEquipmentFromChestModel>("GetDropBuyChest", body, r => DroppedElements(r.equipment_looted), "GetDropBuyChestWS",
             analytics: x => AnalyticsController.instance.SendDropEquipmentFromChestAnalytics(idProductChest, quantity, isFree ? 1 : 0, x.reply));
     }
 

@@ -8,11 +8,9 @@ public class TutorialEquipWeaponController : MonoBehaviour
     public GameObject HandStep1;
     public GameObject HandStep2;
     public GameObject HandStep3;
-    public TutorialEquipWeaponState State;
 
     public void SetState(TutorialEquipWeaponState state)
     {
-        State = state;
         HandStep1.SetActive(state == TutorialEquipWeaponState.STEP1);
         HandStep2.SetActive(state == TutorialEquipWeaponState.STEP2);
         HandStep3.SetActive(state == TutorialEquipWeaponState.STEP3);

@@ -273,8 +273,8 @@ namespace GameServer
         /// <summary>
         /// The player's tutorial step (the funnel order the login maps to a tutorial state). The
         /// tutorials' own requests move it on: the katana of the navigation tutorial leads to the
-        /// equipment tutorial (9), its equip to the campaign tutorial (10), the fuse tutorial's
-        /// purchase to its armory step (26).
+        /// equipment tutorial (9), its equip to the campaign tutorial (10), whose dungeon won leads
+        /// to the magatama chest tutorial (12), the fuse tutorial's purchase to its armory step (26).
         /// </summary>
         JsonNode Tutorial(int order)
         {
@@ -368,6 +368,9 @@ namespace GameServer
             if (tickets > 0) loot.Tickets.Add(new JsonObject { ["quantity"] = tickets });
             player["dungeon_finished_count"] = Int(player, "dungeon_finished_count") + 1;
             Progress(2, Int(r, "enemies_killed"));
+            // The campaign tutorial (10, 11) ends with its dungeon won: on to the magatama chest tutorial.
+            int order = Int(player["last_tutorial_funnel"], "order");
+            if (Won(status) && (order == 10 || order == 11)) Tutorial(12);
             return new JsonObject { ["new_items_loot"] = loot.ToJson(this) };
         }
 
@@ -493,10 +496,12 @@ namespace GameServer
             Add("mons", cursedMons);
             Add("essence", cursedEssence);
             var looted = cursedChestRarities.Select(x => AddEquipment(RandomBase(), Math.Max(1, x))).ToList();
+            // The session's own chest: three pieces of the data's rarity, as the chest scene opens them.
+            var chest = Enumerable.Range(0, 3).Select(i => AddEquipment(RandomBase(), Int(state["cursed"], "chest_equipment_rarity_id"))).ToList();
             var reply = new JsonObject
             {
                 ["cursed_dungeon_session_mon"] = cursedMons, ["cursed_dungeon_session_essence"] = cursedEssence,
-                ["equipment_looted_by_dungeon_chest"] = Clones(looted), ["equipment_looted_by_cursed_dungeon_chest"] = new JsonArray(),
+                ["equipment_looted_by_dungeon_chest"] = Clones(looted), ["equipment_looted_by_cursed_dungeon_chest"] = Clones(chest),
             };
             cursedMons = cursedEssence = 0;
             cursedChestRarities.Clear();

@@ -23,7 +23,7 @@ public class ChestStoreTests : IDisposable
 
     /// <summary>
     /// The start's scenes up to the lobby, the market's chest tab, and the buy button of the
-    /// second offer (the golden chest: 50 magatamas, 450 for ten).
+    /// second offer (the golden chest: 50 magatamas, 250 for ten).
     /// </summary>
     static ButtonDemoStore OpenGoldenChest()
     {

@@ -150,15 +150,13 @@ public class DungeonCombatTests
     public void A_block_holds_a_weaker_hit_lets_a_stronger_one_through_and_a_block_at_the_hit_counters()
     {
         Enemy enemy = Fight("Ningyo");
-        Animator animator = ThePlayer.GetComponent<Animator>();
         CharacterStats player = ThePlayer.Stats;
 
-        // A tap blocks; the block clip runs; half a second later the enemy's hit (strength 10
-        // against defence 20) is held.
+        // A tap blocks and the block state holds it; half a second later the enemy's hit
+        // (strength 10 against defence 20) is held.
         Input.AddTouch(new Touch { phase = TouchPhase.Began, position = new Vector2(300, 300) });
         Input.AddTouch(new Touch { phase = TouchPhase.Ended, position = new Vector2(300, 300) }, 1);
         Engine.Frames(2);
-        animator.Play("InitBlocking");
         Assert.True(player._isBlocking);
         Engine.Frames(15);
         enemy.ApplyDmg();
@@ -170,7 +168,6 @@ public class DungeonCombatTests
         enemy.Stats._STRB = 30;
         ThePlayer.EndHitAnim();
         ThePlayer.StartBlock();
-        animator.Play("InitBlocking");
         Engine.Frames(15);
         enemy.ApplyDmg();
         Assert.Equal(200 - 15, player.getCurrentHP());

@@ -134,6 +134,51 @@ public class DungeonRewardTests : IDisposable
     }
 
     [Fact]
+    public void The_floors_barrel_and_chest_are_met_as_rooms_and_a_potion_from_the_slots_heals_and_is_reported()
+    {
+        StartToLobby();
+        PermanentCanvasController.instance._EDS.OpenPopUp(0);
+        PermanentCanvasController.instance._EDS.EquippedPotion(1);
+        UnityEngine.Object.FindObjectOfType<SplashScreen>().LoadDungeon(1);
+        Assert.True(Engine.RunUntil(() => InScene("Dungeon") && CombatGameController.instance != null, 300));
+        Engine.Frames(10);
+
+        // Past the first enemy, the barrel of coins (type id 2) falls; one slash gives the chest's mons.
+        DungeonController map = DungeonController.instance;
+        map.currentDungeon.roomList[1].Clean = true;
+        map.currentDungeon.currentRoomId = 1;
+        Swipe(new Vector2(100, 500), new Vector2(600, 500));
+        Assert.True(Engine.RunUntil(() => UnityEngine.Object.FindObjectOfType<BarrelCoin>() != null, 120));
+        Player player = CombatGameController.instance._player.GetComponent<Player>();
+        Swipe(new Vector2(100, 500), new Vector2(600, 520));
+        player.ApplyDmg();
+        player.EndAttack();
+        Assert.True(Engine.RunUntil(() => DungeonCombatController.instance._ChestMons == 20 && !CombatGameController.instance.getIsinBattle(), 300));
+
+        // The chest (type id 4) opens on a tap and drops a bag of a rolled rarity; swipes then
+        // lead on to the next enemy.
+        Engine.Frames(40);
+        Swipe(new Vector2(100, 500), new Vector2(600, 500));
+        Assert.True(Engine.RunUntil(() => UnityEngine.Object.FindObjectOfType<Chest>() != null, 120));
+        UnityEngine.Object.FindObjectOfType<Chest>().gameObject.SendMessage("OnMouseDown");
+        Assert.True(Engine.RunUntil(() => !CombatGameController.instance.getIsinBattle() && map.currentDungeon.roomList[3].Clean, 300));
+        Assert.Single(DungeonCombatController.instance._CC._DropedEquipmentChest.DropedEquipment);
+        Assert.Equal(new[] { 2, 4 }, CombatGameController.instance.Idchest);
+        Engine.Frames(40);
+        Swipe(new Vector2(100, 500), new Vector2(600, 500));
+        Assert.True(Engine.RunUntil(() => UnityEngine.Object.FindObjectOfType<Ayakashi>() != null, 120));
+
+        // Hurt, the player drinks the slot's potion: 20% of life back, reported as used.
+        CharacterStats stats = player.Stats;
+        stats._CRRHP = stats.getVTGameplay() / 2;
+        Program.Tap("PotionSlot0");
+        Assert.Equal(stats.getVTGameplay() * 0.7f, stats.getCurrentHP(), 3);
+        UsableItemUsedPostModel used = Assert.Single(CombatGameController.instance.FinishDungeon.usable_item_used_list);
+        Assert.Equal(1, used.id_usable_item);
+        Assert.Equal(1, used.quantity);
+    }
+
+    [Fact]
     public void A_cursed_death_resurrects_only_with_the_magatamas_its_price_asks_or_ends_in_defeat()
     {
         // 5 magatamas, while a resurrection costs at least 10.

@@ -99,6 +99,70 @@ public class OnboardingTests : IDisposable
     }
 
     [Fact]
+    public void A_player_at_the_campaign_tutorial_is_led_into_its_dungeon_and_winning_it_ends_the_tutorial_on_the_server()
+    {
+        StartAtTutorial(10);
+        Assert.Equal(OnBoardingState.CampaignTutorial, Onboarding.OBState);
+        Engine.Frames(60);
+
+        // The act selection, the act's chapters, the dungeon's marker and its play button, each
+        // behind its PressHere.
+        ReadDialogue("Conversation1_Campaign");
+        Assert.True(Overlay("PressHere_Campaign_1").activeSelf);
+        Assert.False(CanvasLobbyController.instance.CampaignButton.activeSelf);
+        Tap(Overlay("PressHere_Campaign_1"));
+        ReadDialogue("Conversation2_Campaign");
+        Tap(Overlay("PressHere_Campaign_2"));
+        Assert.True(CanvasLobbyController.instance.Campaign.activeSelf);
+        ReadDialogue("Conversation3_Campaign");
+        Tap(Overlay("PressHere_Campaign_3"));
+        ReadDialogue("Conversation4_Campaign");
+        Tap(Overlay("PressHere_Campaign_4"));
+        Assert.True(Engine.RunUntil(() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "Dungeon" && CombatGameController.instance != null, 300));
+        Assert.Equal(10, (int)server.Player["last_tutorial_funnel"]["order"]);
+
+        // The run won (as the boss's death sets it), the server moves on to the chest tutorial.
+        CombatGameController.instance.SetStateDungeon((int)DungeonState.Winner);
+        Assert.True(Engine.RunUntil(() => (int)server.Player["last_tutorial_funnel"]["order"] == 12, 600));
+    }
+
+    static void Touch(Vector2 from, Vector2 to)
+    {
+        Input.AddTouch(new Touch { phase = TouchPhase.Began, position = from });
+        Input.AddTouch(new Touch { phase = TouchPhase.Ended, position = to }, 1);
+        Engine.Frames(2);
+    }
+
+    [Fact]
+    public void In_the_sensei_combat_a_slash_and_a_block_take_their_lessons_hint_away()
+    {
+        StartAtTutorial(29);
+        UnityEngine.Object.FindObjectOfType<SplashScreen>().LoadDungeon(1);
+        Assert.True(Engine.RunUntil(() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "Dungeon" && CombatGameController.instance != null, 300));
+        Engine.Frames(10);
+        Touch(new Vector2(100, 500), new Vector2(600, 500));
+        Assert.True(Engine.RunUntil(() => CombatGameController.instance.getIsinBattle(), 300));
+        Engine.Frames(30);
+        Onboarding.OBState = OnBoardingState.StartGame;
+        GameObject[] hints = CombatGameController.instance.TapsTutorial;
+
+        // The hints stay until the move they ask for is made.
+        CombatGameController.instance.ActivateTapTutorial(0);
+        Engine.Frames(10);
+        Assert.True(hints[0].activeSelf);
+        Touch(new Vector2(100, 500), new Vector2(600, 520));
+        Assert.False(hints[0].activeSelf);
+
+        Player player = CombatGameController.instance._player.GetComponent<Player>();
+        player.ApplyDmg();
+        player.EndAttack();
+        Engine.Frames(120);
+        CombatGameController.instance.ActivateTapTutorial(1);
+        Touch(new Vector2(300, 300), new Vector2(300, 300));
+        Assert.False(hints[1].activeSelf);
+    }
+
+    [Fact]
     public void A_tutorials_funnel_step_reaches_Facebook_the_analytics_and_the_server()
     {
         // After the potion tutorial (order 18), the next level-up logs the improve tutorial's step.

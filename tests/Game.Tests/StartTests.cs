@@ -71,7 +71,7 @@ public class StartTests : IDisposable
     }
 
     [Fact]
-    public void A_return_to_the_lobby_skips_the_login_and_closes_the_loading_screen_only_after_a_lost_dungeon()
+    public void A_return_to_the_lobby_skips_the_login_and_closes_the_loading_screen_after_a_lost_or_won_dungeon()
     {
         StartToLobby();
         int popups = PopUpController.instance.PopUpList.Count;
@@ -86,10 +86,10 @@ public class StartTests : IDisposable
         Assert.Equal(popups, PopUpController.instance.PopUpList.Count);
         Assert.False(PermanentCanvasController.instance.LoadingScreen.activeSelf);
 
-        // A won one (Continue): the loading screen stays for another step to close.
+        // A won one (Continue): the splash leaves the loading screen to the lobby's start.
         DataManager.instance._DST = DungeonStateTemp.Continue;
         ReturnToLobby();
-        Assert.True(PermanentCanvasController.instance.LoadingScreen.activeSelf);
+        Assert.False(PermanentCanvasController.instance.LoadingScreen.activeSelf);
     }
 
     [Fact]

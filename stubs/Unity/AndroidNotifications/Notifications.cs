@@ -71,12 +71,13 @@ namespace Assets.SimpleAndroidNotifications
         public static int SendCustom(NotificationParams notificationParams)
         {
             Scheduled[notificationParams.Id] = notificationParams;
+            UnityEngine.Debug.Log("notification scheduled " + notificationParams.Id + " in " + notificationParams.Delay + ": " + notificationParams.Title + " / " + notificationParams.Message);
             return notificationParams.Id;
         }
 
         public static void Cancel(int id)
         {
-            if (Scheduled.Remove(id)) Cancelled.Add(id);
+            if (Scheduled.Remove(id)) { Cancelled.Add(id); UnityEngine.Debug.Log("notification cancelled " + id); }
         }
 
         public static void CancelAll()

@@ -13,7 +13,7 @@ namespace DG.Tweening
 {
     public delegate void TweenCallback();
 
-    public enum LoopType { Restart, Yoyo, Incremental }
+    public enum LoopType { Restart, Yoyo }
 
     public abstract class Tween
     {
@@ -24,8 +24,6 @@ namespace DG.Tweening
         internal float elapsed;
         internal bool started, playing = true, killed;
         internal TweenCallback onComplete;
-
-        public bool active => !killed;
 
         /// <summary>Called once, at the first update: the start value is read then, as DOTween does.</summary>
         internal abstract void Startup();
@@ -55,22 +53,7 @@ namespace DG.Tweening
             if (loopType == LoopType.Yoyo && loop % 2 == 1) p = 1f - p;
             Apply(p, loop);
         }
-
-        public void Kill(bool complete = false)
-        {
-            if (killed) return;
-            if (complete)
-            {
-                if (!started) { started = true; Startup(); }
-                if (loops >= 0) Apply(loopType == LoopType.Yoyo && loops % 2 == 0 ? 0f : 1f, Math.Max(loops - 1, 0));
-                killed = true;
-                TweenRunner.Call(onComplete);
-            }
-            killed = true;
-        }
         public void Pause() => playing = false;
-        public void Play() => playing = true;
-        public bool IsPlaying() => playing && !killed;
 
         /// <summary>DOTween's default ease, Ease.OutQuad.</summary>
         internal static float Ease(float p) => -p * (p - 2f);
@@ -114,7 +97,6 @@ namespace DG.Tweening
     public static class TweenSettingsExtensions
     {
         public static T OnComplete<T>(this T t, TweenCallback action) where T : Tween { t.onComplete = action; return t; }
-        public static T SetLoops<T>(this T t, int loops) where T : Tween { t.loops = loops == 0 ? 1 : loops; return t; }
         public static T SetLoops<T>(this T t, int loops, LoopType loopType) where T : Tween { t.loops = loops == 0 ? 1 : loops; t.loopType = loopType; return t; }
     }
 

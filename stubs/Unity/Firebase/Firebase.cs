@@ -7,7 +7,7 @@ using UnityEngine.StandIn;
 
 namespace Firebase
 {
-    public enum DependencyStatus { Available, UnavailableOther }
+    public enum DependencyStatus { Available }
 
     public sealed class FirebaseApp
     {

@@ -6,7 +6,7 @@ using UnityEngine.StandIn;
 
 namespace GameAnalyticsSDK
 {
-    public enum GAResourceFlowType { Undefined = 0, Source = 1, Sink = 2 }
+    public enum GAResourceFlowType { Source = 1, Sink = 2 }
     public enum GAProgressionStatus { Undefined = 0, Start = 1, Complete = 2, Fail = 3 }
     public enum GAErrorSeverity { Undefined = 0, Debug = 1, Info = 2, Warning = 3, Error = 4, Critical = 5 }
 

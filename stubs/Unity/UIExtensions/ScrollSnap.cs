@@ -48,8 +48,6 @@ namespace UnityEngine.UI.Extensions
         public void StartScroll(bool flag) => GoTo(0);
 
         public void NextScreen() => GoTo(_currentPage + 1);
-        /// <summary>The page before, as a swipe back does.</summary>
-        public void PreviousScreen() => GoTo(_currentPage - 1);
 
         /// <summary>Slides the content by that many units along the scroll, without changing page.</summary>
         public void MoveElement(float distance)

@@ -585,7 +585,6 @@ namespace UnityEngine.StandIn
         {
             foreach (var r in roots.ToList()) if (!r.keptOnLoad) DestroyNow(r);
             SceneManagement.SceneManager.activeName = name;
-            Time.LevelLoaded();
             Build(() => SceneBuilder?.Invoke(name));
             SceneManagement.SceneManager.RaiseLoaded(name);
         }
@@ -626,7 +625,6 @@ namespace UnityEngine
                 case WaitForSeconds _: return !endOfFrame && Time.time + 1e-5f >= until;
                 case WaitForSecondsRealtime _: return !endOfFrame && Time.unscaledTime + 1e-5f >= until;
                 case Coroutine c: return !endOfFrame && c.done;
-                case CustomYieldInstruction cy: return !endOfFrame && !cy.keepWaiting;
                 case AsyncOperation op: return !endOfFrame && op.isDone;
                 default: return !endOfFrame;
             }

@@ -17,8 +17,6 @@ namespace UnityEngine
         internal bool destroyed;
 
         public virtual string name { get => objectName; set => objectName = value; }
-        public HideFlags hideFlags { get; set; }
-        public int GetInstanceID() => id;
         public override string ToString() => $"{name} ({GetType().Name})";
         public override int GetHashCode() => id;
         public override bool Equals(object other) => other is Object o ? this == o : other == null && destroyed;
@@ -32,11 +30,9 @@ namespace UnityEngine
             return false;
         }
         public static bool operator !=(Object a, Object b) => !(a == b);
-        public static implicit operator bool(Object o) => Alive(o);
 
         public static void Destroy(Object obj) => Destroy(obj, 0f);
         public static void Destroy(Object obj, float t) { if (Alive(obj)) Engine.ScheduleDestroy(obj, t); }
-        public static void DestroyImmediate(Object obj) { if (Alive(obj)) Engine.DestroyNow(obj); }
         public static void DontDestroyOnLoad(Object target)
         {
             var go = target as GameObject ?? (target as Component)?.gameObject;
@@ -44,22 +40,13 @@ namespace UnityEngine
         }
 
         public static T Instantiate<T>(T original) where T : Object => (T)Engine.Clone(original, null, null, null);
-        public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Engine.Clone(original, parent, null, null);
-        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object => (T)Engine.Clone(original, parent, null, null);
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => (T)Engine.Clone(original, null, position, rotation);
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object => (T)Engine.Clone(original, parent, position, rotation);
         public static Object Instantiate(Object original) => Engine.Clone(original, null, null, null);
-        public static Object Instantiate(Object original, Transform parent) => Engine.Clone(original, parent, null, null);
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) => Engine.Clone(original, null, position, rotation);
 
         public static T FindObjectOfType<T>() where T : Object => (T)FindObjectOfType(typeof(T));
         public static Object FindObjectOfType(Type type) => Engine.FindObjects(type).FirstOrDefault();
         public static T[] FindObjectsOfType<T>() where T : Object => Engine.FindObjects(typeof(T)).Cast<T>().ToArray();
     }
-
-    public enum HideFlags { None = 0 }
-    public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
-    public enum Space { World, Self }
 
     public sealed class GameObject : Object
     {
@@ -88,8 +75,6 @@ namespace UnityEngine
         public int layer { get; set; }
         public bool activeSelf => active;
         public bool activeInHierarchy => !destroyed && !isAsset && active && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
-        public SceneManagement.Scene scene => SceneManagement.SceneManager.GetActiveScene();
-        public bool CompareTag(string t) => tag == t;
 
         public void SetActive(bool value)
         {
@@ -130,14 +115,7 @@ namespace UnityEngine
             if (c == null && Engine.CanAdd(type) && !destroyed) c = AddComponentInternal(type, !isAsset);
             return c;
         }
-        public Component GetComponent(string type) => components.FirstOrDefault(c => c.GetType().Name == type);
         public T[] GetComponents<T>() => components.Where(c => c is T && !c.destroyed).Cast<T>().ToArray();
-        public T GetComponentInChildren<T>() => GetComponentInChildren<T>(false);
-        public T GetComponentInChildren<T>(bool includeInactive)
-        {
-            var found = GetComponentsInChildren<T>(includeInactive);
-            return found.Length > 0 ? found[0] : GetComponent<T>();
-        }
         public T[] GetComponentsInChildren<T>() => GetComponentsInChildren<T>(false);
         public T[] GetComponentsInChildren<T>(bool includeInactive)
         {
@@ -151,27 +129,10 @@ namespace UnityEngine
             list.AddRange(go.components.Where(c => c is T && !c.destroyed).Cast<T>());
             foreach (var child in go.transform.children.ToArray()) Collect(child.gameObject, includeInactive, list);
         }
-        public T GetComponentInParent<T>()
-        {
-            for (var t = transform; t != null; t = t.parent)
-            {
-                var c = t.gameObject.components.OfType<T>().FirstOrDefault();
-                if (c != null) return c;
-            }
-            return GetComponent<T>();
-        }
-        public bool TryGetComponent<T>(out T component) { component = (T)(object)Existing(typeof(T)); return component != null; }
 
         public void SendMessage(string methodName) => Engine.SendMessage(this, methodName, null, false);
-        public void SendMessage(string methodName, object value) => Engine.SendMessage(this, methodName, value, true);
-        public void SendMessage(string methodName, object value, SendMessageOptions options) => Engine.SendMessage(this, methodName, value, true);
-        public void BroadcastMessage(string methodName)
-        {
-            foreach (var t in GetComponentsInChildren<Transform>(true)) Engine.SendMessage(t.gameObject, methodName, null, false);
-        }
 
         public static GameObject Find(string name) => Engine.FindByPath(name);
-        public static GameObject FindWithTag(string tag) => FindGameObjectWithTag(tag);
         public static GameObject FindGameObjectWithTag(string tag) => Engine.AllObjects().FirstOrDefault(g => g.tag == tag && g.activeInHierarchy);
         public static GameObject[] FindGameObjectsWithTag(string tag) => Engine.AllObjects().Where(g => g.tag == tag && g.activeInHierarchy).ToArray();
     }
@@ -184,20 +145,8 @@ namespace UnityEngine
         public Transform transform => owner.transform;
         public override string name { get => owner?.name; set { if (owner != null) owner.name = value; } }
         public string tag { get => owner.tag; set => owner.tag = value; }
-        public bool CompareTag(string t) => owner.tag == t;
         public T GetComponent<T>() => owner.GetComponent<T>();
-        public Component GetComponent(Type type) => owner.GetComponent(type);
-        public Component GetComponent(string type) => owner.GetComponent(type);
-        public T[] GetComponents<T>() => owner.GetComponents<T>();
-        public T GetComponentInChildren<T>() => owner.GetComponentInChildren<T>();
-        public T GetComponentInChildren<T>(bool includeInactive) => owner.GetComponentInChildren<T>(includeInactive);
-        public T[] GetComponentsInChildren<T>() => owner.GetComponentsInChildren<T>();
         public T[] GetComponentsInChildren<T>(bool includeInactive) => owner.GetComponentsInChildren<T>(includeInactive);
-        public T GetComponentInParent<T>() => owner.GetComponentInParent<T>();
-        public bool TryGetComponent<T>(out T component) => owner.TryGetComponent(out component);
-        public void SendMessage(string methodName) => owner.SendMessage(methodName);
-        public void SendMessage(string methodName, object value) => owner.SendMessage(methodName, value);
-        public void BroadcastMessage(string methodName) => owner.BroadcastMessage(methodName);
     }
 
     public class Behaviour : Component
@@ -219,13 +168,7 @@ namespace UnityEngine
 
     public class MonoBehaviour : Behaviour
     {
-        public bool useGUILayout { get; set; } = true;
         public Coroutine StartCoroutine(IEnumerator routine) => Engine.StartCoroutine(this, routine);
-        public Coroutine StartCoroutine(string methodName)
-        {
-            var m = GetType().GetMethod(methodName, Engine.AnyInstance);
-            return StartCoroutine((IEnumerator)m.Invoke(this, null));
-        }
         public Coroutine StartCoroutine(string methodName, object value)
         {
             var m = GetType().GetMethod(methodName, Engine.AnyInstance);
@@ -233,15 +176,9 @@ namespace UnityEngine
         }
         public void StopCoroutine(Coroutine routine) => Engine.StopCoroutine(this, routine);
         public void StopCoroutine(IEnumerator routine) => Engine.StopCoroutine(this, routine);
-        public void StopCoroutine(string methodName) => Engine.StopCoroutine(this, methodName);
-        public void StopAllCoroutines() => Engine.StopAllCoroutines(this);
         public void Invoke(string methodName, float time) => Engine.AddInvoke(this, methodName, time, -1f);
         public void InvokeRepeating(string methodName, float time, float repeatRate) => Engine.AddInvoke(this, methodName, time, repeatRate);
-        public void CancelInvoke() => Engine.CancelInvoke(this, null);
-        public void CancelInvoke(string methodName) => Engine.CancelInvoke(this, methodName);
-        public bool IsInvoking() => Engine.IsInvoking(this, null);
         public bool IsInvoking(string methodName) => Engine.IsInvoking(this, methodName);
-        public static void print(object message) => Debug.Log(message);
     }
 
     public class Transform : Component, IEnumerable
@@ -275,11 +212,7 @@ namespace UnityEngine
             set => localRotation = parentTransform == null ? value : Quaternion.Inverse(parentTransform.rotation) * value;
         }
         public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
-        public Vector3 localEulerAngles { get => localRotation.eulerAngles; set => localRotation = Quaternion.Euler(value); }
-        public Vector3 lossyScale => localScale;
         public Vector3 forward { get => rotation * Vector3.forward; set => rotation = Quaternion.LookRotation(value); }
-        public Vector3 up => rotation * Vector3.up;
-        public Vector3 right => rotation * Vector3.right;
 
         public void SetParent(Transform newParent) => SetParent(newParent, true);
         public void SetParent(Transform newParent, bool worldPositionStays)
@@ -333,63 +266,22 @@ namespace UnityEngine
             }
             return t;
         }
-        public Transform FindChild(string path) => Find(path);
-        public int GetSiblingIndex() => parentTransform == null ? 0 : parentTransform.children.IndexOf(this);
-        public void SetSiblingIndex(int index)
-        {
-            if (parentTransform == null) return;
-            var list = parentTransform.children;
-            list.Remove(this);
-            list.Insert(Math.Max(0, Math.Min(index, list.Count)), this);
-        }
-        public void SetAsFirstSibling() => SetSiblingIndex(0);
-        public void SetAsLastSibling() => SetSiblingIndex(int.MaxValue);
-        public void DetachChildren() { foreach (var c in children.ToArray()) c.SetParent(null); }
-        public bool IsChildOf(Transform p) { for (var t = this; t != null; t = t.parentTransform) if (t == p) return true; return false; }
         public IEnumerator GetEnumerator() => children.ToList().GetEnumerator();
-
-        public void Translate(Vector3 translation) => localPosition += translation;
-        public void Translate(Vector3 translation, Space relativeTo) => localPosition += translation;
-        public void Translate(float x, float y, float z) => localPosition += new Vector3(x, y, z);
         public void Rotate(Vector3 eulers) => localRotation = localRotation * Quaternion.Euler(eulers);
-        public void Rotate(Vector3 eulers, Space relativeTo) => Rotate(eulers);
-        public void Rotate(float x, float y, float z) => Rotate(new Vector3(x, y, z));
-        public void Rotate(Vector3 axis, float angle) => localRotation = localRotation * Quaternion.AngleAxis(angle, axis);
         public void RotateAround(Vector3 point, Vector3 axis, float angle)
         {
             var q = Quaternion.AngleAxis(angle, axis);
             position = point + q * (position - point);
             rotation = q * rotation;
         }
-        public void LookAt(Transform target) => LookAt(target.position);
-        public void LookAt(Vector3 worldPosition)
-        {
-            var dir = worldPosition - position;
-            if (dir.sqrMagnitude > 0f) rotation = Quaternion.LookRotation(dir);
-        }
-        public Vector3 TransformPoint(Vector3 p) => position + p;
-        public Vector3 InverseTransformPoint(Vector3 p) => p - position;
-        public Vector3 TransformDirection(Vector3 d) => rotation * d;
     }
 
     public class RectTransform : Transform
     {
         public Vector2 anchoredPosition { get => localPosition; set => localPosition = new Vector3(value.x, value.y, localPosition.z); }
-        public Vector3 anchoredPosition3D { get => localPosition; set => localPosition = value; }
         public Vector2 sizeDelta { get; set; } = new Vector2(100, 100);
         public Vector2 anchorMin { get; set; } = new Vector2(0.5f, 0.5f);
         public Vector2 anchorMax { get; set; } = new Vector2(0.5f, 0.5f);
         public Vector2 pivot { get; set; } = new Vector2(0.5f, 0.5f);
-        public Vector2 offsetMin { get; set; }
-        public Vector2 offsetMax { get; set; }
-        public Rect rect => new Rect(-sizeDelta.x * pivot.x, -sizeDelta.y * pivot.y, sizeDelta.x, sizeDelta.y);
-        public void SetSizeWithCurrentAnchors(Axis axis, float size) => sizeDelta = axis == Axis.Horizontal ? new Vector2(size, sizeDelta.y) : new Vector2(sizeDelta.x, size);
-        public void GetWorldCorners(Vector3[] corners)
-        {
-            var p = position; var r = rect;
-            corners[0] = p + new Vector3(r.xMin, r.yMin); corners[1] = p + new Vector3(r.xMin, r.yMax);
-            corners[2] = p + new Vector3(r.xMax, r.yMax); corners[3] = p + new Vector3(r.xMax, r.yMin);
-        }
-        public enum Axis { Horizontal, Vertical }
     }
 }

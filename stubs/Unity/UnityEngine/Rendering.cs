@@ -6,9 +6,8 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public class Sprite : Object { public Texture2D texture { get; set; } public Rect rect { get; set; } }
-    public class Texture : Object { public int width { get; set; } public int height { get; set; } }
-    public class Texture2D : Texture { }
+    public class Sprite : Object { }
+    public class Texture : Object { }
     public class Mesh : Object { }
     public class Font : Object { public Material material { get; set; } }
     public class Shader : Object
@@ -18,41 +17,26 @@ namespace UnityEngine
     public class Material : Object
     {
         public Material() { }
-        public Material(Shader shader) { this.shader = shader; }
-        public Material(Material source) { shader = source?.shader; color = source?.color ?? Color.white; name = source?.name; }
         public Shader shader { get; set; }
-        public Color color { get; set; } = Color.white;
-        public Texture mainTexture { get; set; }
         readonly Dictionary<string, object> values = new Dictionary<string, object>();
-        public void SetColor(string n, Color c) => values[n] = c;
-        public Color GetColor(string n) => values.TryGetValue(n, out var v) ? (Color)v : Color.white;
         public void SetFloat(string n, float f) => values[n] = f;
-        public float GetFloat(string n) => values.TryGetValue(n, out var v) ? (float)v : 0f;
         public void SetTexture(string n, Texture t) => values[n] = t;
-        public void EnableKeyword(string k) { }
-        public void DisableKeyword(string k) { }
     }
 
     public class Renderer : Component
     {
         Material[] mats;
         public bool enabled { get; set; } = true;
-        public Material[] sharedMaterials { get => materials; set => materials = value; }
         public Material[] materials { get => mats ??= new[] { new Material { name = name } }; set => mats = value; }
         public Material material { get => materials.Length > 0 ? materials[0] : null; set => materials = new[] { value }; }
         public Material sharedMaterial { get => material; set => material = value; }
-        public int sortingOrder { get; set; }
-        public string sortingLayerName { get; set; }
     }
     public class MeshRenderer : Renderer { }
     public class SkinnedMeshRenderer : Renderer { public Mesh sharedMesh { get; set; } }
-    public class SpriteRenderer : Renderer { public Sprite sprite { get; set; } public Color color { get; set; } = Color.white; public bool flipX { get; set; } }
-    public class TrailRenderer : Renderer { public void Clear() { } public float time { get; set; } public bool emitting { get; set; } = true; }
-    public class LineRenderer : Renderer { public int positionCount { get; set; } public void SetPosition(int i, Vector3 p) { } }
-    public class MeshFilter : Component { public Mesh sharedMesh { get; set; } public Mesh mesh { get; set; } }
+    public class TrailRenderer : Renderer { public void Clear() { } }
+    public class MeshFilter : Component { public Mesh sharedMesh { get; set; } }
 
-    public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
-    public enum FontStyle { Normal, Bold, Italic, BoldAndItalic }
+    public enum TextAnchor { UpperLeft, MiddleCenter }
     public class TextMesh : Component
     {
         public string text { get; set; } = "";
@@ -60,45 +44,31 @@ namespace UnityEngine
         public Font font { get; set; }
         public int fontSize { get; set; }
         public TextAnchor anchor { get; set; }
-        public TextAlignment alignment { get; set; }
-        public float characterSize { get; set; } = 1;
     }
-    public enum TextAlignment { Left, Center, Right }
 
     public class Camera : Behaviour
     {
         public static Camera main => (Camera)Object.FindObjectOfType(typeof(Camera)) ?? new GameObject("Main Camera") { tag = "MainCamera" }.AddComponent<Camera>();
         public float fieldOfView { get; set; } = 60f;
-        public float orthographicSize { get; set; } = 5f;
-        public bool orthographic { get; set; }
         public float aspect => (float)Screen.width / Screen.height;
-        public Color backgroundColor { get; set; }
         public Vector3 WorldToScreenPoint(Vector3 p) => new Vector3(p.x + Screen.width / 2f, p.y + Screen.height / 2f, p.z);
-        public Vector3 ScreenToWorldPoint(Vector3 p) => new Vector3(p.x - Screen.width / 2f, p.y - Screen.height / 2f, p.z);
         public Ray ScreenPointToRay(Vector3 p) => new Ray(transform.position + new Vector3(p.x - Screen.width / 2f, p.y - Screen.height / 2f) / 100f, transform.forward);
     }
-    public class Light : Behaviour { public float intensity { get; set; } = 1f; public Color color { get; set; } = Color.white; }
 
     public class ParticleSystem : Component
     {
         public bool isPlaying { get; private set; }
         public bool isPaused { get; private set; }
-        public bool isStopped => !isPlaying && !isPaused;
         public void Play() => Play(true);
         public void Play(bool withChildren) { isPlaying = true; isPaused = false; }
         public void Stop() => Stop(true);
         public void Stop(bool withChildren) { isPlaying = false; isPaused = false; }
         public void Pause() { isPlaying = false; isPaused = true; }
-        public void Clear() { }
-        public void Emit(int count) { }
         readonly MainModule module = new MainModule();
         public MainModule main => module;
         public class MainModule
         {
             public MinMaxGradient startColor { get; set; } = new MinMaxGradient(Color.white);
-            public float duration { get; set; } = 1f;
-            public bool loop { get; set; }
-            public float simulationSpeed { get; set; } = 1f;
         }
         public struct MinMaxGradient
         {
@@ -107,17 +77,12 @@ namespace UnityEngine
             public static implicit operator MinMaxGradient(Color c) => new MinMaxGradient(c);
         }
     }
-
-    public class RuntimeAnimatorController : Object { }
     public class AnimatorControllerParameter { public string name { get; set; } public AnimatorControllerParameterType type { get; set; } }
     public enum AnimatorControllerParameterType { Float = 1, Int = 3, Bool = 4, Trigger = 9 }
     public struct AnimatorStateInfo
     {
-        internal string state; internal float time;
+        internal string state;
         public bool IsName(string name) => state == name || state != null && state.EndsWith("." + name);
-        public float normalizedTime => time;
-        public float length => 1f;
-        public float speed => 1f;
     }
 
     /// <summary>Keeps its parameters and the state last played; the clips and their events are art not here.
@@ -133,37 +98,26 @@ namespace UnityEngine
         public float speed { get; set; } = 1f;
         public bool applyRootMotion { get; set; }
         public float playbackTime { get; set; }
-        public RuntimeAnimatorController runtimeAnimatorController { get; set; }
         public AnimatorControllerParameter[] parameters => values.Select(v => new AnimatorControllerParameter
         {
             name = v.Key,
             type = v.Value is bool ? AnimatorControllerParameterType.Bool : v.Value is int ? AnimatorControllerParameterType.Int : v.Value is float ? AnimatorControllerParameterType.Float : AnimatorControllerParameterType.Trigger
         }).ToArray();
         public void Play(string stateName) => Play(stateName, -1, 0f);
-        public void Play(string stateName, int layer) => Play(stateName, layer, 0f);
         public void Play(string stateName, int layer, float normalizedTime) { if (entry == null) entry = stateName; State = stateName; playedAt = Time.time - normalizedTime; }
-        public void CrossFade(string stateName, float t) => Play(stateName);
         public void Rebind() { values.Clear(); State = entry ?? ""; playedAt = Time.time; }
         public bool IsInTransition(int layer) => false;
-        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layer) => new AnimatorStateInfo { state = State, time = (Time.time - playedAt) * speed };
+        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layer) => new AnimatorStateInfo { state = State };
         public void SetBool(string n, bool v) => values[n] = v;
         public bool GetBool(string n) => values.TryGetValue(n, out var v) && v is bool b && b;
-        public void SetInteger(string n, int v) => values[n] = v;
-        public int GetInteger(string n) => values.TryGetValue(n, out var v) && v is int i ? i : 0;
-        public void SetFloat(string n, float v) => values[n] = v;
-        public float GetFloat(string n) => values.TryGetValue(n, out var v) && v is float f ? f : 0f;
-        public void SetTrigger(string n) => values[n] = "trigger";
-        public void ResetTrigger(string n) => values.Remove(n);
     }
-    public class Animation : Behaviour { public void Play() { } public bool Play(string n) => true; public bool isPlaying => false; }
 
-    public enum ForceMode { Force, Acceleration, Impulse, VelocityChange }
+    public enum ForceMode { Force }
     public class Rigidbody : Component
     {
         public bool isKinematic { get; set; }
         public bool useGravity { get; set; } = true;
         public float mass { get; set; } = 1f;
-        public float drag { get; set; }
         public Vector3 velocity { get; set; }
         public Vector3 angularVelocity { get; set; }
         public void AddForce(Vector3 force) => AddForce(force, ForceMode.Force);
@@ -179,10 +133,9 @@ namespace UnityEngine
         }
     }
     public class Collider : Component { public bool enabled { get; set; } = true; public bool isTrigger { get; set; } }
-    public class BoxCollider : Collider { public Vector3 size { get; set; } = Vector3.one; public Vector3 center { get; set; } }
+    public class BoxCollider : Collider { }
     public class CapsuleCollider : Collider { }
-    public class MeshCollider : Collider { public Mesh sharedMesh { get; set; } }
-    public class SphereCollider : Collider { public float radius { get; set; } = 0.5f; }
+    public class MeshCollider : Collider { }
     public static class Physics
     {
         public static Vector3 gravity { get; set; } = new Vector3(0, -9.81f, 0);

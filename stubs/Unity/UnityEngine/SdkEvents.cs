@@ -20,11 +20,12 @@ namespace UnityEngine.StandIn
             return Name + (parts.Count > 0 ? " {" + string.Join(", ", parts) + "}" : "");
         }
 
-        /// <summary>Adds an event to an SDK's list; the SDKs may be called off the frame loop's thread.</summary>
+        /// <summary>Adds an event to an SDK's list and logs it; the SDKs may be called off the frame loop's thread.</summary>
         public static void Record(List<SdkEvent> list, string name, IDictionary<string, object> values)
         {
             var e = new SdkEvent(name, values);
             lock (list) list.Add(e);
+            Debug.Log("sdk event " + e);
         }
     }
 }
