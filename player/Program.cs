@@ -24,7 +24,7 @@ public static class Program
         GameServer.Server server = StartServer();
         Debug.Echo = args.Contains("--log");
         Start();
-        Console.WriteLine("Started. Commands: frames N | tap NAME | send NAME METHOD [ARG] | show | quit (NAME may be a path A/B; NAME#n is the n-th of that name)");
+        Console.WriteLine("Started. Commands: frames N | tap NAME | send NAME METHOD [ARG] | swipe X1 Y1 X2 Y2 | show | quit (NAME may be a path A/B; NAME#n is the n-th of that name)");
         Run(Console.In, Console.Out);
         server?.Stop();
         return 0;
@@ -124,8 +124,14 @@ public static class Program
                 case "show":
                     text.Append(Show());
                     break;
+                case "swipe":
+                    // A finger on the screen: down at the first point, up at the second one frame later.
+                    Input.AddTouch(new Touch { phase = TouchPhase.Began, position = new Vector2(float.Parse(words[1]), float.Parse(words[2])) });
+                    Input.AddTouch(new Touch { phase = TouchPhase.Ended, position = new Vector2(float.Parse(words[3]), float.Parse(words[4])) }, 1);
+                    Engine.Frames(2);
+                    break;
                 default:
-                    text.AppendLine("commands: frames N | tap NAME | send NAME METHOD [ARG] | show | quit (NAME may be a path A/B; NAME#n is the n-th of that name)");
+                    text.AppendLine("commands: frames N | tap NAME | send NAME METHOD [ARG] | swipe X1 Y1 X2 Y2 | show | quit (NAME may be a path A/B; NAME#n is the n-th of that name)");
                     break;
             }
         }
