@@ -1,38 +1,9 @@
-using System;
-using System.Net;
-using System.Net.Sockets;
 using UnityEngine;
 using UnityEngine.StandIn;
 using Xunit;
 
-public class CampaignTests : IDisposable
+public class CampaignTests : TestGame
 {
-    readonly GameServer.Server server = new GameServer.Server();
-
-    /// <summary>
-    /// The server stand-in on a free port, with the player's energy set first; then the start's
-    /// own scenes up to the lobby.
-    /// </summary>
-    public CampaignTests()
-    {
-        TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-        probe.Start();
-        int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-        probe.Stop();
-        server.Start(port);
-        Environment.SetEnvironmentVariable("GAME_SERVER_URL", "http://127.0.0.1:" + port + "/");
-    }
-
-    public void Dispose() => server.Stop();
-
-    void StartLobby(int energy)
-    {
-        server.Player["current_energy"] = energy;
-        Program.Start();
-        Assert.True(Engine.RunUntil(() => AppController.instance != null && AppController.instance.InitGame, 600));
-        Engine.Frames(2);
-    }
-
     /// <summary>
     /// Campaign button, the first act's page, then the marker of the chapter's dungeon at that index.
     /// </summary>
@@ -59,7 +30,8 @@ public class CampaignTests : IDisposable
     public void Auto_clearing_a_cleared_dungeon_sends_the_count_the_energy_allows_and_adds_the_servers_rewards()
     {
         // 5 raid tickets, 12 energy: dungeon 1-1-2 costs 5 energy, so two runs fit.
-        StartLobby(12);
+        server.Player["current_energy"] = 12;
+        StartLobby();
         AutoResolveManager screen = OpenDungeon(1);
         Assert.Equal("Dungeon 1-1-2", screen.CampaignTexts[1].text);
         Assert.Equal("2", screen.CampaignTexts[12].text);
@@ -81,7 +53,8 @@ public class CampaignTests : IDisposable
     [Fact]
     public void An_elite_dungeon_with_its_three_attempts_used_is_auto_cleared_only_after_the_reset()
     {
-        StartLobby(60);
+        server.Player["current_energy"] = 60;
+        StartLobby();
         AutoResolveManager screen = OpenDungeon(2);
         Assert.Equal("Attempts: 0/3", screen.CampaignTexts[3].text);
         Assert.True(screen.ButtonAttempts.activeSelf);

@@ -1,35 +1,16 @@
-using System;
-using System.Net;
-using System.Net.Sockets;
 using UnityEngine.SceneManagement;
 using UnityEngine.StandIn;
 using Xunit;
 
-public class ChestStoreTests : IDisposable
+public class ChestStoreTests : TestGame
 {
-    readonly GameServer.Server server = new GameServer.Server();
-
-    public ChestStoreTests()
-    {
-        TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-        probe.Start();
-        int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-        probe.Stop();
-        server.Start(port);
-        Environment.SetEnvironmentVariable("GAME_SERVER_URL", "http://127.0.0.1:" + port + "/");
-    }
-
-    public void Dispose() => server.Stop();
-
     /// <summary>
     /// The start's scenes up to the lobby, the market's chest tab, and the buy button of the
     /// second offer (the golden chest: 50 magatamas, 250 for ten).
     /// </summary>
     static ButtonDemoStore OpenGoldenChest()
     {
-        Program.Start();
-        Assert.True(Engine.RunUntil(() => AppController.instance != null && AppController.instance.InitGame, 600));
-        Engine.Frames(2);
+        StartLobby();
         CanvasLobbyController.instance._footer.PressAction(0);
         Engine.Frames(30);
         CanvasLobbyController.instance._market.OpenMarket(2);

@@ -1,34 +1,19 @@
-using System;
-using System.Net;
-using System.Net.Sockets;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using UnityEngine.StandIn;
 using Xunit;
 
-public class CursedDungeonTests : IDisposable
+public class CursedDungeonTests : TestGame
 {
-    readonly GameServer.Server server = new GameServer.Server();
-
     /// <summary>
     /// The server stand-in on a free port (its player reached floor 4), the start's own scenes up
     /// to the lobby, and the cursed dungeon's map opened (a checkpoint every third floor).
     /// </summary>
     public CursedDungeonTests()
     {
-        TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-        probe.Start();
-        int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-        probe.Stop();
-        server.Start(port);
-        Environment.SetEnvironmentVariable("GAME_SERVER_URL", "http://127.0.0.1:" + port + "/");
-        Program.Start();
-        Assert.True(Engine.RunUntil(() => AppController.instance != null && AppController.instance.InitGame, 600));
+        StartLobby();
         CanvasLobbyController.instance.OpenCursedDungeonService();
         Engine.Frames(2);
     }
-
-    public void Dispose() => server.Stop();
 
     static CursedDungeonScreen Screen => CanvasLobbyController.instance.CursedScreen;
 
@@ -55,7 +40,7 @@ public class CursedDungeonTests : IDisposable
         // Start at the checkpoint, floor 3, past the potions popup.
         Screen.Elements[0].GetComponent<BlockCursedElement>().InitCursedDungeon(1);
         PopUpController.instance.ContinueCursed();
-        Assert.True(Engine.RunUntil(() => SceneManager.GetActiveScene().name == "Dungeon" && CombatGameController.instance != null, 300));
+        RunUntilInDungeon();
         Engine.Frames(2);
         Assert.Equal(2, AppController.instance._DInf._Floor);
 

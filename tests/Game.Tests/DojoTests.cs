@@ -1,36 +1,22 @@
-using System;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.StandIn;
 using Xunit;
 
-public class DojoTests : IDisposable
+public class DojoTests : TestGame
 {
-    readonly GameServer.Server server = new GameServer.Server();
-
     /// <summary>
     /// The server stand-in on a free port, the start's own scenes up to the lobby, then dungeon 5
     /// chosen on the map: the dojo opens with its pole stick.
     /// </summary>
     public DojoTests()
     {
-        TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-        probe.Start();
-        int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-        probe.Stop();
-        server.Start(port);
-        Environment.SetEnvironmentVariable("GAME_SERVER_URL", "http://127.0.0.1:" + port + "/");
-        Program.Start();
-        Assert.True(Engine.RunUntil(() => AppController.instance != null && AppController.instance.InitGame, 600));
+        StartLobby();
         UnityEngine.Object.FindObjectOfType<DemoLoading>().LoadDungeon(5);
         Assert.True(Engine.RunUntil(() => SceneManager.GetActiveScene().name == "Dojo" && Pole != null, 60));
         Engine.Frames(2);
     }
-
-    public void Dispose() => server.Stop();
 
     static PoleStick Pole => UnityEngine.Object.FindObjectOfType<PoleStick>();
 
@@ -43,9 +29,7 @@ public class DojoTests : IDisposable
         Player player = CombatGameController.instance._player.GetComponent<Player>();
 
         // A center swipe, then the slash clip's events: the hit lands, the attack ends.
-        Input.AddTouch(new Touch { phase = TouchPhase.Began, position = new Vector2(100, 500) });
-        Input.AddTouch(new Touch { phase = TouchPhase.Ended, position = new Vector2(600, 520) }, 1);
-        Engine.Frames(2);
+        Swipe(new Vector2(100, 500), new Vector2(600, 520));
         Assert.True(player.Stats._isAttacking);
         player.ApplyDmg();
         player.EndAttack();

@@ -50,13 +50,6 @@ public class DungeonCombatTests
         Engine.Frames(2);
     }
 
-    static void Swipe(Vector2 from, Vector2 to)
-    {
-        Input.AddTouch(new Touch { phase = TouchPhase.Began, position = from });
-        Input.AddTouch(new Touch { phase = TouchPhase.Ended, position = to }, 1);
-        Engine.Frames(2);
-    }
-
     static Player ThePlayer => CombatGameController.instance._player.GetComponent<Player>();
 
     [Fact]
@@ -66,7 +59,7 @@ public class DungeonCombatTests
         DungeonController map = DungeonController.instance;
         Assert.Equal(3, map.currentDungeon.roomList.Length);
 
-        Swipe(new Vector2(100, 500), new Vector2(600, 500));
+        TestGame.Swipe(new Vector2(100, 500), new Vector2(600, 500));
         Engine.Frames(2);
         Assert.Equal(1, map.currentDungeon.currentRoomId);
         Assert.True(CombatGameController.instance.getIsinBattle());
@@ -75,7 +68,7 @@ public class DungeonCombatTests
 
         // A center slash, then the clip's events: the hit lands, the attack ends. STR 20 against
         // DEF 10 is a factor of 2, the top of the band: (1 + 2) x 20 = 60 damage.
-        Swipe(new Vector2(100, 500), new Vector2(600, 520));
+        TestGame.Swipe(new Vector2(100, 500), new Vector2(600, 520));
         Assert.True(ThePlayer.Stats._isAttacking);
         ThePlayer.ApplyDmg();
         ThePlayer.EndAttack();
@@ -88,7 +81,7 @@ public class DungeonCombatTests
         Assert.True(DungeonCombatController.instance.GetTotalMoney() > 0);
 
         Engine.Frames(30);
-        Swipe(new Vector2(100, 500), new Vector2(600, 500));
+        TestGame.Swipe(new Vector2(100, 500), new Vector2(600, 500));
         Assert.Equal(2, map.currentDungeon.currentRoomId);
         Assert.True(CombatGameController.instance.BossAppereadGO.activeSelf);
     }
@@ -99,7 +92,7 @@ public class DungeonCombatTests
     static Enemy Fight(string enemy)
     {
         EnterDungeon(enemy);
-        Swipe(new Vector2(100, 500), new Vector2(600, 500));
+        TestGame.Swipe(new Vector2(100, 500), new Vector2(600, 500));
         Engine.Frames(2);
         Enemy fighter = CombatGameController.instance._currentEnemy.GetComponent<Enemy>();
         fighter.Stats._VTB = 1000;
@@ -120,7 +113,7 @@ public class DungeonCombatTests
     }
 
     [Fact]
-    public void Damage_scales_with_strength_over_defence_in_three_bands()
+    public void Damage_scales_with_strength_over_defence_in_three_bands_a_critical_adds_half_and_an_evasion_misses()
     {
         Enemy enemy = Fight("Ningyo");
         // Factor 1.5, inside [0.75, 2): the attack times the factor.
@@ -131,12 +124,7 @@ public class DungeonCombatTests
         Assert.Equal(0f, Hit(enemy, 4));
         // Factor 3, over the band: 1 + the factor.
         Assert.Equal(4f * 30, Hit(enemy, 30), 3);
-    }
 
-    [Fact]
-    public void A_critical_hits_half_again_harder_and_an_evasion_misses()
-    {
-        Enemy enemy = Fight("Ningyo");
         ThePlayer.Stats._CRTPer = 100;
         // 15 x 1.5 = 22.5 against defence 10: factor 1.5 of 22.5.
         Assert.Equal(22.5f * 1.5f, Hit(enemy, 15), 3);

@@ -1,7 +1,4 @@
-using System;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using System.Text.Json.Nodes;
 using TMPro;
 using UnityEngine;
@@ -9,53 +6,19 @@ using UnityEngine.SceneManagement;
 using UnityEngine.StandIn;
 using Xunit;
 
-public class DungeonRewardTests : IDisposable
+public class DungeonRewardTests : TestGame
 {
-    readonly GameServer.Server server = new GameServer.Server();
-
-    /// <summary>
-    /// The server stand-in on a free port and the start's own scenes up to the lobby.
-    /// </summary>
-    public DungeonRewardTests()
-    {
-        TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-        probe.Start();
-        int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-        probe.Stop();
-        server.Start(port);
-        Environment.SetEnvironmentVariable("GAME_SERVER_URL", "http://127.0.0.1:" + port + "/");
-    }
-
-    public void Dispose() => server.Stop();
-
-    static void StartToLobby()
-    {
-        UnityEngine.Random.InitState(7);
-        Program.Start();
-        Assert.True(Engine.RunUntil(() => AppController.instance != null && AppController.instance.InitGame, 600));
-        Engine.Frames(2);
-    }
-
-    static bool InScene(string name) => SceneManager.GetActiveScene().name == name;
-
-    static void Swipe(Vector2 from, Vector2 to)
-    {
-        Input.AddTouch(new Touch { phase = TouchPhase.Began, position = from });
-        Input.AddTouch(new Touch { phase = TouchPhase.Ended, position = to }, 1);
-        Engine.Frames(2);
-    }
-
     static int Quantity(JsonNode player, int usableItem) =>
         player["inventory_usable_item"].AsArray().Where(i => (int)i["id_usable_item"] == usableItem).Select(i => (int)i["quantity"]).DefaultIfEmpty(0).First();
 
     [Fact]
     public void A_won_run_sends_the_rewards_it_collected_and_the_reward_screen_shows_what_the_server_returned()
     {
-        StartToLobby();
+        StartLobby();
         int potions = Quantity(server.Player, 1);
         int pieces = server.Player["inventory_equipment"].AsArray().Count;
         UnityEngine.Object.FindObjectOfType<SplashScreen>().LoadDungeon(1);
-        Assert.True(Engine.RunUntil(() => InScene("Dungeon") && CombatGameController.instance != null, 300));
+        RunUntilInDungeon();
         Engine.Frames(10);
 
         // Past the cleared rooms into the boss room; the boss comes in and falls to one slash.
@@ -129,18 +92,18 @@ public class DungeonRewardTests : IDisposable
         Assert.Equal("+ " + sent.reward_experience + " EXP", bar.EXPUPText.text);
         Assert.True(Engine.RunUntil(() => bar.ButtonContinue.activeSelf, 300));
         bar.ButtonContinue.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
-        Assert.True(Engine.RunUntil(() => InScene("Lobby") && !DataManager.instance.GetChestTemp && AppController.instance._Inventory.Count == pieces + 1, 600));
+        Assert.True(Engine.RunUntil(() => SceneManager.GetActiveScene().name == "Lobby" && !DataManager.instance.GetChestTemp && AppController.instance._Inventory.Count == pieces + 1, 600));
         Assert.Contains(AppController.instance._Inventory, e => e.ID == (double)piece["equipment_id"]);
     }
 
     [Fact]
     public void The_floors_barrel_and_chest_are_met_as_rooms_and_a_potion_from_the_slots_heals_and_is_reported()
     {
-        StartToLobby();
+        StartLobby();
         PermanentCanvasController.instance._EDS.OpenPopUp(0);
         PermanentCanvasController.instance._EDS.EquippedPotion(1);
         UnityEngine.Object.FindObjectOfType<SplashScreen>().LoadDungeon(1);
-        Assert.True(Engine.RunUntil(() => InScene("Dungeon") && CombatGameController.instance != null, 300));
+        RunUntilInDungeon();
         Engine.Frames(10);
 
         // Past the first enemy, the barrel of coins (type id 2) falls; one slash gives the chest's mons.
@@ -183,12 +146,12 @@ public class DungeonRewardTests : IDisposable
     {
         // 5 magatamas, while a resurrection costs at least 10.
         server.Player["magatamas"] = 5.0;
-        StartToLobby();
+        StartLobby();
         CanvasLobbyController.instance.OpenCursedDungeonService();
         Engine.Frames(2);
         CanvasLobbyController.instance.CursedScreen.Elements[0].GetComponent<BlockCursedElement>().InitCursedDungeon(1);
         PopUpController.instance.ContinueCursed();
-        Assert.True(Engine.RunUntil(() => InScene("Dungeon") && CombatGameController.instance != null, 300));
+        RunUntilInDungeon();
         Engine.Frames(2);
 
         // The player dies: the revive offer opens, and with too few magatamas nothing is bought.

@@ -1,40 +1,18 @@
-using System;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using System.Text.Json.Nodes;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.StandIn;
 using Xunit;
 
-public class EquipmentTests : IDisposable
+public class EquipmentTests : TestGame
 {
-    readonly GameServer.Server server = new GameServer.Server();
-
-    /// <summary>
-    /// The server stand-in on a free port, then the start's own scenes up to the lobby.
-    /// </summary>
-    public EquipmentTests()
-    {
-        TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-        probe.Start();
-        int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-        probe.Stop();
-        server.Start(port);
-        Environment.SetEnvironmentVariable("GAME_SERVER_URL", "http://127.0.0.1:" + port + "/");
-    }
-
-    public void Dispose() => server.Stop();
-
     /// <summary>
     /// The lobby after the login chain, then the armory tab and the list of one slot's pieces.
     /// </summary>
     internal static TavernScreen OpenSlot(EquipType slot)
     {
-        Program.Start();
-        Assert.True(Engine.RunUntil(() => AppController.instance != null && AppController.instance.InitGame, 600));
-        Engine.Frames(2);
+        StartLobby();
         Program.Tap("FooterArmory");
         Engine.Frames(5);
         Program.Tap("Slot" + slot);

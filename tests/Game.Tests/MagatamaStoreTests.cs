@@ -1,36 +1,17 @@
-using System;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using UnityEngine;
 using UnityEngine.StandIn;
 using Xunit;
 
-public class MagatamaStoreTests : IDisposable
+public class MagatamaStoreTests : TestGame
 {
-    readonly GameServer.Server server = new GameServer.Server();
-
-    public MagatamaStoreTests()
-    {
-        TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-        probe.Start();
-        int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-        probe.Stop();
-        server.Start(port);
-        Environment.SetEnvironmentVariable("GAME_SERVER_URL", "http://127.0.0.1:" + port + "/");
-    }
-
-    public void Dispose() => server.Stop();
-
     /// <summary>
     /// The start's scenes up to the lobby, the market, its magatama store (the subscription and
     /// the three packs, three a row), and the confirm popup of the first pack (100 magatamas).
     /// </summary>
     static StoreMagatamaScreen OpenFirstPack()
     {
-        Program.Start();
-        Assert.True(Engine.RunUntil(() => AppController.instance != null && AppController.instance.InitGame, 600));
-        Engine.Frames(2);
+        StartLobby();
         CanvasLobbyController.instance._footer.PressAction(0);
         Engine.Frames(30);
         CanvasLobbyController.instance._market.ChangeMarket(3);

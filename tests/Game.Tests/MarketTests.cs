@@ -1,35 +1,16 @@
-using System;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using UnityEngine.StandIn;
 using Xunit;
 
-public class MarketTests : IDisposable
+public class MarketTests : TestGame
 {
-    readonly GameServer.Server server = new GameServer.Server();
-
-    public MarketTests()
-    {
-        TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-        probe.Start();
-        int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-        probe.Stop();
-        server.Start(port);
-        Environment.SetEnvironmentVariable("GAME_SERVER_URL", "http://127.0.0.1:" + port + "/");
-    }
-
-    public void Dispose() => server.Stop();
-
     /// <summary>
     /// The start's scenes up to the lobby, then the footer's market tab, which opens on the old
     /// woman's offers (two rows of three).
     /// </summary>
     static Marketplace OpenMarket()
     {
-        Program.Start();
-        Assert.True(Engine.RunUntil(() => AppController.instance != null && AppController.instance.InitGame, 600));
-        Engine.Frames(2);
+        StartLobby();
         CanvasLobbyController.instance._footer.PressAction(0);
         Marketplace market = CanvasLobbyController.instance._market;
         Assert.True(Engine.RunUntil(() => market.ListPages.Count == 2, 300));

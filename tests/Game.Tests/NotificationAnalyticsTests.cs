@@ -5,7 +5,7 @@ using GameAnalyticsSDK;
 using UnityEngine.StandIn;
 using Xunit;
 
-public class NotificationAnalyticsTests
+public class NotificationAnalyticsTests : TestGame
 {
     [Fact]
     public void A_login_schedules_the_four_reminders_after_cancelling_the_old_ones()
@@ -14,84 +14,63 @@ public class NotificationAnalyticsTests
         NotificationManager.Cancelled.Clear();
         NotificationManager.SendCustom(new NotificationParams { Id = 999, Title = "Your energy is full" });
 
-        var server = StartedLobby.Start();
-        try
-        {
-            Assert.Equal(new[] { 999 }, NotificationManager.Cancelled);
-            var titles = NotificationManager.Scheduled.Values.Select(n => n.Title).ToList();
-            Assert.Equal(3, titles.Count(t => t == "Free Energy"));
-            Assert.Contains("You have free chests to open", titles);
-            Assert.Contains("The Cursed Dungeon is available", titles);
-            Assert.Contains("You haven't been in Japan for a long time", titles);
-            Assert.Equal(6, titles.Count);
-            var chest = NotificationManager.Scheduled.Values.First(n => n.Title == "You have free chests to open");
-            Assert.Equal(2, chest.Delay.TotalDays, 3);
-            Assert.All(NotificationManager.Scheduled.Values.Where(n => n.Title == "Free Energy"), n => Assert.InRange(n.Delay.TotalHours, 0, 48));
-        }
-        finally
-        {
-            server.Stop();
-        }
+        StartLobby();
+        Assert.Equal(new[] { 999 }, NotificationManager.Cancelled);
+        var titles = NotificationManager.Scheduled.Values.Select(n => n.Title).ToList();
+        Assert.Equal(3, titles.Count(t => t == "Free Energy"));
+        Assert.Contains("You have free chests to open", titles);
+        Assert.Contains("The Cursed Dungeon is available", titles);
+        Assert.Contains("You haven't been in Japan for a long time", titles);
+        Assert.Equal(6, titles.Count);
+        var chest = NotificationManager.Scheduled.Values.First(n => n.Title == "You have free chests to open");
+        Assert.Equal(2, chest.Delay.TotalDays, 3);
+        Assert.All(NotificationManager.Scheduled.Values.Where(n => n.Title == "Free Energy"), n => Assert.InRange(n.Delay.TotalHours, 0, 48));
     }
 
     [Fact]
     public void The_energy_reminder_replaces_the_earlier_one_and_none_is_set_when_energy_is_nearly_full()
     {
-        var server = StartedLobby.Start();
-        try
-        {
-            LoginModel login = DataManager.instance.loginModel;
-            login.current_energy = login.max_energy - 20;
-            NotificationController.instance.SendEnergyNotification();
-            var first = NotificationManager.Scheduled.Values.Single(n => n.Title == "Your energy is full");
-            Assert.Equal(20 * 300, first.Delay.TotalSeconds, 0);
+        StartLobby();
+        LoginModel login = DataManager.instance.loginModel;
+        login.current_energy = login.max_energy - 20;
+        NotificationController.instance.SendEnergyNotification();
+        var first = NotificationManager.Scheduled.Values.Single(n => n.Title == "Your energy is full");
+        Assert.Equal(20 * 300, first.Delay.TotalSeconds, 0);
 
-            NotificationController.instance.SendEnergyNotification();
-            Assert.Contains(first.Id, NotificationManager.Cancelled);
-            var second = NotificationManager.Scheduled.Values.Single(n => n.Title == "Your energy is full");
+        NotificationController.instance.SendEnergyNotification();
+        Assert.Contains(first.Id, NotificationManager.Cancelled);
+        var second = NotificationManager.Scheduled.Values.Single(n => n.Title == "Your energy is full");
 
-            login.current_energy = login.max_energy - 6;
-            NotificationController.instance.SendEnergyNotification();
-            Assert.Contains(second.Id, NotificationManager.Cancelled);
-            Assert.DoesNotContain(NotificationManager.Scheduled.Values, n => n.Title == "Your energy is full");
-        }
-        finally
-        {
-            server.Stop();
-        }
+        login.current_energy = login.max_energy - 6;
+        NotificationController.instance.SendEnergyNotification();
+        Assert.Contains(second.Id, NotificationManager.Cancelled);
+        Assert.DoesNotContain(NotificationManager.Scheduled.Values, n => n.Title == "Your energy is full");
     }
 
     [Fact]
     public void A_finished_dungeon_reaches_GameAnalytics_as_a_progression_with_its_id_and_status()
     {
-        var server = StartedLobby.Start();
-        try
-        {
-            lock (GameAnalytics.Events) GameAnalytics.Events.Clear();
-            ServerController.instance.Dungeon(1);
-            Assert.True(Engine.RunUntil(() => Database.instance.dungeonModel != null && Database.instance.dungeonModel.id == 1, 300));
+        StartLobby();
+        lock (GameAnalytics.Events) GameAnalytics.Events.Clear();
+        ServerController.instance.Dungeon(1);
+        Assert.True(Engine.RunUntil(() => Database.instance.dungeonModel != null && Database.instance.dungeonModel.id == 1, 300));
 
-            ServerController.instance.DungeonFinished(new DungeonFinishedPostModel
-            {
-                id_user = DataManager.instance.loginModel.id_user, token = DataManager.instance.loginModel.token,
-                id_dungeon = 1, id_status = 2, enemies_killed = 4, reward_mons = 100, reward_experience = 30,
-            });
-            Assert.True(Engine.RunUntil(() => GameAnalytics.Events.Any(e => e.Name == "Progression" && (GAProgressionStatus)e.Values["progressionStatus"] == GAProgressionStatus.Complete), 300));
-
-            var progressions = GameAnalytics.Events.Where(e => e.Name == "Progression").ToList();
-            Assert.Contains(progressions, e => (GAProgressionStatus)e.Values["progressionStatus"] == GAProgressionStatus.Start
-                && (string)e.Values["progression02"] == "(id_dungeon 1)");
-            var stars = progressions.Single(e => (GAProgressionStatus)e.Values["progressionStatus"] == GAProgressionStatus.Complete
-                && (string)e.Values["progression03"] == "(stars)");
-            Assert.Equal("(campaign)", stars.Values["progression01"]);
-            Assert.Equal("(id_dungeon 1)", stars.Values["progression02"]);
-            Assert.Equal(2, stars.Values["score"]);
-            Assert.Contains(GameAnalytics.Events, e => e.Name == "Design" && (string)e.Values["eventName"] == "(campaign)(finish)(enemies_killed)(quantity)"
-                && (float)e.Values["eventValue"] == 4);
-        }
-        finally
+        ServerController.instance.DungeonFinished(new DungeonFinishedPostModel
         {
-            server.Stop();
-        }
+            id_user = DataManager.instance.loginModel.id_user, token = DataManager.instance.loginModel.token,
+            id_dungeon = 1, id_status = 2, enemies_killed = 4, reward_mons = 100, reward_experience = 30,
+        });
+        Assert.True(Engine.RunUntil(() => GameAnalytics.Events.Any(e => e.Name == "Progression" && (GAProgressionStatus)e.Values["progressionStatus"] == GAProgressionStatus.Complete), 300));
+
+        var progressions = GameAnalytics.Events.Where(e => e.Name == "Progression").ToList();
+        Assert.Contains(progressions, e => (GAProgressionStatus)e.Values["progressionStatus"] == GAProgressionStatus.Start
+            && (string)e.Values["progression02"] == "(id_dungeon 1)");
+        var stars = progressions.Single(e => (GAProgressionStatus)e.Values["progressionStatus"] == GAProgressionStatus.Complete
+            && (string)e.Values["progression03"] == "(stars)");
+        Assert.Equal("(campaign)", stars.Values["progression01"]);
+        Assert.Equal("(id_dungeon 1)", stars.Values["progression02"]);
+        Assert.Equal(2, stars.Values["score"]);
+        Assert.Contains(GameAnalytics.Events, e => e.Name == "Design" && (string)e.Values["eventName"] == "(campaign)(finish)(enemies_killed)(quantity)"
+            && (float)e.Values["eventValue"] == 4);
     }
 }

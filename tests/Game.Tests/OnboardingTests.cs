@@ -1,7 +1,4 @@
-using System;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using System.Text.Json.Nodes;
 using Facebook.Unity;
 using UnityEngine;
@@ -9,22 +6,8 @@ using UnityEngine.StandIn;
 using UnityEngine.UI;
 using Xunit;
 
-public class OnboardingTests : IDisposable
+public class OnboardingTests : TestGame
 {
-    readonly GameServer.Server server = new GameServer.Server();
-
-    public OnboardingTests()
-    {
-        TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-        probe.Start();
-        int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-        probe.Stop();
-        server.Start(port);
-        Environment.SetEnvironmentVariable("GAME_SERVER_URL", "http://127.0.0.1:" + port + "/");
-    }
-
-    public void Dispose() => server.Stop();
-
     /// <summary>
     /// The server's player is at the tutorial step of that funnel order; the start's own scenes
     /// log in and reach the lobby.
@@ -32,9 +15,7 @@ public class OnboardingTests : IDisposable
     void StartAtTutorial(int order)
     {
         server.Player["last_tutorial_funnel"] = new JsonObject { ["order"] = order };
-        Program.Start();
-        Assert.True(Engine.RunUntil(() => AppController.instance != null && AppController.instance.InitGame, 600));
-        Engine.Frames(2);
+        StartLobby();
     }
 
     static OnboardingController Onboarding => OnboardingController.instance;
@@ -118,7 +99,7 @@ public class OnboardingTests : IDisposable
         Tap(Overlay("PressHere_Campaign_3"));
         ReadDialogue("Conversation4_Campaign");
         Tap(Overlay("PressHere_Campaign_4"));
-        Assert.True(Engine.RunUntil(() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "Dungeon" && CombatGameController.instance != null, 300));
+        RunUntilInDungeon();
         Assert.Equal(10, (int)server.Player["last_tutorial_funnel"]["order"]);
 
         // The run won (as the boss's death sets it), the server moves on to the chest tutorial.
@@ -126,21 +107,14 @@ public class OnboardingTests : IDisposable
         Assert.True(Engine.RunUntil(() => (int)server.Player["last_tutorial_funnel"]["order"] == 12, 600));
     }
 
-    static void Touch(Vector2 from, Vector2 to)
-    {
-        Input.AddTouch(new Touch { phase = TouchPhase.Began, position = from });
-        Input.AddTouch(new Touch { phase = TouchPhase.Ended, position = to }, 1);
-        Engine.Frames(2);
-    }
-
     [Fact]
     public void In_the_sensei_combat_a_slash_and_a_block_take_their_lessons_hint_away()
     {
         StartAtTutorial(29);
         UnityEngine.Object.FindObjectOfType<SplashScreen>().LoadDungeon(1);
-        Assert.True(Engine.RunUntil(() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "Dungeon" && CombatGameController.instance != null, 300));
+        RunUntilInDungeon();
         Engine.Frames(10);
-        Touch(new Vector2(100, 500), new Vector2(600, 500));
+        Swipe(new Vector2(100, 500), new Vector2(600, 500));
         Assert.True(Engine.RunUntil(() => CombatGameController.instance.getIsinBattle(), 300));
         Engine.Frames(30);
         Onboarding.OBState = OnBoardingState.StartGame;
@@ -150,7 +124,7 @@ public class OnboardingTests : IDisposable
         CombatGameController.instance.ActivateTapTutorial(0);
         Engine.Frames(10);
         Assert.True(hints[0].activeSelf);
-        Touch(new Vector2(100, 500), new Vector2(600, 520));
+        Swipe(new Vector2(100, 500), new Vector2(600, 520));
         Assert.False(hints[0].activeSelf);
 
         Player player = CombatGameController.instance._player.GetComponent<Player>();
@@ -158,7 +132,7 @@ public class OnboardingTests : IDisposable
         player.EndAttack();
         Engine.Frames(120);
         CombatGameController.instance.ActivateTapTutorial(1);
-        Touch(new Vector2(300, 300), new Vector2(300, 300));
+        Swipe(new Vector2(300, 300), new Vector2(300, 300));
         Assert.False(hints[1].activeSelf);
     }
 

@@ -1,38 +1,10 @@
-using System;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using System.Text.Json.Nodes;
 using UnityEngine;
 using UnityEngine.StandIn;
-using UnityEngine.UI;
 using Xunit;
 
-/// <summary>
-/// The program's start with the server stand-in in-process: "Login", then the lobby once its
-/// start chain (login, act list, chest store, quests) is done.
-/// </summary>
-public static class StartedLobby
-{
-    public static GameServer.Server Start()
-    {
-        var probe = new TcpListener(IPAddress.Loopback, 0);
-        probe.Start();
-        int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-        probe.Stop();
-        var server = new GameServer.Server();
-        server.Start(port);
-        Environment.SetEnvironmentVariable("GAME_SERVER_URL", $"http://127.0.0.1:{port}/");
-        Program.Start();
-        Assert.True(Engine.RunUntil(() => CanvasLobbyController.instance != null && !CanvasLobbyController.instance.SplashScreen.activeSelf
-            && DataManager.instance.quest_list.Count > 0, 900));
-        return server;
-    }
-
-    public static void Tap(string name) => GameObject.Find(name).GetComponent<Button>().onClick.Invoke();
-}
-
-public class QuestTests
+public class QuestTests : TestGame
 {
     static JsonObject Daily(GameServer.Server server, int id) =>
         server.Player["daily_list"]["daily_quest_list"].AsArray().OfType<JsonObject>().First(q => (int)q["id"] == id);
@@ -40,7 +12,7 @@ public class QuestTests
     /// <summary>The footer's quests tab, with its daily rows built.</summary>
     static QuestScreen OpenQuests()
     {
-        StartedLobby.Tap("FooterQuests");
+        Program.Tap("FooterQuests");
         Engine.Frames(30);
         return CanvasLobbyController.instance._QS;
     }
@@ -51,110 +23,82 @@ public class QuestTests
     [Fact]
     public void Claiming_a_completed_daily_adds_its_rewards_and_marks_it_claimed()
     {
-        var server = StartedLobby.Start();
-        try
-        {
-            QuestScreen quests = OpenQuests();
-            LoginModel before = DataManager.instance.loginModel;
+        StartLobby();
+        QuestScreen quests = OpenQuests();
+        LoginModel before = DataManager.instance.loginModel;
 
-            Row("Defeat 10 enemies").ButtonGO();
-            Assert.True(Engine.RunUntil(() => DataManager.instance.loginModel != before, 300));
-            Assert.True(quests.ReclaimPopUP.activeSelf);
+        Row("Defeat 10 enemies").ButtonGO();
+        Assert.True(Engine.RunUntil(() => DataManager.instance.loginModel != before, 300));
+        Assert.True(quests.ReclaimPopUP.activeSelf);
 
-            LoginModel after = DataManager.instance.loginModel;
-            Assert.Equal(before.magatamas + 5, after.magatamas);
-            Assert.Equal(before.total_experience_earned + 50, after.total_experience_earned);
-            Assert.True(after.daily_list.daily_quest_list.First(q => q.id == 2).is_reclaimed);
-            Assert.True((bool)Daily(server, 2)["is_reclaimed"]);
-            Assert.True(quests._Dailys.First(d => d.ID == 2).Reclamed);
-            Assert.Equal("Challenge", FmodLobbyController.instance.LastSFX);
+        LoginModel after = DataManager.instance.loginModel;
+        Assert.Equal(before.magatamas + 5, after.magatamas);
+        Assert.Equal(before.total_experience_earned + 50, after.total_experience_earned);
+        Assert.True(after.daily_list.daily_quest_list.First(q => q.id == 2).is_reclaimed);
+        Assert.True((bool)Daily(server, 2)["is_reclaimed"]);
+        Assert.True(quests._Dailys.First(d => d.ID == 2).Reclamed);
+        Assert.Equal("Challenge", FmodLobbyController.instance.LastSFX);
 
-            quests.ContinueReclaim();
-            Engine.Frames(30);
-            Assert.DoesNotContain(UnityEngine.Object.FindObjectsOfType<ButtonQuest>(), b => b.Description.text == "Defeat 10 enemies");
-            Assert.Equal(after.magatamas.ToString(), CanvasLobbyController.instance.LobbyTexts[(int)LobbyText.Magatama].text);
-        }
-        finally
-        {
-            server.Stop();
-        }
+        quests.ContinueReclaim();
+        Engine.Frames(30);
+        Assert.DoesNotContain(UnityEngine.Object.FindObjectsOfType<ButtonQuest>(), b => b.Description.text == "Defeat 10 enemies");
+        Assert.Equal(after.magatamas.ToString(), CanvasLobbyController.instance.LobbyTexts[(int)LobbyText.Magatama].text);
     }
 
     [Fact]
     public void Claim_all_claims_only_the_completed_dailies_and_the_open_energy_gift()
     {
-        var server = StartedLobby.Start();
-        try
-        {
-            QuestScreen quests = OpenQuests();
-            LoginModel before = DataManager.instance.loginModel;
+        StartLobby();
+        QuestScreen quests = OpenQuests();
+        LoginModel before = DataManager.instance.loginModel;
 
-            quests.ReclaimAll();
-            Assert.True(Engine.RunUntil(() => DataManager.instance.loginModel != before, 300));
-            Assert.True(quests.ReclaimPopUP.activeSelf);
+        quests.ReclaimAll();
+        Assert.True(Engine.RunUntil(() => DataManager.instance.loginModel != before, 300));
+        Assert.True(quests.ReclaimPopUP.activeSelf);
 
-            LoginModel after = DataManager.instance.loginModel;
-            Assert.Equal(before.magatamas + 5 + 2, after.magatamas);
-            Assert.Equal(before.current_energy + 30, after.current_energy);
-            Assert.True((bool)Daily(server, 2)["is_reclaimed"]);
-            Assert.True((bool)Daily(server, 6)["is_reclaimed"]);
-            Assert.False((bool)Daily(server, 5)["is_reclaimed"]);
-            Assert.False(after.has_daily_unreclaimed);
-            Assert.Equal(new[] { 5 }, quests._Dailys.Where(d => !d.Reclamed).Select(d => d.ID));
-        }
-        finally
-        {
-            server.Stop();
-        }
+        LoginModel after = DataManager.instance.loginModel;
+        Assert.Equal(before.magatamas + 5 + 2, after.magatamas);
+        Assert.Equal(before.current_energy + 30, after.current_energy);
+        Assert.True((bool)Daily(server, 2)["is_reclaimed"]);
+        Assert.True((bool)Daily(server, 6)["is_reclaimed"]);
+        Assert.False((bool)Daily(server, 5)["is_reclaimed"]);
+        Assert.False(after.has_daily_unreclaimed);
+        Assert.Equal(new[] { 5 }, quests._Dailys.Where(d => !d.Reclamed).Select(d => d.ID));
     }
 
     [Fact]
     public void An_unfinished_dailys_button_claims_nothing_and_opens_the_place_where_it_is_done()
     {
-        var server = StartedLobby.Start();
-        try
-        {
-            OpenQuests();
-            double magatamas = DataManager.instance.loginModel.magatamas;
+        StartLobby();
+        OpenQuests();
+        double magatamas = DataManager.instance.loginModel.magatamas;
 
-            Row("Improve an item 3 times").ButtonGO();
-            Engine.Frames(60);
+        Row("Improve an item 3 times").ButtonGO();
+        Engine.Frames(60);
 
-            Assert.False(CanvasLobbyController.instance.QuestScreen.activeSelf);
-            Assert.True(CanvasLobbyController.instance.TavernScript.gameObject.activeSelf);
-            Assert.Equal(magatamas, DataManager.instance.loginModel.magatamas);
-            Assert.False((bool)Daily(server, 5)["is_reclaimed"]);
-        }
-        finally
-        {
-            server.Stop();
-        }
+        Assert.False(CanvasLobbyController.instance.QuestScreen.activeSelf);
+        Assert.True(CanvasLobbyController.instance.TavernScript.gameObject.activeSelf);
+        Assert.Equal(magatamas, DataManager.instance.loginModel.magatamas);
+        Assert.False((bool)Daily(server, 5)["is_reclaimed"]);
     }
 
     [Fact]
     public void Claim_all_missions_claims_the_completed_ones_and_their_rows_start_their_next_step()
     {
-        var server = StartedLobby.Start();
-        try
-        {
-            QuestScreen quests = OpenQuests();
-            quests.ChangeTypeQuest((int)QuestType.Misions);
-            Assert.True(Engine.RunUntil(() => quests._Misions.Count == 3, 300));
-            LoginModel before = DataManager.instance.loginModel;
+        StartLobby();
+        QuestScreen quests = OpenQuests();
+        quests.ChangeTypeQuest((int)QuestType.Misions);
+        Assert.True(Engine.RunUntil(() => quests._Misions.Count == 3, 300));
+        LoginModel before = DataManager.instance.loginModel;
 
-            quests.ReclaimAll();
-            Assert.True(Engine.RunUntil(() => DataManager.instance.loginModel != before, 300));
-            Assert.True(quests.ReclaimPopUP.activeSelf);
+        quests.ReclaimAll();
+        Assert.True(Engine.RunUntil(() => DataManager.instance.loginModel != before, 300));
+        Assert.True(quests.ReclaimPopUP.activeSelf);
 
-            LoginModel after = DataManager.instance.loginModel;
-            Assert.Equal(before.mons + 500 + 200, after.mons);
-            Assert.Equal(before.raid_tickets + 2 + 1, after.raid_tickets);
-            Assert.All(quests._Misions, m => Assert.False(m.Completed));
-            Assert.False(after.has_quest_unreclaimed);
-        }
-        finally
-        {
-            server.Stop();
-        }
+        LoginModel after = DataManager.instance.loginModel;
+        Assert.Equal(before.mons + 500 + 200, after.mons);
+        Assert.Equal(before.raid_tickets + 2 + 1, after.raid_tickets);
+        Assert.All(quests._Misions, m => Assert.False(m.Completed));
+        Assert.False(after.has_quest_unreclaimed);
     }
 }

@@ -1,21 +1,10 @@
 using System;
-using System.Net;
-using System.Net.Sockets;
 using UnityEngine;
 using UnityEngine.StandIn;
 using Xunit;
 
-public class ServerLayerTests
+public class ServerLayerTests : TestGame
 {
-    static int FreePort()
-    {
-        var l = new TcpListener(IPAddress.Loopback, 0);
-        l.Start();
-        int port = ((IPEndPoint)l.LocalEndpoint).Port;
-        l.Stop();
-        return port;
-    }
-
     /// <summary>The persistent controllers the "Login" scene holds, with the server's URL set.</summary>
     static void StartClient(int port)
     {
@@ -34,28 +23,19 @@ public class ServerLayerTests
     [Fact]
     public void Login_fills_the_profile_with_the_data_files_player_and_raises_LoginWS()
     {
-        var server = new GameServer.Server();
-        server.Start(FreePort());
-        try
-        {
-            StartClient(server.Port);
-            bool raised = false;
-            EventManager.StartListening("LoginWS", () => raised = true);
+        StartClient(server.Port);
+        bool raised = false;
+        EventManager.StartListening("LoginWS", () => raised = true);
 
-            ServerController.instance.Login();
+        ServerController.instance.Login();
 
-            Assert.True(Engine.RunUntil(() => raised, 300));
-            LoginModel login = DataManager.instance.loginModel;
-            Assert.Equal((string)server.Player["username"], login.username);
-            Assert.Equal((int)server.Player["level"], login.level);
-            Assert.Equal((double)server.Player["magatamas"], login.magatamas);
-            Assert.Equal(server.Player["inventory_equipment"].AsArray().Count, login.inventory_equipment.Count);
-            Assert.False(string.IsNullOrEmpty(login.token));
-        }
-        finally
-        {
-            server.Stop();
-        }
+        Assert.True(Engine.RunUntil(() => raised, 300));
+        LoginModel login = DataManager.instance.loginModel;
+        Assert.Equal((string)server.Player["username"], login.username);
+        Assert.Equal((int)server.Player["level"], login.level);
+        Assert.Equal((double)server.Player["magatamas"], login.magatamas);
+        Assert.Equal(server.Player["inventory_equipment"].AsArray().Count, login.inventory_equipment.Count);
+        Assert.False(string.IsNullOrEmpty(login.token));
     }
 
     [Fact]

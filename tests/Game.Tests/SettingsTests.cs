@@ -2,19 +2,13 @@ using UnityEngine;
 using UnityEngine.StandIn;
 using Xunit;
 
-public class SettingsTests
+public class SettingsTests : TestGame
 {
     static SettingsController OpenSettings()
     {
-        StartedLobby.Tap("SettingsButton");
+        Program.Tap("SettingsButton");
         Engine.Frames(2);
         return UnityEngine.Object.FindObjectOfType<SettingsController>();
-    }
-
-    static void ForgetSound()
-    {
-        PlayerPrefs.DeleteKey("bis_music_on");
-        PlayerPrefs.DeleteKey("bis_sfx_on");
     }
 
     static bool PopUpSays(string text) => PopUpController.instance.PopUpList.Exists(p => p.Text == text);
@@ -22,76 +16,59 @@ public class SettingsTests
     [Fact]
     public void Redeeming_a_code_adds_its_rewards_the_first_time_and_reports_it_used_the_second()
     {
-        var server = StartedLobby.Start();
-        try
-        {
-            SettingsController settings = OpenSettings();
-            settings.RedeemCode();
-            InsertTextPopupController popup = PermanentCanvasController.instance.InsertTextPopupScreen.GetComponent<InsertTextPopupController>();
-            Assert.True(popup.gameObject.activeSelf);
-            Assert.Equal("Redeem Code", popup.titleText.text);
-            LoginModel before = DataManager.instance.loginModel;
+        StartLobby();
+        SettingsController settings = OpenSettings();
+        settings.RedeemCode();
+        InsertTextPopupController popup = PermanentCanvasController.instance.InsertTextPopupScreen.GetComponent<InsertTextPopupController>();
+        Assert.True(popup.gameObject.activeSelf);
+        Assert.Equal("Redeem Code", popup.titleText.text);
+        LoginModel before = DataManager.instance.loginModel;
 
-            popup.inputField.text = "WELCOME";
-            popup.OK();
-            Assert.True(Engine.RunUntil(() => DataManager.instance.loginModel != before, 300));
+        popup.inputField.text = "WELCOME";
+        popup.OK();
+        Assert.True(Engine.RunUntil(() => DataManager.instance.loginModel != before, 300));
 
-            LoginModel after = DataManager.instance.loginModel;
-            Assert.Equal(before.mons + 1000, after.mons);
-            Assert.Equal(before.magatamas + 50, after.magatamas);
-            Assert.Equal(before.essence + 100, after.essence);
-            Assert.Equal(before.inventory_equipment.Count + 1, after.inventory_equipment.Count);
-            Assert.False(popup.gameObject.activeSelf);
-            Assert.True(PermanentCanvasController.instance.RewardScreenGO.activeSelf);
+        LoginModel after = DataManager.instance.loginModel;
+        Assert.Equal(before.mons + 1000, after.mons);
+        Assert.Equal(before.magatamas + 50, after.magatamas);
+        Assert.Equal(before.essence + 100, after.essence);
+        Assert.Equal(before.inventory_equipment.Count + 1, after.inventory_equipment.Count);
+        Assert.False(popup.gameObject.activeSelf);
+        Assert.True(PermanentCanvasController.instance.RewardScreenGO.activeSelf);
 
-            settings.RedeemCode();
-            popup.inputField.text = "WELCOME";
-            popup.OK();
-            Assert.True(Engine.RunUntil(() => PopUpSays("This code has been used previously"), 300));
-            Assert.Equal(after.magatamas, DataManager.instance.loginModel.magatamas);
-            Assert.Equal("", popup.inputField.text);
+        settings.RedeemCode();
+        popup.inputField.text = "WELCOME";
+        popup.OK();
+        Assert.True(Engine.RunUntil(() => PopUpSays("This code has been used previously"), 300));
+        Assert.Equal(after.magatamas, DataManager.instance.loginModel.magatamas);
+        Assert.Equal("", popup.inputField.text);
 
-            popup.inputField.text = "NOSUCHCODE";
-            popup.OK();
-            Assert.True(Engine.RunUntil(() => PopUpSays("This code is invalid or has expired"), 300));
-        }
-        finally
-        {
-            server.Stop();
-        }
+        popup.inputField.text = "NOSUCHCODE";
+        popup.OK();
+        Assert.True(Engine.RunUntil(() => PopUpSays("This code is invalid or has expired"), 300));
     }
 
     [Fact]
     public void The_sound_toggles_persist_through_PlayerPrefs()
     {
-        ForgetSound();
-        var server = StartedLobby.Start();
-        try
-        {
-            SettingsController settings = OpenSettings();
-            Assert.True(AppController.instance.bIsMusicOn);
+        StartLobby();
+        SettingsController settings = OpenSettings();
+        Assert.True(AppController.instance.bIsMusicOn);
 
-            settings.ToggleMusic();
-            settings.ToggleSFX();
-            Assert.False(FmodLobbyController.instance.bMusicOn);
-            Assert.False(FmodLobbyController.instance.bSFXOn);
-            Assert.Equal(0, PlayerPrefs.GetInt("bis_music_on", 1));
+        settings.ToggleMusic();
+        settings.ToggleSFX();
+        Assert.False(FmodLobbyController.instance.bMusicOn);
+        Assert.False(FmodLobbyController.instance.bSFXOn);
+        Assert.Equal(0, PlayerPrefs.GetInt("bis_music_on", 1));
 
-            // A new start reads them back when the settings open.
-            Program.Start();
-            Assert.True(Engine.RunUntil(() => CanvasLobbyController.instance != null && !CanvasLobbyController.instance.SplashScreen.activeSelf, 900));
-            settings = OpenSettings();
-            Assert.False(AppController.instance.bIsMusicOn);
-            Assert.False(AppController.instance.bIsSFXOn);
-            Assert.Equal("No", settings.MusicButton.transform.GetChild(0).GetComponent<TMPro.TextMeshProUGUI>().text);
+        // A new start reads them back when the settings open.
+        StartLobby();
+        settings = OpenSettings();
+        Assert.False(AppController.instance.bIsMusicOn);
+        Assert.False(AppController.instance.bIsSFXOn);
+        Assert.Equal("No", settings.MusicButton.transform.GetChild(0).GetComponent<TMPro.TextMeshProUGUI>().text);
 
-            settings.ToggleMusic();
-            Assert.Equal(1, PlayerPrefs.GetInt("bis_music_on", 0));
-        }
-        finally
-        {
-            server.Stop();
-            ForgetSound();
-        }
+        settings.ToggleMusic();
+        Assert.Equal(1, PlayerPrefs.GetInt("bis_music_on", 0));
     }
 }

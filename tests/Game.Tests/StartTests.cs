@@ -1,6 +1,3 @@
-using System;
-using System.Net;
-using System.Net.Sockets;
 using TMPro;
 using UnityEngine;
 using UnityEngine.StandIn;
@@ -9,34 +6,8 @@ using Xunit;
 /// <summary>
 /// The start: the player's own scenes ("Login", then "Lobby") with the server stand-in in-process.
 /// </summary>
-public class StartTests : IDisposable
+public class StartTests : TestGame
 {
-    readonly GameServer.Server server = new GameServer.Server();
-
-    public StartTests()
-    {
-        TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-        probe.Start();
-        int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-        probe.Stop();
-        server.Start(port);
-        Environment.SetEnvironmentVariable("GAME_SERVER_URL", "http://127.0.0.1:" + port + "/");
-    }
-
-    public void Dispose() => server.Stop();
-
-    /// <summary>
-    /// Loads "Login" and runs the frames until the lobby's start chain has ended
-    /// (FinishGetPermanent clears GetChestTemp after the act list set it).
-    /// </summary>
-    static void StartToLobby()
-    {
-        Program.Start();
-        Assert.True(Engine.RunUntil(() => AppController.instance != null && AppController.instance.InitGame
-            && !DataManager.instance.GetChestTemp, 600));
-        Engine.Frames(2);
-    }
-
     /// <summary>
     /// The lobby loads again, with its chain from the act list on (the act list's reply sets
     /// GetChestTemp, FinishGetPermanent clears it).
@@ -54,7 +25,7 @@ public class StartTests : IDisposable
     [Fact]
     public void The_login_chain_ends_in_the_lobby_showing_the_data_files_profile()
     {
-        StartToLobby();
+        StartLobby();
 
         Assert.Equal("Lobby", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
         CanvasLobbyController lobby = CanvasLobbyController.instance;
@@ -73,7 +44,7 @@ public class StartTests : IDisposable
     [Fact]
     public void A_return_to_the_lobby_skips_the_login_and_closes_the_loading_screen_after_a_lost_or_won_dungeon()
     {
-        StartToLobby();
+        StartLobby();
         int popups = PopUpController.instance.PopUpList.Count;
         // A login would show the news again.
         PlayerPrefs.DeleteKey("last_id_server_news");
@@ -99,7 +70,7 @@ public class StartTests : IDisposable
         int newest = (int)news[news.Count - 1]["id"];
         PlayerPrefs.SetInt("last_id_server_news", newest - 1);
 
-        StartToLobby();
+        StartLobby();
 
         GameObject info = PopUpController.instance.PopUpsGO[(int)PopUpType.InfoPopUp];
         Assert.True(info.activeSelf);
@@ -108,9 +79,8 @@ public class StartTests : IDisposable
         Assert.Equal(newest, PlayerPrefs.GetInt("last_id_server_news", 0));
 
         // The next start has nothing newer to show.
-        StartToLobby();
+        StartLobby();
         Assert.Empty(PopUpController.instance.PopUpList);
         Assert.False(PopUpController.instance.PopUpsGO[(int)PopUpType.InfoPopUp].activeSelf);
-        PlayerPrefs.DeleteKey("last_id_server_news");
     }
 }

@@ -1,28 +1,11 @@
-using System;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using System.Text.Json.Nodes;
 using UnityEngine;
 using UnityEngine.StandIn;
 using Xunit;
 
-public class UpgradeTests : IDisposable
+public class UpgradeTests : TestGame
 {
-    readonly GameServer.Server server = new GameServer.Server();
-
-    public UpgradeTests()
-    {
-        TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-        probe.Start();
-        int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-        probe.Stop();
-        server.Start(port);
-        Environment.SetEnvironmentVariable("GAME_SERVER_URL", "http://127.0.0.1:" + port + "/");
-    }
-
-    public void Dispose() => server.Stop();
-
     static string Text(GameObject go) => go.GetComponent<TMPro.TextMeshProUGUI>().text;
 
     /// <summary>
