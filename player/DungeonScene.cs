@@ -80,6 +80,10 @@ public static class DungeonScene
         canvas.AddComponent<UIdetector>();
         canvas.AddComponent<ComboSystem>();
         UICombatController hud = canvas.AddComponent<UICombatController>();
+        // The player's life bars carry their art, so `show` prints them (and their fill below 1).
+        hud._Life = Child(canvas, "_Life");
+        hud.LifeGreen = Bar(hud._Life, "LifeGreen");
+        hud.LifeRed = Bar(hud._Life, "LifeRed");
         // The eight slots of the loot bags picked up.
         hud.Bags = new UnityEngine.UI.Image[8];
         for (int i = 0; i < hud.Bags.Length; i++)
@@ -97,6 +101,18 @@ public static class DungeonScene
             button.SetActive(AppController.instance.GetInventoryActive()[i] != null);
         }
         CanvasDungeonController cdc = canvas.AddComponent<CanvasDungeonController>();
+        // The death screens, hidden until a death: a normal one leads back to the lobby; a cursed
+        // one offers the resurrect (its price, the magatama held, the countdown) or giving up.
+        cdc.Failed = Child(canvas, "Failed");
+        Button(cdc.Failed, "ContinueFail", () => cgc.ContinueFail());
+        cdc.Failed.SetActive(false);
+        cgc.CursedFailed = Child(canvas, "CursedFailed");
+        hud.ButtonResurrect = Button(cgc.CursedFailed, "ButtonResurrect", () => cgc.RebornPlayer());
+        hud.MagatamaPrice = Child(cgc.CursedFailed, "MagatamaPrice").AddComponent<TMPro.TextMeshProUGUI>();
+        hud.TotalMagatama = Child(cgc.CursedFailed, "TotalMagatama").AddComponent<TMPro.TextMeshProUGUI>();
+        hud._TextCountdown = Child(cgc.CursedFailed, "_TextCountdown").AddComponent<TMPro.TextMeshProUGUI>();
+        Button(cgc.CursedFailed, "NotRebornPlayer", () => cgc.NotRebornPlayer());
+        cgc.CursedFailed.SetActive(false);
         // The cursed dungeon's NPC, hidden until leaving a floor summons it.
         cdc.NCPCursed = Child(canvas, "NPCCursed");
         cdc.NCPCursed.SetActive(false);
@@ -200,6 +216,20 @@ public static class DungeonScene
         character._DamageNumb = damageNumber;
         Child(go, "DamageNumbPos");
         return go;
+    }
+
+    static UnityEngine.UI.Image Bar(GameObject parent, string name)
+    {
+        UnityEngine.UI.Image bar = Child(parent, name).AddComponent<UnityEngine.UI.Image>();
+        bar.sprite = Resources.Load<Sprite>(name);
+        return bar;
+    }
+
+    static GameObject Button(GameObject parent, string name, UnityEngine.Events.UnityAction click)
+    {
+        GameObject button = Child(parent, name);
+        button.AddComponent<UnityEngine.UI.Button>().onClick.AddListener(click);
+        return button;
     }
 
     internal static GameObject Child(GameObject parent, string name)
