@@ -377,7 +377,10 @@ public class SpecialOfferScreen : MonoBehaviour
 
     Element InvokeElement(string rarity, int lvlrarity, string type)
     {
-        Element TempElement = new Element();
+        // The offered piece: the equipment class of that type, at that rarity and rarity level.
+        Element TempElement = (Element)System.Activator.CreateInstance(System.Type.GetType(type));
+        TempElement._Rarity = rarity;
+        TempElement._RarityLV = lvlrarity;
 
         return TempElement;
     }
