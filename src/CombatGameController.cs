@@ -1016,7 +1016,7 @@ public class CombatGameController : MonoBehaviour
             Database.instance.SaveConfigurationInventory();
         }
 
-        ServerController.instance.DungeonFinished(FinishDungeon);
+        ServerController.instance.DungeonFinished();
     }
 
     public void SendDungeonFinished()
@@ -1026,10 +1026,6 @@ public class CombatGameController : MonoBehaviour
 
     #endregion Send data
 
-    /// <summary>
-    /// The id arrives as a double and is truncated to int for matching. An existing entry has its
-    /// quantity raised by one, and a new id starts at 1.
-    /// </summary>
     /// <summary>
     /// A potion slot of the HUD's Inventory: when an object may be used, its potion heals its value
     /// in percent of life and is reported as used; the slot empties with its last unit.
@@ -1049,6 +1045,10 @@ public class CombatGameController : MonoBehaviour
         }
     }
 
+    /// <summary>
+    /// The id arrives as a double and is truncated to int for matching. An existing entry has its
+    /// quantity raised by one, and a new id starts at 1.
+    /// </summary>
     public void AddUsedPotion(double id)
     {
         bool found = false;

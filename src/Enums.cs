@@ -288,7 +288,6 @@ public enum ScreenName
 }
 
 public enum SellerType {OldWoman, OldMan}
-public enum OfferType {Object, Special, Event}
 public enum ObjectsToUseEnum{
     avatarTavern,WeaponTavern,SheathTavern,HairTavern,
     avatarMagatama,WeaponMagatama,SheathMagatama,HairMagatama,

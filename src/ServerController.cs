@@ -96,6 +96,15 @@ public class ServerController : MonoBehaviour
             analytics: x => AnalyticsController.instance.SendDungeonAnalytics(idDungeon));
     }
 
+    /// <summary>
+    /// The dungeon scene's report, once its model is filled: it goes out through
+    /// CombatGameController.SendDungeonFinished.
+    /// </summary>
+    public void DungeonFinished()
+    {
+        CombatGameController.instance.SendDungeonFinished();
+    }
+
     public void DungeonFinished(DungeonFinishedPostModel finished)
     {
         Send<DungeonFinishedModel>("DungeonFinished", Body(finished), r =>

@@ -646,3 +646,11 @@ public class ElementOffer
     public int Quantity;
 
 }
+
+[Serializable]
+public enum OfferType
+{
+    Object,
+    Special,
+    Event
+}
