@@ -1,5 +1,6 @@
 using System.Linq;
 using System.Text.Json.Nodes;
+using GameAnalyticsSDK;
 using TMPro;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -15,6 +16,7 @@ public class DungeonRewardTests : TestGame
     public void A_won_run_sends_the_rewards_it_collected_and_the_reward_screen_shows_what_the_server_returned()
     {
         StartLobby();
+        lock (GameAnalytics.Events) GameAnalytics.Events.Clear();
         int potions = Quantity(server.Player, 1);
         int pieces = server.Player["inventory_equipment"].AsArray().Count;
         UnityEngine.Object.FindObjectOfType<SplashScreen>().LoadDungeon(1);
@@ -68,6 +70,19 @@ public class DungeonRewardTests : TestGame
         Assert.InRange(sent.id_status, (int)StatusDungeon.OneStar, (int)StatusDungeon.ThreeStar);
         Assert.Same(bag, Assert.Single(sent.reward_equipment_list));
         Assert.Equal(new[] { 1 }, sent.reward_usable_item_list);
+
+        // GameAnalytics got the run's start and its finish, with the stars and the enemies killed.
+        Assert.True(Engine.RunUntil(() => GameAnalytics.Events.Any(e => e.Name == "Progression" && (GAProgressionStatus)e.Values["progressionStatus"] == GAProgressionStatus.Complete), 300));
+        var progressions = GameAnalytics.Events.Where(e => e.Name == "Progression").ToList();
+        Assert.Contains(progressions, e => (GAProgressionStatus)e.Values["progressionStatus"] == GAProgressionStatus.Start
+            && (string)e.Values["progression02"] == "(id_dungeon 1)");
+        var stars = progressions.Single(e => (GAProgressionStatus)e.Values["progressionStatus"] == GAProgressionStatus.Complete
+            && (string)e.Values["progression03"] == "(stars)");
+        Assert.Equal("(campaign)", stars.Values["progression01"]);
+        Assert.Equal("(id_dungeon 1)", stars.Values["progression02"]);
+        Assert.Equal(sent.id_status, stars.Values["score"]);
+        Assert.Contains(GameAnalytics.Events, e => e.Name == "Design" && (string)e.Values["eventName"] == "(campaign)(finish)(enemies_killed)(quantity)"
+            && (float)e.Values["eventValue"] == sent.enemies_killed);
 
         // The server added the helmet of that rarity and the potion to the player.
         JsonNode piece = server.Player["inventory_equipment"].AsArray().Last();

@@ -1,7 +1,6 @@
 using System.Linq;
 using Assets.SimpleAndroidNotifications;
 using Assets.SimpleAndroidNotifications.Data;
-using GameAnalyticsSDK;
 using UnityEngine.StandIn;
 using Xunit;
 
@@ -45,32 +44,5 @@ public class NotificationAnalyticsTests : TestGame
         NotificationController.instance.SendEnergyNotification();
         Assert.Contains(second.Id, NotificationManager.Cancelled);
         Assert.DoesNotContain(NotificationManager.Scheduled.Values, n => n.Title == "Your energy is full");
-    }
-
-    [Fact]
-    public void A_finished_dungeon_reaches_GameAnalytics_as_a_progression_with_its_id_and_status()
-    {
-        StartLobby();
-        lock (GameAnalytics.Events) GameAnalytics.Events.Clear();
-        ServerController.instance.Dungeon(1);
-        Assert.True(Engine.RunUntil(() => Database.instance.dungeonModel != null && Database.instance.dungeonModel.id == 1, 300));
-
-        ServerController.instance.DungeonFinished(new DungeonFinishedPostModel
-        {
-            id_user = DataManager.instance.loginModel.id_user, token = DataManager.instance.loginModel.token,
-            id_dungeon = 1, id_status = 2, enemies_killed = 4, reward_mons = 100, reward_experience = 30,
-        });
-        Assert.True(Engine.RunUntil(() => GameAnalytics.Events.Any(e => e.Name == "Progression" && (GAProgressionStatus)e.Values["progressionStatus"] == GAProgressionStatus.Complete), 300));
-
-        var progressions = GameAnalytics.Events.Where(e => e.Name == "Progression").ToList();
-        Assert.Contains(progressions, e => (GAProgressionStatus)e.Values["progressionStatus"] == GAProgressionStatus.Start
-            && (string)e.Values["progression02"] == "(id_dungeon 1)");
-        var stars = progressions.Single(e => (GAProgressionStatus)e.Values["progressionStatus"] == GAProgressionStatus.Complete
-            && (string)e.Values["progression03"] == "(stars)");
-        Assert.Equal("(campaign)", stars.Values["progression01"]);
-        Assert.Equal("(id_dungeon 1)", stars.Values["progression02"]);
-        Assert.Equal(2, stars.Values["score"]);
-        Assert.Contains(GameAnalytics.Events, e => e.Name == "Design" && (string)e.Values["eventName"] == "(campaign)(finish)(enemies_killed)(quantity)"
-            && (float)e.Values["eventValue"] == 4);
     }
 }

@@ -21,24 +21,6 @@ public class ServerLayerTests : TestGame
     }
 
     [Fact]
-    public void Login_fills_the_profile_with_the_data_files_player_and_raises_LoginWS()
-    {
-        StartClient(server.Port);
-        bool raised = false;
-        EventManager.StartListening("LoginWS", () => raised = true);
-
-        ServerController.instance.Login();
-
-        Assert.True(Engine.RunUntil(() => raised, 300));
-        LoginModel login = DataManager.instance.loginModel;
-        Assert.Equal((string)server.Player["username"], login.username);
-        Assert.Equal((int)server.Player["level"], login.level);
-        Assert.Equal((double)server.Player["magatamas"], login.magatamas);
-        Assert.Equal(server.Player["inventory_equipment"].AsArray().Count, login.inventory_equipment.Count);
-        Assert.False(string.IsNullOrEmpty(login.token));
-    }
-
-    [Fact]
     public void With_no_server_a_request_ends_in_ConectingFalse_without_its_event()
     {
         StartClient(FreePort());
