@@ -337,7 +337,7 @@ public class ServerController : MonoBehaviour
     {
         JsonData body = Body();
         body["id_equipment"] = idEquipment;
-        Send<LoginModel>("BuyEquipment", body, r => { }, "BuyEndWS", analytics: x => AnalyticsController.instance.SendBuyProductEquipmentOldman(
+        Send<LoginModel>("BuyEquipment", body, r => Database.instance.FillDataPlayer(), "BuyEndWS", analytics: x => AnalyticsController.instance.SendBuyProductEquipmentOldman(
             DataManager.instance.oldmanStoreModel.product_equipment_wanted_list.Find(p => p.equipment.Exists(e => e.equipment_id == idEquipment))));
     }
 

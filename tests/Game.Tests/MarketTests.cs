@@ -18,6 +18,14 @@ public class MarketTests : TestGame
         return market;
     }
 
+    /// <summary>The market's equipment tab: the old man's three wanted pieces, one row.</summary>
+    static void OpenOldMan(Marketplace market)
+    {
+        market.OpenMarket(1);
+        Assert.True(Engine.RunUntil(() => market._Markets[1].Elements.Count == 3 && market.ListPages.Count == 1, 300));
+        Engine.Frames(10);
+    }
+
     static ObjectMarketplace Slot(Marketplace market, int position) =>
         market.ListPages[position / 3].transform.GetChild(0).GetChild(position % 3).GetComponent<ObjectMarketplace>();
 
@@ -79,10 +87,24 @@ public class MarketTests : TestGame
         Engine.Frames(10);
         Assert.Equal(mons - 100, DataManager.instance.loginModel.mons);
 
-        market.OpenMarket(1);
-        Assert.True(Engine.RunUntil(() => market._Markets[1].Elements.Count == 3 && market.ListPages.Count == 1, 300));
-        Engine.Frames(10);
+        OpenOldMan(market);
         Slot(market, 0).OnPointerClick(null);
         Assert.False(market.ConfirmBuyPopUP.activeSelf);
+    }
+
+    [Fact]
+    public void A_piece_bought_from_the_old_man_is_in_the_inventory_at_once()
+    {
+        Marketplace market = OpenMarket();
+        int pieces = AppController.instance._Inventory.Count;
+        OpenOldMan(market);
+
+        Slot(market, 0).OnPointerClick(null);
+        market.ConfirmBuy();
+        Assert.True(Engine.RunUntil(() => !DataManager.instance.ConectingBool, 300));
+        Engine.Frames(10);
+
+        Assert.Equal(pieces + 1, server.Player["inventory_equipment"].AsArray().Count);
+        Assert.Equal(pieces + 1, AppController.instance._Inventory.Count);
     }
 }
