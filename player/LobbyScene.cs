@@ -131,8 +131,8 @@ public static class LobbyScene
         Marketplace market = clc._market;
         market._Markets = new List<Market>
         {
-            new Market { NameSeller = "OldWoman", Elements = new List<ElementMarket>(), DescriptionSeller = new List<string>() },
             new Market { NameSeller = "OldMan", Elements = new List<ElementMarket>(), DescriptionSeller = new List<string>() },
+            new Market { NameSeller = "OldWoman", Elements = new List<ElementMarket>(), DescriptionSeller = new List<string>() },
         };
         market.ChestGO = clc.DSC.gameObject;
         market.MagatamaGO = clc._SMS.gameObject;
