@@ -57,4 +57,14 @@ public class MagatamaStoreTests : TestGame
         Assert.Equal("10/100", store.TextCorrupted[2].text);
         Assert.Equal((magatamas + 100).ToString(), CanvasLobbyController.instance._market.Magatama.text);
     }
+
+    [Fact]
+    public void IAPController_stays_after_the_login_and_its_purchase_is_answered_unpaid_by_billing()
+    {
+        StartLobby();
+
+        UnityEngine.Object.FindObjectOfType<IAPController>().BuyConsumable();
+
+        Assert.Equal("OnPurchaseFailed: FAIL. Product: 'consumable', PurchaseFailureReason: PaymentDeclined", Debug.Logged.Last());
+    }
 }

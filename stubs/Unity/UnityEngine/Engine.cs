@@ -300,6 +300,7 @@ namespace UnityEngine.StandIn
             if (type == typeof(GameObject)) return Child(owner, name).gameObject;
             if (typeof(Component).IsAssignableFrom(type))
             {
+                if (type.IsInstanceOfType(owner)) return null; // a field of the script's own type (its instance) stays null, as in the engine
                 if (type.Assembly != engineAssembly)
                 {
                     var existing = FindObjects(type, true).FirstOrDefault();
