@@ -4,7 +4,8 @@ using static SceneParts;
 
 /// <summary>
 /// The "Login" scene, the first one: the controllers kept across scenes (each keeps itself with
-/// DontDestroyOnLoad, and a second copy, after a log-out reloads this scene, removes itself) and
+/// DontDestroyOnLoad, and a second copy, after a log-out reloads this scene, removes itself; the
+/// IAPController's `instance` is not static, so its second copy stays) and
 /// the permanent canvas with its loading, block and popup screens. Then it goes on to the lobby,
 /// whose SplashScreen logs in.
 /// </summary>
