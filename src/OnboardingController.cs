@@ -41,6 +41,7 @@ public class OnboardingController : MonoBehaviour
 
     private UnityEngine.Events.UnityAction EndConversationListener;
     private UnityEngine.Events.UnityAction EquipListener;
+    private UnityEngine.Events.UnityAction LoginListener;
 
     void Start()
     {
@@ -48,6 +49,19 @@ public class OnboardingController : MonoBehaviour
         EventManager.StartListening("EndConversation", EndConversationListener);
         EquipListener = EquipTutorial;
         EventManager.StartListening("EquipWS", EquipListener);
+        LoginListener = Login;
+        EventManager.StartListening("LoginWS", LoginListener);
+    }
+
+    /// <summary>
+    /// A player below the navigation tutorial's funnel order (8) starts with the sensei's combat:
+    /// BGW takes the login into dungeon 192.
+    /// </summary>
+    void Login()
+    {
+        BGW = DataManager.instance.loginModel.last_tutorial_funnel.order < 8;
+        if (BGW)
+            OBState = OnBoardingState.StartGame;
     }
 
     /// <summary>
@@ -152,11 +166,12 @@ public class OnboardingController : MonoBehaviour
     }
 
     /// <summary>
-    /// The sensei's combat ends in the player's death: the combat tutorial is done on the server
-    /// and the lobby comes next.
+    /// The sensei's combat ends in the player's death: the combat tutorial is done on the server,
+    /// BGW ends and the lobby comes next.
     /// </summary>
     public void CheckDeathPlayer()
     {
+        BGW = false;
         OBState = OnBoardingState.NavigationDungeon;
         ServerController.instance.CompleteTutorial(8);
         PermanentCanvasController.instance.LoadLobbyScene();

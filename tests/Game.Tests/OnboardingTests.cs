@@ -108,19 +108,22 @@ public class OnboardingTests : TestGame
     }
 
     [Fact]
-    public void In_the_sensei_combat_a_slash_and_a_block_take_their_lessons_hint_away()
+    public void A_new_player_plays_the_sensei_combat_from_the_login_and_its_end_leads_to_the_navigation_tutorial()
     {
-        StartAtTutorial(29);
-        UnityEngine.Object.FindObjectOfType<SplashScreen>().LoadDungeon(1);
+        // Below the navigation tutorial's order the login leads into dungeon 192, not the lobby.
+        server.Player["last_tutorial_funnel"] = new JsonObject { ["order"] = 0 };
+        Program.Start();
         RunUntilInDungeon();
+        Assert.Equal(192, Database.instance.dungeonModel.id);
+        Assert.True(Onboarding.BGW);
+        Assert.Equal(OnBoardingState.StartGame, Onboarding.OBState);
         Engine.Frames(10);
         Swipe(new Vector2(100, 500), new Vector2(600, 500));
         Assert.True(Engine.RunUntil(() => CombatGameController.instance.getIsinBattle(), 300));
         Engine.Frames(30);
-        Onboarding.OBState = OnBoardingState.StartGame;
         GameObject[] hints = CombatGameController.instance.TapsTutorial;
 
-        // The hints stay until the move they ask for is made.
+        // The lessons' hints stay until the move they ask for is made.
         CombatGameController.instance.ActivateTapTutorial(0);
         Engine.Frames(10);
         Assert.True(hints[0].activeSelf);
@@ -134,6 +137,14 @@ public class OnboardingTests : TestGame
         CombatGameController.instance.ActivateTapTutorial(1);
         Swipe(new Vector2(300, 300), new Vector2(300, 300));
         Assert.False(hints[1].activeSelf);
+
+        // An unblockable blow (a clip's event) kills the player: the combat is done on the server
+        // and the lobby opens the navigation tutorial's dungeon.
+        CombatGameController.instance._currentEnemy.GetComponent<Enemy>().ApplyDmgBossPenetration(100);
+        Assert.True(Engine.RunUntil(() => Database.instance.dungeonModel != null && Database.instance.dungeonModel.id == 1 && CombatGameController.instance != null, 600));
+        Assert.Equal(8, (int)server.Player["last_tutorial_funnel"]["order"]);
+        Assert.Equal(OnBoardingState.NavigationDungeon, Onboarding.OBState);
+        Assert.False(Onboarding.BGW);
     }
 
     [Fact]
