@@ -1994,7 +1994,7 @@ public class AnalyticsController : MonoBehaviour
         {
             if (DataManager.instance.loginModel.dungeon_reset_price_list[i].num_attemps == num_attempts)
             {
-                price = DataManager.instance.loginModel.dungeon_reset_price_list[i].num_attemps;
+                price = (float)DataManager.instance.loginModel.dungeon_reset_price_list[i].price;
                 break;
             }
         }

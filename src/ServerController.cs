@@ -137,7 +137,7 @@ public class ServerController : MonoBehaviour
         {
             if (Database.instance.dungeonModelTemp != null && Database.instance.dungeonModelTemp.id == r.id)
                 Database.instance.dungeonModelTemp.attempts = r.attempts;
-        }, "ResetAttempts", analytics: x => AnalyticsController.instance.SendResetDungeonAttempts(idDungeon, x.reply.total_attempts));
+        }, "ResetAttempts", analytics: x => AnalyticsController.instance.SendResetDungeonAttempts(idDungeon, x.reply.total_attempts / 3));
     }
 
     public void GetCursedDungeon(int idCursedDungeon, int floor)
@@ -484,7 +484,14 @@ public class ServerController : MonoBehaviour
             if (string.IsNullOrEmpty(reply.error) && analytics != null && AnalyticsController.instance != null)
                 analytics(reply);
             if (reply.user != null)
+            {
+                // Every reply that spends or adds energy (a dungeon entered, an auto-clear, energy
+                // bought or claimed) comes through here: the "energy is full" reminder follows it.
+                bool energyChanged = reply.user.current_energy != DataManager.instance.loginModel.current_energy;
                 DataManager.instance.loginModel = reply.user;
+                if (energyChanged && NotificationController.instance != null)
+                    NotificationController.instance.SendEnergyNotification();
+            }
             if (!string.IsNullOrEmpty(reply.error))
             {
                 Debug.LogWarning(path + " refused: " + reply.error);

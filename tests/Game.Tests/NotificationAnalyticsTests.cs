@@ -1,6 +1,7 @@
 using System.Linq;
 using Assets.SimpleAndroidNotifications;
 using Assets.SimpleAndroidNotifications.Data;
+using GameAnalyticsSDK;
 using UnityEngine.StandIn;
 using Xunit;
 
@@ -44,5 +45,32 @@ public class NotificationAnalyticsTests : TestGame
         NotificationController.instance.SendEnergyNotification();
         Assert.Contains(second.Id, NotificationManager.Cancelled);
         Assert.DoesNotContain(NotificationManager.Scheduled.Values, n => n.Title == "Your energy is full");
+    }
+
+    [Fact]
+    public void A_reply_that_spends_energy_schedules_the_energy_reminder_and_the_next_change_replaces_it()
+    {
+        StartLobby();
+        ServerController.instance.AutoResolve(1, 5);
+        Assert.True(Engine.RunUntil(() => NotificationManager.Scheduled.Values.Any(n => n.Title == "Your energy is full"), 300));
+        var first = NotificationManager.Scheduled.Values.Single(n => n.Title == "Your energy is full");
+        Assert.Equal(25 * 300, first.Delay.TotalSeconds, 0);
+
+        ServerController.instance.Dungeon(1);
+        Assert.True(Engine.RunUntil(() => NotificationManager.Cancelled.Contains(first.Id), 300));
+        Assert.Equal(30 * 300, NotificationManager.Scheduled.Values.Single(n => n.Title == "Your energy is full").Delay.TotalSeconds, 0);
+    }
+
+    [Fact]
+    public void An_elite_reset_reaches_GameAnalytics_with_the_magatamas_paid_for_that_reset()
+    {
+        // Dungeon 3's 3 attempts are used: its first reset costs the list's price for reset 1.
+        StartLobby();
+        lock (GameAnalytics.Events) GameAnalytics.Events.Clear();
+        ServerController.instance.ResetAttempts(3);
+        Assert.True(Engine.RunUntil(() => GameAnalytics.Events.Any(e => e.Name == "Design"), 300));
+        var sink = Assert.Single(GameAnalytics.Events, e => e.Name == "Resource");
+        Assert.Equal("(reset_dungeon_attempts)(id_dungeon 3)", sink.Values["itemId"]);
+        Assert.Equal(40f, sink.Values["amount"]);
     }
 }
