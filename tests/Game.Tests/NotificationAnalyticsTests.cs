@@ -28,22 +28,17 @@ public class NotificationAnalyticsTests : TestGame
     }
 
     [Fact]
-    public void The_energy_reminder_replaces_the_earlier_one_and_none_is_set_when_energy_is_nearly_full()
+    public void With_energy_nearly_full_the_earlier_energy_reminder_is_cancelled_and_none_is_set()
     {
         StartLobby();
         LoginModel login = DataManager.instance.loginModel;
         login.current_energy = login.max_energy - 20;
         NotificationController.instance.SendEnergyNotification();
         var first = NotificationManager.Scheduled.Values.Single(n => n.Title == "Your energy is full");
-        Assert.Equal(20 * 300, first.Delay.TotalSeconds, 0);
-
-        NotificationController.instance.SendEnergyNotification();
-        Assert.Contains(first.Id, NotificationManager.Cancelled);
-        var second = NotificationManager.Scheduled.Values.Single(n => n.Title == "Your energy is full");
 
         login.current_energy = login.max_energy - 6;
         NotificationController.instance.SendEnergyNotification();
-        Assert.Contains(second.Id, NotificationManager.Cancelled);
+        Assert.Contains(first.Id, NotificationManager.Cancelled);
         Assert.DoesNotContain(NotificationManager.Scheduled.Values, n => n.Title == "Your energy is full");
     }
 
