@@ -141,6 +141,7 @@ public class Database : MonoBehaviour
         el._MagicMain = new List<MagicMainStatsModel>();
         el._MagicSecondary = model.magic_secondary_stats ?? new List<MagicSecondaryModel>();
         DataManager.instance.ActualizeDataElement(el, model);
+        el._EXPAct = model.current_experience;
         el.GemEquipped = new Gem();
         foreach (GemModel g in login.inventory_gem)
         {

@@ -18,6 +18,7 @@ public class EquipmentModel
     public int equipment_color_type_id;
     public string equipment_color_type_name;
     public int equipment_level;
+    public double current_experience;
     public int potential;
     public int equipment_strength;
     public int equipment_defense;

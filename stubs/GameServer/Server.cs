@@ -644,21 +644,32 @@ namespace GameServer
         }
 
         /// <summary>
-        /// Raises a piece to level_desired, up to its rarity's level cap, paying essence for each
-        /// level, or, with pay_with_magatamas, the missing experience in magatamas.
+        /// Raises a piece to level_desired, up to its rarity's level cap, with
+        /// current_experience_desired kept toward the next level: essence for each level's price
+        /// less the experience already kept, plus the experience desired; or, with
+        /// pay_with_magatamas, the next level for the missing experience in magatamas.
         /// </summary>
         JsonNode Improve(JsonObject r)
         {
             JsonObject piece = Equipment(Num(r, "id_equipment"));
             int level = Int(piece, "equipment_level"), desired = Int(r, "level_desired");
-            if (desired <= level) throw new Refused("level already reached");
+            double experience = Num(r, "current_experience_desired");
             if (desired > LevelCap(Int(piece, "equipment_rarity_id"))) throw new Refused("level cap reached");
             if (Int(r, "pay_with_magatamas") == 1)
-                Pay("magatamas", Math.Ceiling(Num(r, "current_experience_desired") * Num(player, "value_conversion_essence_to_magatama")));
+            {
+                if (desired <= level) throw new Refused("level already reached");
+                Pay("magatamas", Math.Ceiling(experience * Num(player, "value_conversion_essence_to_magatama")));
+                experience = 0;
+            }
             else
-                Pay("essence", Rule("improve_essence_per_level") * (desired - level));
+            {
+                double cost = Rule("improve_essence_per_level") * (desired - level) - Num(piece, "current_experience") + experience;
+                if (cost <= 0) throw new Refused("level already reached");
+                Pay("essence", cost);
+            }
             JsonObject improved = StatsAt(piece, desired, Int(piece, "equipment_rarity_id"));
             foreach (var p in improved.ToList()) piece[p.Key] = p.Value?.DeepClone();
+            piece["current_experience"] = experience;
             Progress(5, 1);
             return null;
         }

@@ -41,6 +41,29 @@ public class UpgradeTests : TestGame
     }
 
     [Fact]
+    public void A_short_essence_hold_is_paid_and_kept_as_the_pieces_experience()
+    {
+        TavernScreen ts = EquipmentTests.OpenSlot(EquipType.Legs);
+        UpgradeController uc = OpenImprove(ts, 115);
+        double essence = (double)server.Player["essence"];
+
+        uc.StartUpgrade();
+        Engine.Frames(1);
+        uc.StopUpgrade();
+        double held = uc.ActElement._EXPAct;
+        JsonObject piece = EquipmentTests.Piece(server, 115);
+        Assert.True(Engine.RunUntil(() => piece["current_experience"] != null, 300));
+        Engine.Frames(15);
+
+        Assert.InRange(held, 1, 19);
+        Assert.Equal(1, (int)piece["equipment_level"]);
+        Assert.Equal(held, (double)piece["current_experience"]);
+        Assert.Equal(essence - held, (double)server.Player["essence"]);
+        Assert.Equal(held + "/20", uc.UpgradeStats[2].text);
+        Assert.Equal(held, AppController.instance._Inventory[AppController.instance.getPositionByID(115)]._EXPAct);
+    }
+
+    [Fact]
     public void A_fuse_consumes_the_two_sacrificed_pieces_and_raises_the_rarity()
     {
         TavernScreen ts = EquipmentTests.OpenSlot(EquipType.Trousers);
