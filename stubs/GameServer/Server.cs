@@ -715,6 +715,9 @@ namespace GameServer
             if (desired != Int(gem, "level") + 1) throw new Refused("one level at a time");
             Pay("mons", Rule("engrave_mons_per_level") * Int(gem, "level"));
             gem["level"] = desired;
+            // Each level adds one to the gem's stats, as the engrave screen shows it ("+ 1").
+            foreach (JsonObject child in Arr(gem, "children_stat").OfType<JsonObject>())
+                child["child_stat_quantity"] = Num(child, "child_stat_quantity") + 1;
             return null;
         }
 

@@ -98,6 +98,30 @@ public class UpgradeTests : TestGame
     }
 
     [Fact]
+    public void The_strength_gem_set_in_the_equipped_weapon_raises_the_heros_strength_and_an_engrave_raises_it_by_one()
+    {
+        // The weapon of rarity 4 equipped (gems open from that rarity).
+        server.Player["equipment_equipped"][5]["id_equipment"] = 94;
+        TavernScreen ts = EquipmentTests.OpenSlot(EquipType.Weapon);
+        int strength = AppController.instance.PlayerStats._STRB, vitality = AppController.instance.PlayerStats._VTB;
+        UpgradeController uc = OpenImprove(ts, 94);
+        Program.Tap("Tab3");
+        Program.Tap("SelectGem");
+        Engine.Frames(5);
+        Program.Tap("GemButton(Clone)");
+        Program.Tap("EquipGem");
+        Assert.True(Engine.RunUntil(() => uc.ActElement.GemEquipped.Equipped, 300));
+        Engine.Frames(15);
+        Assert.Equal(strength + 3, AppController.instance.PlayerStats._STRB);
+        Assert.Equal(vitality, AppController.instance.PlayerStats._VTB);
+
+        Program.Tap("EngraveGem");
+        Assert.True(Engine.RunUntil(() => uc.ActElement.GemEquipped.LVL == 2, 300));
+        Engine.Frames(15);
+        Assert.Equal(strength + 4, AppController.instance.PlayerStats._STRB);
+    }
+
+    [Fact]
     public void A_piece_at_its_tiers_level_cap_cannot_be_improved_further()
     {
         // A player above the cap of the first rarity (10), with a piece of it at level 10.
