@@ -75,7 +75,10 @@ public static class TavernBuilder
             b.AddComponent<ButtonTavernScreen>();
         });
         ts.Page = Engine.Asset("Page", p => p.AddComponent<RectTransform>());
-        ts.HSS = Scroll(go, "Inventory", out ts.HSSContent, out ts.Content);
+        // The list panel (the pages and the general buttons), shown while a slot's list is open.
+        ts.PopUpScroll = Child(go, "PopUpScroll");
+        ts.PopUpScroll.SetActive(false);
+        ts.HSS = Scroll(ts.PopUpScroll, "Inventory", out ts.HSSContent, out ts.Content);
 
         ts.EquipmentStatsGO = Child(go, "EquipmentStats");
         GenericShowStats stats = ts.EquipmentStatsGO.AddComponent<GenericShowStats>();
@@ -97,7 +100,7 @@ public static class TavernBuilder
         Child(ts.EquipPopUp, "EquippedMark");
 
         // 0 upgrade, 1 break the chosen piece.
-        ts.ButtonsGeneral = Child(go, "ButtonsGeneral");
+        ts.ButtonsGeneral = Child(ts.PopUpScroll, "ButtonsGeneral");
         Button(ts.ButtonsGeneral, "UpgradeButton", ts.InitImprove);
         Button(ts.ButtonsGeneral, "BreakButton", ts.OpenPopUpSellIndividual);
         ts.PopUpSell = Child(go, "PopUpSell");

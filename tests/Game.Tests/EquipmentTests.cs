@@ -91,6 +91,17 @@ public class EquipmentTests : TestGame
     }
 
     [Fact]
+    public void The_upgrade_and_break_buttons_show_only_while_a_slots_list_is_open()
+    {
+        TavernScreen ts = OpenSlot(EquipType.Helmet);
+        Assert.True(ts.ButtonsGeneral.activeInHierarchy);
+
+        Program.Tap("CloseCharacterSmall");
+        Engine.Frames(30);
+        Assert.False(ts.ButtonsGeneral.activeInHierarchy);
+    }
+
+    [Fact]
     public void An_equipped_piece_is_never_put_up_for_breaking()
     {
         TavernScreen ts = OpenSlot(EquipType.Helmet);
