@@ -238,11 +238,15 @@ public class ServerController : MonoBehaviour
         Send<LoginModel>("EquipTutorial", Body(new TempEquip { id_equipment = idEquipment, id_equipment_type = idEquipmentType }), r => { }, "EquipWS");
     }
 
+    /// <summary>
+    /// The tavern writes the inventory count before it reloads the inventory from the reply's
+    /// profile, so the count is written again once it has.
+    /// </summary>
     public void Breakdown(List<double> idEquipmentList)
     {
         JsonData body = Body();
         body["id_equipment_list"] = JsonMapper.ToObject(JsonMapper.ToJson(idEquipmentList));
-        Send<LoginModel>("Breakdown", body, r => { }, "SellWS", analytics: x =>
+        Send<LoginModel>("Breakdown", body, r => { }, "SellWS", () => CanvasLobbyController.instance.TavernScript.InitElements(), analytics: x =>
         {
             foreach (double id in idEquipmentList)
                 AnalyticsController.instance.SendBreak(id);

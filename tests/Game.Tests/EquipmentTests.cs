@@ -88,6 +88,8 @@ public class EquipmentTests : TestGame
         Assert.Equal("Break for \n" + gained + " ?", shown);
         Assert.Equal(essence + gained, DataManager.instance.loginModel.essence);
         Assert.Equal((essence + gained).ToString(), ts.EssenceText.text);
+        Assert.Equal("Inventory " + server.Player["inventory_equipment"].AsArray().Count + "/300", ts.InventoryText.text);
+        Assert.Null(Button(ts.Content, 25));
     }
 
     [Fact]
