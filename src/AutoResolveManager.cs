@@ -66,10 +66,17 @@ public class AutoResolveManager : MonoBehaviour
     void Start()
     {
         // Server replies to a reset come back through the "ResetAttempts" event, which refreshes
-        // this screen, and those to an auto-clear through "AutoResolveWS".
+        // this screen, and those to an auto-clear through "AutoResolveWS", which refreshes it and
+        // the header too.
         ResetAttemptsWSListener = new UnityAction(ListenerResetAttempts);
         EventManager.StartListening("ResetAttempts", ResetAttemptsWSListener);
-        EventManager.StartListening("AutoResolveWS", new UnityAction(EndAutoDungeon));
+        EventManager.StartListening("AutoResolveWS", () =>
+        {
+            EndAutoDungeon();
+            FillSelectDungeon();
+            SetOmamoris(true);
+            CanvasLobbyController.instance.FillLobbyText();
+        });
     }
     #region SelectDungeon
     public void OpenDungeonScreen(int idDungeon)

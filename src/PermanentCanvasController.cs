@@ -63,10 +63,13 @@ public class PermanentCanvasController : MonoBehaviour
     }
 
     /// <summary>
-    /// Shows on the reward screen what the redeemed code gave (DataManager.rcm).
+    /// Shows on the reward screen what the redeemed code gave (DataManager.rcm), after the
+    /// inventory and the header take the profile it brought.
     /// </summary>
     public void Code()
     {
+        Database.instance.FillDataPlayer();
+        CanvasLobbyController.instance.FillLobbyText();
         AppController.instance._DropedElements.Clear();
         for (int i = 0; i < DataManager.instance.rcm.equipment_looted.Count; i++)
             AppController.instance._DropedElements.Add(Database.instance.NewElement(DataManager.instance.rcm.equipment_looted[i]));

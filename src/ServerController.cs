@@ -402,7 +402,7 @@ public class ServerController : MonoBehaviour
     {
         JsonData body = Body();
         body["id_quest"] = idQuest;
-        Send<DailyQuestModel>("ReclaimDailyQuest", body, r => { }, "ReclaimDaily", analytics: x => AnalyticsController.instance.SendReclaimDailyQuest(x.reply));
+        Send<DailyQuestModel>("ReclaimDailyQuest", body, r => Database.instance.FillDataPlayer(), "ReclaimDaily", analytics: x => AnalyticsController.instance.SendReclaimDailyQuest(x.reply));
     }
 
     /// <summary>
@@ -422,19 +422,19 @@ public class ServerController : MonoBehaviour
 
     public void ReclaimAllDailys()
     {
-        Send<DailyListModel>("ReclaimAllDailys", Body(), r => { }, "ReclaimAll", analytics: x => AnalyticsController.instance.SendReclaimAllDaily(x.reply));
+        Send<DailyListModel>("ReclaimAllDailys", Body(), r => Database.instance.FillDataPlayer(), "ReclaimAll", analytics: x => AnalyticsController.instance.SendReclaimAllDaily(x.reply));
     }
 
     public void ReclaimPermanentQuest(int idQuest)
     {
         JsonData body = Body();
         body["id_quest"] = idQuest;
-        Send<QuestModel>("ReclaimPermanentQuest", body, r => { }, "ReclaimPermanentQuest", analytics: x => AnalyticsController.instance.SendReclaimQuest(x.reply));
+        Send<QuestModel>("ReclaimPermanentQuest", body, r => Database.instance.FillDataPlayer(), "ReclaimPermanentQuest", analytics: x => AnalyticsController.instance.SendReclaimQuest(x.reply));
     }
 
     public void ReclaimAllPermanent()
     {
-        Send<QuestListModel>("ReclaimAllPermanent", Body(), r => { }, "ReclaimAll", analytics: x => AnalyticsController.instance.SendReclaimAllQuest(x.reply.quest_list));
+        Send<QuestListModel>("ReclaimAllPermanent", Body(), r => Database.instance.FillDataPlayer(), "ReclaimAll", analytics: x => AnalyticsController.instance.SendReclaimAllQuest(x.reply.quest_list));
     }
 
     #endregion

@@ -48,6 +48,9 @@ public class CampaignTests : TestGame
         Assert.Equal(essence + 2 * 20, DataManager.instance.loginModel.essence);
         Assert.Equal("200", screen.MonsAuto.text);
         Assert.Equal(3, DataManager.instance.loginModel.raid_tickets);
+        // The dungeon screen's tickets and the header show the reply.
+        Assert.Equal("3", screen.CampaignTexts[7].text);
+        Assert.Equal("2/60", CanvasLobbyController.instance.LobbyTexts[(int)LobbyText.Energy].text);
     }
 
     [Fact]
@@ -76,5 +79,6 @@ public class CampaignTests : TestGame
         Assert.Equal(3, DataManager.instance.NumberAutoDungeons);
         Assert.Equal(2, (double)server.Player["raid_tickets"]);
         Assert.Equal(3, Database.instance.dungeonModelTemp.attempts);
+        Assert.Equal("Attempts: 0/3", screen.CampaignTexts[3].text);
     }
 }

@@ -34,6 +34,8 @@ public class QuestTests : TestGame
         LoginModel after = DataManager.instance.loginModel;
         Assert.Equal(before.magatamas + 5, after.magatamas);
         Assert.Equal(before.total_experience_earned + 50, after.total_experience_earned);
+        // A level up: the level the armory shows follows.
+        Assert.Equal(before.level + 1, DataManager.instance.PlayerExp.LVL);
         Assert.True(after.daily_list.daily_quest_list.First(q => q.id == 2).is_reclaimed);
         Assert.True((bool)Daily(server, 2)["is_reclaimed"]);
         Assert.True(quests._Dailys.First(d => d.ID == 2).Reclamed);

@@ -33,6 +33,8 @@ public class SettingsTests : TestGame
         Assert.Equal(before.magatamas + 50, after.magatamas);
         Assert.Equal(before.essence + 100, after.essence);
         Assert.Equal(before.inventory_equipment.Count + 1, after.inventory_equipment.Count);
+        Assert.Equal(after.inventory_equipment.Count, AppController.instance._Inventory.Count);
+        Assert.Equal(after.mons.ToString(), CanvasLobbyController.instance.LobbyTexts[(int)LobbyText.Mons].text);
         Assert.False(popup.gameObject.activeSelf);
         Assert.True(PermanentCanvasController.instance.RewardScreenGO.activeSelf);
 
