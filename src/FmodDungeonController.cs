@@ -10,6 +10,9 @@ public class FmodDungeonController : MonoBehaviour
     void Awake()
     {
         instance = this;
+        // The switches the settings saved (SettingsController: 1 on, 0 off; on when never saved).
+        bMusicOn = PlayerPrefs.GetInt("bis_music_on", 1) == 1;
+        bSFXOn = PlayerPrefs.GetInt("bis_sfx_on", 1) == 1;
     }
 
     #region Settings

@@ -16,6 +16,9 @@ public class FmodLobbyController : MonoBehaviour
         }
         instance = this;
         DontDestroyOnLoad(gameObject);
+        // The switches the settings saved (SettingsController: 1 on, 0 off; on when never saved).
+        bMusicOn = PlayerPrefs.GetInt("bis_music_on", 1) == 1;
+        bSFXOn = PlayerPrefs.GetInt("bis_sfx_on", 1) == 1;
     }
 
     #region Settings and quests

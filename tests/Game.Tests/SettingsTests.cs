@@ -63,8 +63,9 @@ public class SettingsTests : TestGame
         Assert.False(FmodLobbyController.instance.bSFXOn);
         Assert.Equal(0, PlayerPrefs.GetInt("bis_music_on", 1));
 
-        // A new start reads them back when the settings open.
+        // A new start reads them back: the sound at once, the settings when they open.
         StartLobby();
+        Assert.False(FmodLobbyController.instance.bMusicOn);
         settings = OpenSettings();
         Assert.False(AppController.instance.bIsMusicOn);
         Assert.False(AppController.instance.bIsSFXOn);
@@ -72,5 +73,11 @@ public class SettingsTests : TestGame
 
         settings.ToggleMusic();
         Assert.Equal(1, PlayerPrefs.GetInt("bis_music_on", 0));
+
+        // The dungeon's sound (the dojo's scene) starts with them too.
+        UnityEngine.Object.FindObjectOfType<DemoLoading>().LoadDungeon(5);
+        Assert.True(Engine.RunUntil(() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "Dojo", 60));
+        Assert.True(FmodDungeonController.instance.bMusicOn);
+        Assert.False(FmodDungeonController.instance.bSFXOn);
     }
 }
