@@ -61,6 +61,8 @@ public static class LobbyScene
             Child(settings, action + "Button").AddComponent<Button>().onClick.AddListener(() => handler.Invoke(sc, null));
         }
         Child(canvas, "SettingsButton").AddComponent<Button>().onClick.AddListener(() => settings.SetActive(true));
+        // Its close button: the panel's Activate script hides it.
+        Child(settings, "CloseSettingsButton").AddComponent<Button>().onClick.AddListener(settings.AddComponent<Activate>().Desactivate);
         clc._SMS = Off(canvas, "StoreMagatama").AddComponent<StoreMagatamaScreen>();
         clc.DSC = Off(canvas, "DemoStore").AddComponent<DemoStoreController>();
         clc.Campaign = Off(canvas, "Campaign");

@@ -73,6 +73,8 @@ public class SettingsTests : TestGame
 
         settings.ToggleMusic();
         Assert.Equal(1, PlayerPrefs.GetInt("bis_music_on", 0));
+        Program.Tap("CloseSettingsButton");
+        Assert.False(settings.gameObject.activeSelf);
 
         // The dungeon's sound (the dojo's scene) starts with them too.
         UnityEngine.Object.FindObjectOfType<DemoLoading>().LoadDungeon(5);
