@@ -263,14 +263,16 @@ public static class LobbyScene
     /// (three markers each, MapDungeonListController); a marker opens the dungeon screen
     /// (AutoResolveManager: its thirteen texts, four loot slots, the play, auto and reset buttons). The
     /// gem dungeons' screen shows three. The cursed dungeon's map (its start and close buttons)
-    /// has a checkpoint every third floor, from floor 3 to floor 30.
+    /// has a checkpoint every third floor, from floor 3 to floor 30. These screens sit inside the
+    /// home (the footer's campaign tab) and close with it; the act preview, which hides the home,
+    /// stands beside it.
     /// </summary>
     static void Campaign(CanvasLobbyController clc, GameObject canvas)
     {
         clc.CampaignButton = Child(clc.Lobby, "CampaignButton");
         clc.CampaignButton.AddComponent<Button>().onClick.AddListener(clc.OpenActSelection);
 
-        clc.ActSelection = Off(canvas, "ActSelection");
+        clc.ActSelection = Off(clc.Lobby, "ActSelection");
         ActSelectionController acts = clc.ActSelection.AddComponent<ActSelectionController>();
         acts.ListPages = new List<GameObject>();
         acts.HSS = clc.ActSelection.AddComponent<VerticalScrollSnap>();
@@ -289,7 +291,7 @@ public static class LobbyScene
         clc.ActPreview = Off(canvas, "ActPreview");
         TavernBuilder.Preview(clc);
 
-        clc.Campaign = Off(canvas, "Campaign");
+        clc.Campaign = Off(clc.Lobby, "Campaign");
         clc._CC = clc.Campaign.AddComponent<CampaingController>();
         clc._CC.SlotsPotions = new Image[AppController.instance.GetInventoryActive().Length];
         for (int i = 0; i < clc._CC.SlotsPotions.Length; i++)
@@ -313,7 +315,7 @@ public static class LobbyScene
             }
         });
 
-        GameObject dungeon = Child(canvas, "DungeonScreen");
+        GameObject dungeon = Child(clc.Lobby, "DungeonScreen");
         clc._ARM = dungeon.AddComponent<AutoResolveManager>();
         clc._ARM.CampaignTexts = new TextMeshProUGUI[13];
         for (int i = 0; i < clc._ARM.CampaignTexts.Length; i++)
@@ -343,7 +345,7 @@ public static class LobbyScene
         Child(canvas, "DemoLoading").AddComponent<DemoLoading>();
 
         // The gem dungeons: their button asks the server for them, and the answer opens their screen.
-        GameObject gems = Off(canvas, "GemDungeons");
+        GameObject gems = Off(clc.Lobby, "GemDungeons");
         JewelDungeonScreen jewels = gems.AddComponent<JewelDungeonScreen>();
         jewels.Dungeons = new GameObject[3];
         for (int i = 0; i < jewels.Dungeons.Length; i++)
@@ -353,7 +355,7 @@ public static class LobbyScene
 
         clc.CursedButton = Child(clc.Lobby, "CursedButton");
         clc.CursedButton.AddComponent<Button>().onClick.AddListener(clc.OpenCursedDungeonService);
-        clc.CursedScreen = Off(canvas, "CursedDungeon").AddComponent<CursedDungeonScreen>();
+        clc.CursedScreen = Off(clc.Lobby, "CursedDungeon").AddComponent<CursedDungeonScreen>();
         clc.CursedScreen.InitButton = Child(clc.CursedScreen.gameObject, "StartFloor1Button");
         clc.CursedScreen.InitButton.AddComponent<Button>().onClick.AddListener(clc.CursedScreen.StartPosition1);
         Child(clc.CursedScreen.gameObject, "CloseCursedButton").AddComponent<Button>().onClick.AddListener(clc.CursedScreen.CloseScreen);

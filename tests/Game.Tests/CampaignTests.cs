@@ -51,6 +51,11 @@ public class CampaignTests : TestGame
         // The dungeon screen's tickets and the header show the reply.
         Assert.Equal("3", screen.CampaignTexts[7].text);
         Assert.Equal("2/60", CanvasLobbyController.instance.LobbyTexts[(int)LobbyText.Energy].text);
+
+        // Another footer tab closes the campaign's screens with the home.
+        Program.Tap("FooterMarket");
+        Assert.False(CanvasLobbyController.instance.Campaign.activeInHierarchy);
+        Assert.False(screen.gameObject.activeInHierarchy);
     }
 
     [Fact]
