@@ -77,8 +77,8 @@ public static class LobbyScene
         for (int i = 0; i < texts.Length; i++)
             clc.LobbyTexts[i] = Child(header, texts[i]).AddComponent<TextMeshProUGUI>();
 
-        // The footer: a slot, a button and an icon (child 0 its label, child 1 its badge) for each
-        // tab, and the bars that fill the slots not selected.
+        // The footer: a slot, a button and an icon (child 0 its label, child 1 its badge, which the
+        // social tab has not) for each tab, and the bars that fill the slots not selected.
         GameObject footer = Child(canvas, "Footer");
         FooterController fc = footer.AddComponent<FooterController>();
         clc._footer = fc;
@@ -102,7 +102,8 @@ public static class LobbyScene
 
             GameObject icon = Child(footer, "Icon" + Tabs[i]);
             Child(icon, "Label").AddComponent<TextMeshProUGUI>().text = Tabs[i];
-            Child(icon, "Badge").AddComponent<Image>().sprite = Resources.Load<Sprite>("Icons/Badge");
+            if (i < Tabs.Length - 1)
+                Child(icon, "Badge").AddComponent<Image>().sprite = Resources.Load<Sprite>("Icons/Badge");
             fc._Icons.Add(icon);
 
             if (i < Tabs.Length - 1)

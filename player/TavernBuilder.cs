@@ -15,13 +15,12 @@ using static SceneParts;
 public static class TavernBuilder
 {
     /// <summary>
-    /// The compare screen and the stat icons and button sprites the screens index.
+    /// The compare screen and the stat icons the screens index.
     /// </summary>
     public static void Compare(PermanentCanvasController pcc)
     {
-        // IconsBars[id - 1] for stat ids 1 to 8; Buttons[0..4] the button states.
+        // IconsBars[id - 1] for stat ids 1 to 8.
         pcc.IconsBars = new Sprite[8];
-        pcc.Buttons = new Sprite[5];
         GameObject go = Child(pcc.gameObject, "CompareScreen");
         CompareScreen compare = go.AddComponent<CompareScreen>();
         pcc._compare = compare;

@@ -66,6 +66,7 @@ public class CampaignTests : TestGame
         AutoResolveManager screen = OpenDungeon(2);
         Assert.Equal("Attempts: 0/3", screen.CampaignTexts[3].text);
         Assert.True(screen.ButtonAttempts.activeSelf);
+        Assert.Equal("Buttons/Button3", screen.ButtonAttempts.GetComponent<UnityEngine.UI.Image>().sprite.name);
 
         screen.MakeAutomaticDungeon(false);
         Assert.False(DataManager.instance.ConectingBool);

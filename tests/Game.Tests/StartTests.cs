@@ -36,6 +36,8 @@ public class StartTests : TestGame
         Assert.Equal(server.Player["mons"].ToString(), Header(LobbyText.Mons));
         Assert.Equal(server.Player["magatamas"].ToString(), Header(LobbyText.Magatama));
         Assert.Equal(server.Player["current_energy"] + "/" + server.Player["max_energy"], Header(LobbyText.Energy));
+        // The social tab's icon has its label and no badge.
+        Assert.Equal(1, lobby._footer._Icons[4].transform.childCount);
         // The act list and the profile's equipment reached the lobby's data.
         Assert.NotEmpty(DataManager.instance.getActListModel.act_list);
         Assert.Equal(DataManager.instance.loginModel.inventory_equipment.Count, AppController.instance._Inventory.Count);
