@@ -29,7 +29,8 @@ public static class LobbyScene
         CanvasLobbyController clc = canvas.AddComponent<CanvasLobbyController>();
 
         clc.Lobby = Child(canvas, "Lobby");
-        clc.Lobby.AddComponent<SwipeLobby>();
+        // The home's page that the swipe slides: it holds the home's buttons.
+        clc.Lobby.AddComponent<SwipeLobby>().LobbyContent = Child(clc.Lobby, "LobbyContent");
 
         // The tabs' screens, closed until the footer opens them.
         clc._market = Off(canvas, "Market").AddComponent<Marketplace>();
@@ -270,7 +271,8 @@ public static class LobbyScene
     /// </summary>
     static void Campaign(CanvasLobbyController clc, GameObject canvas)
     {
-        clc.CampaignButton = Child(clc.Lobby, "CampaignButton");
+        GameObject home = clc.Lobby.GetComponent<SwipeLobby>().LobbyContent;
+        clc.CampaignButton = Child(home, "CampaignButton");
         clc.CampaignButton.AddComponent<Button>().onClick.AddListener(clc.OpenActSelection);
 
         clc.ActSelection = Off(clc.Lobby, "ActSelection");
@@ -351,10 +353,10 @@ public static class LobbyScene
         jewels.Dungeons = new GameObject[3];
         for (int i = 0; i < jewels.Dungeons.Length; i++)
             jewels.Dungeons[i] = Child(gems, "GemDungeon" + i);
-        Child(clc.Lobby, "GemDungeonsButton").AddComponent<Button>().onClick.AddListener(() => ServerController.instance.GetGemDungeon());
+        Child(home, "GemDungeonsButton").AddComponent<Button>().onClick.AddListener(() => ServerController.instance.GetGemDungeon());
         EventManager.StartListening("GetGemDungeonWS", () => { if (gems != null) gems.SetActive(true); });
 
-        clc.CursedButton = Child(clc.Lobby, "CursedButton");
+        clc.CursedButton = Child(home, "CursedButton");
         clc.CursedButton.AddComponent<Button>().onClick.AddListener(clc.OpenCursedDungeonService);
         clc.CursedScreen = Off(clc.Lobby, "CursedDungeon").AddComponent<CursedDungeonScreen>();
         clc.CursedScreen.InitButton = Child(clc.CursedScreen.gameObject, "StartFloor1Button");

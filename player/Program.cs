@@ -283,6 +283,9 @@ public static class Program
             any |= Show(t.GetChild(i), depth + 1, below, seen);
         if (own.Length == 0 && !any)
             return false;
+        // What shows and was moved sideways (a page slid by a swipe) gives its x.
+        if (t is RectTransform rect && rect.anchoredPosition.x != 0)
+            own = " [x " + rect.anchoredPosition.x.ToString(System.Globalization.CultureInfo.InvariantCulture) + "]" + own;
         text.Append(new string(' ', depth * 2)).Append(go.name).Append(n > 1 ? "#" + n : "").AppendLine(own);
         text.Append(below);
         return true;

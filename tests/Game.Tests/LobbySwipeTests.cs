@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.StandIn;
 using Xunit;
 
-public class LobbySwipeTests
+public class LobbySwipeTests : TestGame
 {
     static void Swipe(float fromX, float toX)
     {
@@ -11,12 +11,12 @@ public class LobbySwipeTests
     }
 
     [Fact]
-    public void A_swipe_slides_the_lobby_one_page_in_fixed_steps_and_stops_at_550()
+    public void A_swipe_slides_the_lobbys_buttons_one_page_in_fixed_steps_and_stops_at_550()
     {
-        Engine.Reset();
-        SwipeLobby swipe = null;
-        Engine.Build(() => swipe = new GameObject("Lobby").AddComponent<SwipeLobby>());
+        StartLobby();
+        SwipeLobby swipe = CanvasLobbyController.instance.Lobby.GetComponent<SwipeLobby>();
         var content = swipe.LobbyContent.GetComponent<RectTransform>();
+        Assert.Same(content, CanvasLobbyController.instance.CampaignButton.transform.parent);
 
         Swipe(100, 700);
         Engine.Frames(3);
