@@ -7,9 +7,11 @@ public class Yamata : Enemy
 {
     void Start()
     {
+        base.Start();
     }
 
     void Update()
     {
+        base.Update();
     }
 }

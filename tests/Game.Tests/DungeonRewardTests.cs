@@ -112,6 +112,65 @@ public class DungeonRewardTests : TestGame
     }
 
     [Fact]
+    public void In_dungeon_3_Yamata_comes_in_with_its_life_attacks_falls_to_slashes_and_the_run_is_won()
+    {
+        StartLobby();
+        ServerController.instance.ResetAttempts(3);
+        Assert.True(Engine.RunUntil(() => !DataManager.instance.ConectingBool, 300));
+        UnityEngine.Object.FindObjectOfType<SplashScreen>().LoadDungeon(3);
+        RunUntilInDungeon();
+        Engine.Frames(10);
+        // The rolls of the fight (evasions, cooldowns) do not depend on how long the replies took.
+        UnityEngine.Random.InitState(7);
+
+        // Past the first floor into Yamata's room: it has its life, strikes, and slashes kill it.
+        DungeonController map = DungeonController.instance;
+        map.currentDungeon.roomList[1].Clean = map.currentDungeon.roomList[2].Clean = true;
+        map.currentDungeon.currentRoomId = 2;
+        Swipe(new Vector2(100, 500), new Vector2(600, 500));
+        Assert.True(Engine.RunUntil(() => UnityEngine.Object.FindObjectOfType<Yamata>() != null, 120));
+        Yamata yamata = UnityEngine.Object.FindObjectOfType<Yamata>();
+        Assert.True(Engine.RunUntil(() => yamata.GetComponent<Animator>().GetBool("isAttacking"), 300));
+        Assert.True(yamata.Stats.getCurrentHP() > 0);
+        Player player = CombatGameController.instance._player.GetComponent<Player>();
+        yamata.ApplyDmg();
+        yamata.EndAttack();
+        player.EndHitAnim();
+        for (int i = 0; i < 3; i++)
+        {
+            Swipe(new Vector2(100, 500), new Vector2(600, 520));
+            player.ApplyDmg();
+            player.EndAttack();
+            Engine.Frames(40);
+        }
+        Assert.True(yamata.getDeath());
+        Assert.True(Engine.RunUntil(() => !CombatGameController.instance.getIsinBattle() && map.currentDungeon.roomList[3].Clean, 300));
+
+        // On past the other rooms to the boss; it falls and the altar ends the run, won.
+        int bossRoom = map.currentDungeon.roomList.Length - 1;
+        for (int i = 4; i < bossRoom; i++)
+        {
+            map.currentDungeon.roomList[i].Clean = true;
+        }
+        map.currentDungeon.currentRoomId = bossRoom - 1;
+        Engine.Frames(40);
+        Swipe(new Vector2(100, 500), new Vector2(600, 500));
+        Assert.True(Engine.RunUntil(() => UnityEngine.Object.FindObjectOfType<Ayakashi>() != null, 600));
+        Engine.Frames(30);
+        Enemy boss = UnityEngine.Object.FindObjectOfType<Ayakashi>();
+        boss.Stats._CRRHP = 1;
+        Swipe(new Vector2(100, 500), new Vector2(600, 520));
+        player.ApplyDmg();
+        player.EndAttack();
+        Assert.True(boss.getDeath());
+        Engine.Frames(150);
+        DungeonCombatController.instance.Altar.SendMessage("OnMouseDown");
+        Assert.True(Engine.RunUntil(() => PermanentCanvasController.instance.RewardScreenGO.activeSelf, 300));
+        Assert.Equal(3, CombatGameController.instance.FinishDungeon.id_dungeon);
+        Assert.InRange(CombatGameController.instance.FinishDungeon.id_status, (int)StatusDungeon.OneStar, (int)StatusDungeon.ThreeStar);
+    }
+
+    [Fact]
     public void The_floors_barrel_and_chest_are_met_as_rooms_and_a_potion_from_the_slots_heals_and_is_reported()
     {
         StartLobby();
