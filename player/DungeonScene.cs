@@ -186,6 +186,8 @@ public static class DungeonScene
             // The model's renderer holds the body materials the difficulty colours replace.
             enemy.Skeleton = Child(go, "Skeleton");
             enemy.Skeleton.AddComponent<SkinnedMeshRenderer>().materials = new[] { new Material(), new Material(), new Material() };
+            // A ranged enemy's shot: the bullet asset with the projectile script its code instantiates.
+            type.GetField("Bullet")?.SetValue(enemy, Engine.Asset("Bullet", bullet => bullet.AddComponent<ProjLoop>()));
             if (enemy is Orochi orochi)
             {
                 orochi.Heads = new[] { Child(go, "Head0"), Child(go, "Head1"), Child(go, "Head2") };
