@@ -216,11 +216,13 @@ public class CharacterStats : Stats
 
     /// <summary>
     /// Seconds between attacks: the base time over 1 + the attack speed, times the velocity set
-    /// by SetVelocityCD, plus the random offset set by SetRangeAttack.
+    /// by SetVelocityCD, plus the random offset set by SetRangeAttack; the offset takes off at most
+    /// half of it, so the cooldown stays positive.
     /// </summary>
     public float getTimeCDAttack()
     {
-        return (float)(BaseAttackCD / (1 + GetAtkSpeed())) * _VelocityCD + _RangeAttack;
+        float cooldown = (float)(BaseAttackCD / (1 + GetAtkSpeed())) * _VelocityCD;
+        return Math.Max(cooldown + _RangeAttack, cooldown / 2);
     }
 
     public void SetVelocityCD(float velocity)
