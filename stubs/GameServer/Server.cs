@@ -350,7 +350,16 @@ namespace GameServer
                 row["id_status"] = status;
             foreach (JsonObject used in Arr(r, "usable_item_used_list").OfType<JsonObject>())
                 AddUsableItem(Int(used, "id_usable_item"), -Int(used, "quantity"));
-            var loot = Loot(Num(r, "reward_experience"), Num(r, "reward_mons"), Num(r, "reward_essence"));
+            // The client leaves the barrels' and chests' money out of its rewards and lists their type
+            // ids: each pays the dungeon's chest reward as the client dropped it (a barrel of id 2 and
+            // a coin chest mons, any other barrel and an essence chest essence).
+            JsonObject dungeon = Find(state["dungeons"].AsArray(), "id", Int(r, "id_dungeon"));
+            var items = dungeon?["floor_list"].AsArray().SelectMany(f => f["enemies"].AsArray()).OfType<JsonObject>().ToList() ?? new List<JsonObject>();
+            var met = Arr(r, "dungeon_chest_type_id_list").Select(n => items.FirstOrDefault(e => Num(e, "id") == ToNum(n))).Where(e => e != null).ToList();
+            int coins = met.Count(e => (string)e["asset_name"] == "ChestCoins" || (string)e["asset_name"] == "BarrelCoin" && Int(e, "id") == 2);
+            int essences = met.Count(e => (string)e["asset_name"] == "ChestEssence" || (string)e["asset_name"] == "BarrelCoin" && Int(e, "id") != 2);
+            var loot = Loot(Num(r, "reward_experience"), Num(r, "reward_mons") + coins * Num(dungeon, "chest_reward_mon"),
+                Num(r, "reward_essence") + essences * Num(dungeon, "chest_reward_essence"));
             foreach (JsonObject e in Arr(r, "reward_equipment_list").OfType<JsonObject>())
                 loot.Equipment.Add(AddEquipment(Int(e, "id_equipment_base") > 0 ? Int(e, "id_equipment_base") : RandomBase(), Math.Max(1, Int(e, "id_rarity"))));
             foreach (int rarity in Arr(r, "reward_dungeon_chest_equipment_rarity").Select(n => (int)ToNum(n)))

@@ -171,7 +171,7 @@ public class DungeonRewardTests : TestGame
     }
 
     [Fact]
-    public void The_floors_barrel_and_chest_are_met_as_rooms_and_a_potion_from_the_slots_heals_and_is_reported()
+    public void The_floors_barrel_and_chest_are_met_as_rooms_a_potion_from_the_slots_heals_and_is_reported_and_the_barrel_is_paid()
     {
         StartLobby();
         PermanentCanvasController.instance._EDS.OpenPopUp(0);
@@ -213,6 +213,12 @@ public class DungeonRewardTests : TestGame
         UsableItemUsedPostModel used = Assert.Single(CombatGameController.instance.FinishDungeon.usable_item_used_list);
         Assert.Equal(1, used.id_usable_item);
         Assert.Equal(1, used.quantity);
+
+        // The run won, the balance rises by the mons the reward screen shows, the barrel's too.
+        double mons = (double)server.Player["mons"];
+        CombatGameController.instance.SetStateDungeon((int)DungeonState.Winner);
+        Assert.True(Engine.RunUntil(() => PermanentCanvasController.instance.RewardScreenGO.activeSelf, 300));
+        Assert.Equal(mons + DungeonCombatController.instance.GetTotalMoney(), (double)server.Player["mons"]);
     }
 
     [Fact]
