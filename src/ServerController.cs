@@ -184,7 +184,7 @@ public class ServerController : MonoBehaviour
 
     public void GetKatana()
     {
-        Send<LoginModel>("GetKatana", Body(), r => { }, null);
+        Send<LoginModel>("GetKatana", Body(), r => PermanentCanvasController.instance.LoadLobbyScene(), null);
     }
 
     #endregion

@@ -145,6 +145,21 @@ public class OnboardingTests : TestGame
         Assert.Equal(8, (int)server.Player["last_tutorial_funnel"]["order"]);
         Assert.Equal(OnBoardingState.NavigationDungeon, Onboarding.OBState);
         Assert.False(Onboarding.BGW);
+        Engine.Frames(10);
+
+        // The navigation chest gives the katana, which ends the tutorial: the lobby opens the
+        // equipment tutorial.
+        DungeonController map = DungeonController.instance;
+        for (int i = 0; i < 3; i++)
+            map.currentDungeon.roomList[i].Clean = true;
+        map.currentDungeon.currentRoomId = 2;
+        Swipe(new Vector2(100, 500), new Vector2(600, 500));
+        Assert.True(Engine.RunUntil(() => UnityEngine.Object.FindObjectOfType<Chest>() != null, 120));
+        UnityEngine.Object.FindObjectOfType<Chest>().gameObject.SendMessage("OnMouseDown");
+        Assert.True(Engine.RunUntil(() => Onboarding.OBState == OnBoardingState.EquipmentTutorial, 600));
+        Assert.Equal(9, (int)server.Player["last_tutorial_funnel"]["order"]);
+        Engine.Frames(60);
+        Assert.Equal("Conversation1_Equipment", Onboarding.NDC.TextConversation.text);
     }
 
     [Fact]
