@@ -13,7 +13,7 @@ public class ArmoryController : MonoBehaviour
     void Start()
     {
       
-        if (OnboardingController.instance.OBState != OnBoardingState.None)
+        if (OnboardingController.instance.OBState != OnBoardingState.StartGame)
         {
             Equipment(); InitBots();
         }

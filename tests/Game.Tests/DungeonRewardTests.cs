@@ -19,9 +19,12 @@ public class DungeonRewardTests : TestGame
         lock (GameAnalytics.Events) GameAnalytics.Events.Clear();
         int potions = Quantity(server.Player, 1);
         int pieces = server.Player["inventory_equipment"].AsArray().Count;
+        string breastplate = AppController.instance._Elements[0].IDResources;
         UnityEngine.Object.FindObjectOfType<SplashScreen>().LoadDungeon(1);
         RunUntilInDungeon();
         Engine.Frames(10);
+        // The player wears their own pieces; the sensei's are for the sensei's combat alone.
+        Assert.Equal(breastplate, AppController.instance._Elements[0].IDResources);
 
         // Past the cleared rooms into the boss room; the boss comes in and falls to one slash.
         DungeonController map = DungeonController.instance;

@@ -118,6 +118,7 @@ public class OnboardingTests : TestGame
         Assert.True(Onboarding.BGW);
         Assert.Equal(OnBoardingState.StartGame, Onboarding.OBState);
         Engine.Frames(10);
+        Assert.Equal(5, AppController.instance._Elements[0].SET);
         Swipe(new Vector2(100, 500), new Vector2(600, 500));
         Assert.True(Engine.RunUntil(() => CombatGameController.instance.getIsinBattle(), 300));
         Engine.Frames(30);
