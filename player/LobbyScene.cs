@@ -66,8 +66,6 @@ public static class LobbyScene
         Child(settings, "CloseSettingsButton").AddComponent<Button>().onClick.AddListener(settings.AddComponent<Activate>().Desactivate);
         clc._SMS = Off(canvas, "StoreMagatama").AddComponent<StoreMagatamaScreen>();
         clc.DSC = Off(canvas, "DemoStore").AddComponent<DemoStoreController>();
-        clc.Campaign = Off(canvas, "Campaign");
-        clc._CC = clc.Campaign.AddComponent<CampaingController>();
         Stores(clc, canvas);
         Campaign(clc, canvas);
 
