@@ -108,7 +108,7 @@ public class OnboardingTests : TestGame
     }
 
     [Fact]
-    public void A_new_player_plays_the_sensei_combat_from_the_login_and_its_end_leads_to_the_navigation_tutorial()
+    public void A_new_player_plays_the_sensei_combat_from_the_login_then_the_navigation_tutorial_whose_chest_leads_to_the_equipment_tutorial()
     {
         // Below the navigation tutorial's order the login leads into dungeon 192, not the lobby.
         server.Player["last_tutorial_funnel"] = new JsonObject { ["order"] = 0 };
