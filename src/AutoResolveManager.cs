@@ -164,8 +164,7 @@ public class AutoResolveManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Clamps the count to at least 1, then to at most the tickets, otherwise to at most 10. Only
-    /// one of these applies, because of the else-if chain.
+    /// Clamps the count to at least 1, otherwise to at most the tickets, and then to at most 10.
     /// </summary>
     public void AddAutomaticLoot(int number)
     {
@@ -180,7 +179,7 @@ public class AutoResolveManager : MonoBehaviour
             {
                 AutomaticLootQuantity = DataManager.instance.loginModel.raid_tickets;
             }
-            else if (AutomaticLootQuantity > 10)
+            if (AutomaticLootQuantity > 10)
             {
                 AutomaticLootQuantity = 10;
             }
