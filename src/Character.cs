@@ -27,6 +27,7 @@ public class Character : MonoBehaviour {
     public bool CanBlockAgain;
 
     float secondsToRage = 180f;
+    bool rageApplied;
 
     protected void Start () { 
         CurrentCDBlockTime = CDBlockTime;
@@ -427,7 +428,7 @@ public class Character : MonoBehaviour {
 
     /// <summary>
     /// Starts a second rage coroutine that enrages after 1 second. If the one from Start is still
-    /// waiting, it will also fire later and double the boosts again.
+    /// waiting, it will not apply the boosts a second time.
     /// </summary>
     public void FastRage(){
         secondsToRage = 1f;
@@ -441,10 +442,12 @@ public class Character : MonoBehaviour {
     IEnumerator ActivateRage(){
         yield return new WaitForSecondsRealtime(secondsToRage);
 
+        if (rageApplied) yield break;
+        rageApplied = true;
+
         CombatGameController.instance.PC.ExecuteParticleEnemy ("Rage");
         
-        // Each boost is multiplied in place. A second enrage doubles DEFB, STRB and VTB again, for
-        // 4x the original, and triples EV and CRTPer again, for 9x.
+        // Each boost is multiplied in place, and only once per character.
         Stats._DEFB = (int)Stats._DEFB*2;
         Stats._STRB = (int)Stats._STRB*2;
         Stats._VTB = (int)Stats._VTB*2;
