@@ -76,10 +76,9 @@ public class CompareScreen : MonoBehaviour
         {
             CompareID = id;
             ChangeActive(id);
-            Element el = AppController.instance._Elements[ActElement.GetTypeID()];
-            // The equipped element is looked up again by type here, not taken from elEquipped, so
-            // after the two-element InitCompare a rarity change shows the item equipped for that
-            // type.
+            Element el = elEquipped;
+            // The equipped element is taken from elEquipped, so after the two-element InitCompare
+            // a rarity change keeps showing the element chosen there.
             FillElementMarks(ActElement, el, DataManager.instance._CompareData[CompareID].RarityID, DataManager.instance._CompareData[CompareID].RarityLVL, DataManager.instance._CompareData[CompareID].RarityNameWithoutLVL);//aqui acaba de llenar los elementos con sus marks
             FillBarsCompare(ActElement, el, CompareID);
         }
