@@ -899,11 +899,14 @@ public class DemoStoreController : MonoBehaviour
 
     void Deleterewardicons()
     {
-        // The fixed 30 is the reward slot count: ten chests times three elements. Each slot's
+        // The fixed 30 is the reward slot count: ten chests times three elements. A filled slot's
         // child 0 is the button InitButtonsReward placed there.
         for (int i = 0; i < 30; i++)
         {
-            Destroy(RewardGO.transform.GetChild(i).transform.GetChild(0).gameObject);
+            if (RewardGO.transform.GetChild(i).childCount > 0)
+            {
+                Destroy(RewardGO.transform.GetChild(i).transform.GetChild(0).gameObject);
+            }
         }
     }
 
