@@ -635,7 +635,7 @@ public class Enemy : Character
 
     public override void CheckDeath()
     {
-        if (Stats.getCurrentHP() <= 0)
+        if (Stats.getCurrentHP() <= 0 && !DeathBool)
         {
             Death();
 
