@@ -319,7 +319,7 @@ private void Start()
             transform.GetChild(2).gameObject.SetActive(false);
             transform.GetChild(1).gameObject.SetActive(true);
             if (ActElement.GetTypeID() == 6)
-                FillDataObject();
+                SetItem(true);
             else
                 FillData();
         }
