@@ -63,6 +63,7 @@ public class Kappa : Enemy
     public override void EndAttack()
     {
         base.EndAttack();
+        isAttackingCovered = false;
         GetComponent<Animator>().SetBool("isAttackingCover", false);
     }
 
@@ -87,7 +88,7 @@ public class Kappa : Enemy
     {
         GetComponent<Animator>().SetBool("ShowCover", false);
         ShowingCover = false;
-        Stats._isBlocking = true;
+        Stats._isBlocking = Cover;
 
         Stats.resetCDAttack();
         StopUpdate = false;
@@ -104,6 +105,7 @@ public class Kappa : Enemy
     void AttackCover()
     {
         Stats._isAttacking = true;
+        isAttackingCovered = true;
         GetComponent<Animator>().SetBool("isAttackingCover", true);
     }
 
