@@ -920,7 +920,7 @@ public class Marketplace : MonoBehaviour
             ButtonTemp.transform.SetParent(Content.transform);
             ButtonTemp.transform.position = Content.transform.position;
             ButtonTemp.transform.localScale = new Vector3(1, 1, 1);
-            for (int j = 0; j < 3; j++)
+            for (int j = 0; j < 3 && position < _Markets[(int)ActMarket].Elements.Count; j++)
             {
                 ButtonTemp.transform.GetChild(0).transform.GetChild(j).GetComponent<ObjectMarketplace>().Element = _Markets[(int)ActMarket].Elements[position]._Element;
                 ButtonTemp.transform.GetChild(0).transform.GetChild(j).GetComponent<ObjectMarketplace>().Price = _Markets[(int)ActMarket].Elements[position].Price;
