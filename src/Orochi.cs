@@ -148,9 +148,9 @@ public class Orochi : Enemy
                 {
                     isCritic = true;
                 }
-                // Damage is divided by multiply, so phase 1 gives ATT/0.8 = 1.25x, phase 2 gives
-                // 1x, and phase 3 gives ATT/1.2 ≈ 0.83x.
-                float attackRecived = this.Stats.getCalculateATT()/multiply;
+                // Damage is scaled by multiply, so phase 1 gives ATT*0.8 = 0.8x, phase 2 gives
+                // 1x, and phase 3 gives ATT*1.2 = 1.2x.
+                float attackRecived = this.Stats.getCalculateATT()*multiply;
                 if (_target.GetComponent<Character>().CheckAttackRecived(attackRecived, 0, true, isCritic, true))
                 {
                     if (isCritic)
