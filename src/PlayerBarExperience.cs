@@ -143,8 +143,8 @@ public class PlayerBarExperience : MonoBehaviour
         _ExpBarFinishNew.fillAmount = (float)CURREXP / (float)EXPNextLVL;
         _ExpBarFinishOld.fillAmount = (float)CURREXP / (float)EXPNextLVL;
         
-        // Integer division: a gain under 3 gives speed 0, and the bar would never move.
-        Speed = EXP / Seconds;
+        // Integer division, kept at least 1 so a gain under 3 still moves the bar.
+        Speed = Mathf.Max(1, EXP / Seconds);
         // No animation at level 100 or above, or when there is no exp to add.
         if (EXP > 0 && LVLActual < 100)
         {            
