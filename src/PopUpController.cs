@@ -49,13 +49,9 @@ public class PopUpController : MonoBehaviour
 
     public void ActivateWarningBuy(PopUpType typepop, int priority, int _typewarning)
     {
-        // A warning type of 0 is dropped here, so the magatama wording in FillWarnBuy can only
-        // show when typewarning is still 0 from before.
-        if (_typewarning != 0)
-        {
-            typewarning = _typewarning;
-            ActivatePopUp(typepop, priority);
-        }
+        // Stores the warning type that FillWarnBuy and BuyMore read, then queues the pop-up.
+        typewarning = _typewarning;
+        ActivatePopUp(typepop, priority);
     }
 
     public void ActivatePopUp(PopUpType type, int priority)
@@ -117,7 +113,7 @@ public class PopUpController : MonoBehaviour
         int ActualPosition = 0;
         for (int i = 0; i < PopUpList.Count; i++)
         {
-            if (PopUpList[i].Priority > prior)
+            if (PopUpList[i].Priority > prior && CheckCanActivatePopUP((int)PopUpList[i]._Type))
             {
                 prior = PopUpList[i].Priority;
                 id = (int)PopUpList[i]._Type;
@@ -147,7 +143,7 @@ public class PopUpController : MonoBehaviour
     private bool CheckCanActivatePopUP(int id)
     {
         // Level-up (type 0) shows only in the Lobby scene while SetLevelUP allows it; otherwise
-        // nothing is changed and it stays queued.
+        // it is passed over and stays queued.
         if (id == 0)
         {
             return (SceneManager.GetActiveScene().name == "Lobby" && LevelUPBool == true);
@@ -158,12 +154,12 @@ public class PopUpController : MonoBehaviour
     {
         for (int i = 0; i < PopUpList.Count; i++)
         {
-            // PopUpsGO is indexed by the list position i here, not by the type. The loop also goes
-            // on after RemoveAt, which skips the next entry and removes every entry of this type.
+            // PopUpsGO is indexed by the type. The loop also goes on after RemoveAt, which skips
+            // the next entry and removes every entry of this type.
             if (type == (int)PopUpList[i]._Type)
             {
                 PopUpList.RemoveAt(i);
-                PopUpsGO[i].SetActive(false);
+                PopUpsGO[type].SetActive(false);
                 CheckListPopUP();
             }
         }
