@@ -1578,7 +1578,7 @@ public class PressHereController : MonoBehaviour
                     break;
 
                 case FuseTutorial.PressConfirmBuyEquip:
-                    CanvasLobbyController.instance.ConfirmBuyMarketPlacePotion.SetActive(false);
+                    CanvasLobbyController.instance.ConfirmBuyMarketPlacePotion.SetActive(true);
                     InitTutorial = true;
                     FT = FuseTutorial.Conversation3;
                     PermanentCanvasController.instance.BlockScreen.SetActive(false);
