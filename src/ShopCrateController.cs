@@ -355,6 +355,8 @@ public class ShopCrateController : MonoBehaviour
     public void EndShop()
     {
        
+        CancelInvoke("ReleaseItem");
+        CancelInvoke("ShowGem");
         DestroyGems();
         // Set so pending ShowGem calls do nothing. CleanChestAndItems, through CheckEndShop, then
         // opens the reward and clears the flag.

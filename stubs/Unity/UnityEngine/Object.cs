@@ -179,6 +179,7 @@ namespace UnityEngine
         public void Invoke(string methodName, float time) => Engine.AddInvoke(this, methodName, time, -1f);
         public void InvokeRepeating(string methodName, float time, float repeatRate) => Engine.AddInvoke(this, methodName, time, repeatRate);
         public bool IsInvoking(string methodName) => Engine.IsInvoking(this, methodName);
+        public void CancelInvoke(string methodName) => Engine.CancelInvoke(this, methodName);
     }
 
     public class Transform : Component, IEnumerable
