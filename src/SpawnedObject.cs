@@ -17,8 +17,8 @@ public class SpawnedObject : MonoBehaviour {
 
     // Update is called once per frame
     void Update() {
-        // Applies gravity twice more each frame on top of normal gravity, so loot falls faster
-        // after the burst.
-        GetComponent<Rigidbody>().AddForce(Physics.gravity * GetComponent<Rigidbody>().mass * 2);
+        // Applies gravity twice more per physics step on top of normal gravity, so loot falls
+        // faster after the burst.
+        GetComponent<Rigidbody>().AddForce(Physics.gravity * GetComponent<Rigidbody>().mass * 2 * (Time.deltaTime / Time.fixedDeltaTime));
     }
 }
