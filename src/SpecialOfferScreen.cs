@@ -61,10 +61,10 @@ public class SpecialOfferScreen : MonoBehaviour
         SetToggle(0);
     }
 
-    void FixedUpdate()
+    void Update()
     {
-        // Runs per physics step. Time.deltaTime read inside FixedUpdate is the fixed step, so both
-        // the countdown and the rotation advance by it.
+        // Runs once per rendered frame, so every touch phase is seen. Both the countdown and the
+        // rotation advance by Time.deltaTime.
         IEUpdateTime();
         RotateObjects();
     }
@@ -426,7 +426,7 @@ public class SpecialOfferScreen : MonoBehaviour
         BuyButton.transform.GetChild(0).GetComponent<Text>().text = _SpecialOffers[(int)OfType]._Offers[_SpecialOffers[(int)OfType].ActualOffer].OriginalPrice.ToString() + " $ -> " + _SpecialOffers[(int)OfType]._Offers[_SpecialOffers[(int)OfType].ActualOffer].OfferPrice.ToString() + " $";
         int MinPrice = _SpecialOffers[(int)OfType]._Offers[_SpecialOffers[(int)OfType].ActualOffer].OriginalPrice;
         int Price = _SpecialOffers[(int)OfType]._Offers[_SpecialOffers[(int)OfType].ActualOffer].OfferPrice;
-        float percentage = (MinPrice / Price);
+        float percentage = 1f - ((float)Price / MinPrice);
         int decimals = Mathf.FloorToInt(percentage * 100);
         BuyButton.transform.GetChild(2).GetComponent<Text>().text = "SAVE " + decimals.ToString() + " %";
     }
