@@ -255,9 +255,9 @@ public class Stats
 
     public virtual int GetSTRGameplay()
     {
-		// Precedence makes this _STRPlus + M_STR/100, not _STRPlus scaled by M_STR; e.g. _STRB
-		// 100, _STRPlus 20, M_STR 50, _FCM_STR 0.1 gives (100 + 20.5) * 1.1 = 132.
-		return (int)((_STRB + (_STRPlus * 1f + M_STR / 100f)) * (1d + CSFC._FCM_STR));
+		// _STRPlus is scaled by M_STR percent; e.g. _STRB 100, _STRPlus 20, M_STR 50,
+		// _FCM_STR 0.1 gives (100 + 30) * 1.1 = 143.
+		return (int)((_STRB + (_STRPlus * (1f + M_STR / 100f))) * (1d + CSFC._FCM_STR));
     }
 
     public virtual int GetSTRAesthetics()
@@ -287,9 +287,9 @@ public class Stats
 
     public virtual int getDEFGameplay()
     {
-        // M_DEF is added as M_DEF/100, not used as a multiplier; e.g. _DEFB 100, _DEFPlus 10,
-        // M_DEF 50 gives (int)110.5 = 110.
-        return (int)(_DEFB + (_DEFPlus + (M_DEF / 100)));
+        // _DEFPlus is scaled by M_DEF percent; e.g. _DEFB 100, _DEFPlus 10, M_DEF 50 gives
+        // 100 + 15 = 115.
+        return (int)(_DEFB + (_DEFPlus * (1f + (M_DEF / 100))));
     }
 
     public virtual int getDEFAesthetics()
