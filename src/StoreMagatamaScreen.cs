@@ -273,7 +273,7 @@ public class StoreMagatamaScreen : MonoBehaviour
         }
         HSSContentBenefits.SetActive(true);
 
-        int value = Mathf.FloorToInt(DataManager.instance.PlayerExp.CorruptedEXP._LVL / 2f);
+        int value = Mathf.FloorToInt((DataManager.instance.PlayerExp.CorruptedEXP._LVL + 1) / 2f);
         value = ListPagesBenefits.Count - 1 - (value - 1);
         if (value < 0)
             value = 0;
