@@ -619,8 +619,7 @@ public class UpgradeController : MonoBehaviour
     }
 
     /// <summary>
-    /// GetPositionObjectFused returns 1 for any item not in slot 0, including when slot 0 is empty,
-    /// which would throw on the null ID read.
+    /// GetPositionObjectFused returns 1 for any item not in slot 0, including when slot 0 is empty.
     /// </summary>
     public void RemoveFuse()
     {
@@ -642,7 +641,7 @@ public class UpgradeController : MonoBehaviour
 
     int GetPositionObjectFused()
     {       
-        if (ElementsToFuseFirst.ID == ElSelec.ID)
+        if (ElementsToFuseFirst != null && ElementsToFuseFirst.ID == ElSelec.ID)
         {
             return 0;
         }
@@ -1548,6 +1547,11 @@ public class UpgradeController : MonoBehaviour
             ButtonUpImprove.GetComponent<Image>().sprite = PermanentCanvasController.instance.Buttons[4];
             ButtonUpImprove.transform.GetChild(0).GetComponent<TextMeshProUGUI>().color = Color.grey;
             CheckMaxLevelReached(true);
+            if (nextPosition == -1)
+            {
+                FillMarkerInfo(MarkerObject);
+                return;
+            }
         }
         else
         {
@@ -2147,8 +2151,7 @@ public class UpgradeController : MonoBehaviour
 
     /// <summary>
     /// Gem button slots are chosen by the count of unequipped gems placed so far. The icon and
-    /// Position also use that count as the inventory index, which matches the loop index only while
-    /// no equipped gem has been skipped.
+    /// Position use the loop index as the inventory index.
     /// </summary>
     IEnumerator InitButtons()
     {
@@ -2162,8 +2165,8 @@ public class UpgradeController : MonoBehaviour
                 ButtonTemp.transform.SetParent(ListPages[pos].transform.GetChild(contador % 10));
                 ButtonTemp.transform.position = ListPages[pos].transform.GetChild(contador % 10).position;
                 ButtonTemp.transform.localScale = new Vector3(1, 1, 1);
-                ButtonTemp.GetComponent<GemButton>().Position = contador;
-                ButtonTemp.transform.GetChild(0).transform.GetChild(0).GetComponent<UnityEngine.UI.Image>().sprite = Resources.Load<Sprite>("Icons/Gems/" + AppController.instance.InventoryGems[contador].TypeName);
+                ButtonTemp.GetComponent<GemButton>().Position = i;
+                ButtonTemp.transform.GetChild(0).transform.GetChild(0).GetComponent<UnityEngine.UI.Image>().sprite = Resources.Load<Sprite>("Icons/Gems/" + AppController.instance.InventoryGems[i].TypeName);
                 contador++;
             }
         }
