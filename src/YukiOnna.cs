@@ -321,10 +321,9 @@ public class YukiOnna : Enemy
     {
         if (Fase == 1)
         {
-            // The upper bound makes a single hit that drops health to 25% or below stay in phase 1
-            // for now; the next damage then moves to phase 2, and phase 3 needs one more hit after
-            // that.
-            if (Stats._CRRHP <= Stats.getVTGameplay() * 0.75f && Stats._CRRHP > Stats.getVTGameplay() * 0.25f)
+            // A single hit that drops health to 25% or below moves to phase 2 for now; the next
+            // damage then moves to phase 3.
+            if (Stats._CRRHP <= Stats.getVTGameplay() * 0.75f)
             {
                 Fase = 2;
 
@@ -433,11 +432,10 @@ public class YukiOnna : Enemy
     private void CheckAddUltiSphere()
     {
         // Only a piercing hit that the player did not counter lights a sphere.
-        if (!_target.GetComponent<Player>().Stats.Countering && MakingPenetrationAtck)
+        if (!_target.GetComponent<Player>().Stats.Countering && MakingPenetrationAtck && NumberSpheres < 3)
         {
             AddingUltiSphere();
-            // Nothing limits this count here; only the ultimate, which needs exactly 3, sets it
-            // back to 0.
+            // The count stops at 3; only the ultimate, which needs exactly 3, sets it back to 0.
             NumberSpheres++;
         }
     }
