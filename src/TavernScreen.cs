@@ -244,10 +244,10 @@ public class TavernScreen : MonoBehaviour
     }
     
     /// <summary>
-    /// Time.deltaTime read in FixedUpdate is the fixed step, so the move runs at 25.5 units per
-    /// second of physics time.
+    /// Runs once per rendered frame, so every touch phase is seen. The move runs at 25.5 units per
+    /// second.
     /// </summary>
-    void FixedUpdate()
+    void Update()
     {
 
         if (Movement)
