@@ -27,13 +27,19 @@ public class SwipeLobby : MonoBehaviour
     float Speed=15;
 
     /// <summary>
+    /// Touches are read once per rendered frame, so every touch phase is seen.
+    /// </summary>
+    void Update()
+    {
+        GetSwipe();
+    }
+
+    /// <summary>
     /// Runs on the fixed timestep, so the slide advances a constant Speed per physics tick rather
     /// than per rendered frame.
     /// </summary>
     void FixedUpdate()
     {
-        GetSwipe();
-
         if (MovingBool)
         {
             Moving();
