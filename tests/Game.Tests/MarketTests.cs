@@ -107,4 +107,24 @@ public class MarketTests : TestGame
         Assert.Equal(pieces + 1, server.Player["inventory_equipment"].AsArray().Count);
         Assert.Equal(pieces + 1, AppController.instance._Inventory.Count);
     }
+
+    [Fact]
+    public void Energy_the_player_cannot_afford_is_not_bought_and_the_magatama_warning_shows()
+    {
+        server.Player["magatamas"] = 10;
+        StartLobby();
+        Program.Tap("CloseInfo");
+        Program.Tap("CloseInfo");
+        string state = server.Player.ToJsonString();
+
+        Program.Tap("EnergyPlus");
+        Engine.Frames(2);
+        Program.Tap("BuyEnergyButton");
+        Engine.Frames(30);
+
+        UnityEngine.GameObject warning = PopUpController.instance.PopUpsGO[(int)PopUpType.WarnBuy];
+        Assert.True(warning.activeSelf);
+        Assert.Equal("You do not haver enough magatamas, buy more here", warning.transform.GetChild(0).GetChild(0).GetComponent<TMPro.TextMeshProUGUI>().text);
+        Assert.Equal(state, server.Player.ToJsonString());
+    }
 }
