@@ -122,6 +122,23 @@ public class UpgradeTests : TestGame
     }
 
     [Fact]
+    public void A_gem_set_in_another_piece_is_left_out_of_the_picker_and_the_free_one_is_set()
+    {
+        // The strength gem sits in the helmet, so the defence gem is the picker's only one.
+        server.Player["inventory_gem"][0]["id_equipment"] = 1;
+        server.Player["equipment_equipped"][5]["id_equipment"] = 94;
+        TavernScreen ts = EquipmentTests.OpenSlot(EquipType.Weapon);
+        UpgradeController uc = OpenImprove(ts, 94);
+        Program.Tap("Tab3");
+        Program.Tap("SelectGem");
+        Engine.Frames(5);
+        Program.Tap("GemButton(Clone)");
+        Program.Tap("EquipGem");
+        Assert.True(Engine.RunUntil(() => uc.ActElement.GemEquipped.Equipped, 300));
+        Assert.Equal(2, uc.ActElement.GemEquipped.ID);
+    }
+
+    [Fact]
     public void A_piece_at_its_tiers_level_cap_cannot_be_improved_further()
     {
         // A player above the cap of the first rarity (10), with a piece of it at level 10.
