@@ -87,4 +87,18 @@ public class CampaignTests : TestGame
         Assert.Equal(3, Database.instance.dungeonModelTemp.attempts);
         Assert.Equal("Attempts: 0/3", screen.CampaignTexts[3].text);
     }
+
+    [Fact]
+    public void The_auto_count_stays_at_ten_when_the_tickets_are_more()
+    {
+        // 11 raid tickets and 60 energy: eleven runs of 5 energy would be paid for.
+        server.Player["raid_tickets"] = 11;
+        server.Player["current_energy"] = 60;
+        StartLobby();
+        AutoResolveManager screen = OpenDungeon(1);
+        Assert.Equal("10", screen.CampaignTexts[12].text);
+
+        Program.Tap("PlusButton");
+        Assert.Equal("10", screen.CampaignTexts[12].text);
+    }
 }
