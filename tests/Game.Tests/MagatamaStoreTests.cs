@@ -67,4 +67,15 @@ public class MagatamaStoreTests : TestGame
 
         Assert.Equal("OnPurchaseFailed: FAIL. Product: 'consumable', PurchaseFailureReason: PaymentDeclined", Debug.Logged.Last());
     }
+
+    [Fact]
+    public void A_special_offer_shows_the_part_of_its_original_price_that_is_saved()
+    {
+        StartLobby();
+        Program.Tap("SpecialOffersButton");
+        Engine.Frames(10);
+
+        Assert.Equal("120 $ -> 10 $", Program.Find("BuyButton").transform.GetChild(0).GetComponent<UnityEngine.UI.Text>().text);
+        Assert.Equal("SAVE 91 %", Program.Find("BuyButton").transform.GetChild(2).GetComponent<UnityEngine.UI.Text>().text);
+    }
 }
