@@ -457,24 +457,24 @@ public class SpecialOfferScreen : MonoBehaviour
             _SpecialOffers[i].AddTime(-Time.deltaTime);
         }
 
-        float Hours = Mathf.Floor(_SpecialOffers[(int)OfType].ActTime / 60);
-        float Days = Mathf.Floor(Hours / 60);
+        float Minutes = Mathf.Floor(_SpecialOffers[(int)OfType].ActTime / 60);
+        float Hours = Mathf.Floor(Minutes / 60);
         // Whole seconds within the current minute. ActTime is in seconds.
-        float Minutes = Mathf.FloorToInt(_SpecialOffers[(int)OfType].ActTime % (60));
+        float Seconds = Mathf.FloorToInt(_SpecialOffers[(int)OfType].ActTime % (60));
 
-        string HoursS = (Days % (60)).ToString();
+        string HoursS = (Hours % (60)).ToString();
         // A leading zero is added below 10 to keep two digits.
-        if (Days % (60) < 10) { HoursS = "0" + (Days % (60)).ToString(); }
-
-        string DaysS = (Hours % (60)).ToString();
-        if (Hours % (60) < 10) { DaysS = "0" + (Hours % (60)).ToString(); }
+        if (Hours % (60) < 10) { HoursS = "0" + (Hours % (60)).ToString(); }
 
         string MinutesS = (Minutes % (60)).ToString();
-        if (Minutes < 10) { MinutesS = "0" + (Minutes % (60)).ToString(); }
+        if (Minutes % (60) < 10) { MinutesS = "0" + (Minutes % (60)).ToString(); }
+
+        string SecondsS = (Seconds % (60)).ToString();
+        if (Seconds < 10) { SecondsS = "0" + (Seconds % (60)).ToString(); }
 
         TimerHours.text = HoursS;
-        TimerMinutes.text = DaysS;
-        TimerSeconds.text = MinutesS;
+        TimerMinutes.text = MinutesS;
+        TimerSeconds.text = SecondsS;
     }
 
     /// <summary>
