@@ -120,9 +120,9 @@ public class AutoResolveManager : MonoBehaviour
                 AutomaticLootQuantity = DataManager.instance.loginModel.raid_tickets;
             }
             FillEnergyAuto();
-            ((TextMeshProUGUI)ButtonAuto10.transform.GetChild(1).transform.GetChild(1).GetComponent<TextMeshProUGUI>()).text = AutomaticLootQuantity.ToString();
+            ButtonAuto10.transform.GetChild(1).transform.GetChild(1).GetComponent<TextMeshProUGUI>().text = AutomaticLootQuantity.ToString();
             CampaignTexts[12].text = AutomaticLootQuantity.ToString();
-            ((TextMeshProUGUI)ButtonAuto10.transform.GetChild(2).GetComponent<TextMeshProUGUI>()).text = "Auto X" + AutomaticLootQuantity.ToString();
+            ButtonAuto10.transform.GetChild(2).GetComponent<TextMeshProUGUI>().text = "Auto X" + AutomaticLootQuantity.ToString();
         }
     }
     /// <summary>
@@ -193,9 +193,9 @@ public class AutoResolveManager : MonoBehaviour
             {
                 AutomaticLootQuantity = 3 - Database.instance.dungeonModelTemp.attempts;
             }
-            ((TextMeshProUGUI)ButtonAuto10.transform.GetChild(1).transform.GetChild(1).GetComponent<TextMeshProUGUI>()).text = AutomaticLootQuantity.ToString();
+            ButtonAuto10.transform.GetChild(1).transform.GetChild(1).GetComponent<TextMeshProUGUI>().text = AutomaticLootQuantity.ToString();
             CampaignTexts[12].text = AutomaticLootQuantity.ToString();
-            ((TextMeshProUGUI)ButtonAuto10.transform.GetChild(2).GetComponent<TextMeshProUGUI>()).text = "Auto X" + AutomaticLootQuantity.ToString();
+            ButtonAuto10.transform.GetChild(2).GetComponent<TextMeshProUGUI>().text = "Auto X" + AutomaticLootQuantity.ToString();
             // The caps are already applied, so this re-run keeps the count and refreshes the
             // energy cost text.
             FillEnergyAuto();
@@ -307,21 +307,21 @@ public class AutoResolveManager : MonoBehaviour
                     priceAttempts = (int)DataManager.instance.loginModel.dungeon_reset_price_list[i].price;
                 }
             }
-            ((TextMeshProUGUI)PopUpResetAttempts.transform.GetChild(0).transform.GetChild(0).GetComponent<TextMeshProUGUI>()).text = "Pay " + priceAttempts.ToString() + " magatama to reset attempts?";
-            ((TextMeshProUGUI)ButtonAttempts.transform.GetChild(0).GetComponent<TextMeshProUGUI>()).text = priceAttempts.ToString();
+            PopUpResetAttempts.transform.GetChild(0).transform.GetChild(0).GetComponent<TextMeshProUGUI>().text = "Pay " + priceAttempts.ToString() + " magatama to reset attempts?";
+            ButtonAttempts.transform.GetChild(0).GetComponent<TextMeshProUGUI>().text = priceAttempts.ToString();
             // An unaffordable reset still shows the button, only greyed.
             if (priceAttempts <= DataManager.instance.loginModel.magatamas)
             {
                 ButtonAttempts.GetComponent<Image>().sprite = PermanentCanvasController.instance.Buttons[3];
-                ((TextMeshProUGUI)ButtonAttempts.transform.GetChild(0).GetComponent<TextMeshProUGUI>()).color = Color.white;
-                ((TextMeshProUGUI)ButtonAttempts.transform.GetChild(1).GetComponent<TextMeshProUGUI>()).color = Color.white;
+                ButtonAttempts.transform.GetChild(0).GetComponent<TextMeshProUGUI>().color = Color.white;
+                ButtonAttempts.transform.GetChild(1).GetComponent<TextMeshProUGUI>().color = Color.white;
 
             }
             else
             {
                 ButtonAttempts.GetComponent<Image>().sprite = PermanentCanvasController.instance.Buttons[4];
-                ((TextMeshProUGUI)ButtonAttempts.transform.GetChild(0).GetComponent<TextMeshProUGUI>()).color = Color.grey;
-                ((TextMeshProUGUI)ButtonAttempts.transform.GetChild(1).GetComponent<TextMeshProUGUI>()).color = Color.grey;
+                ButtonAttempts.transform.GetChild(0).GetComponent<TextMeshProUGUI>().color = Color.grey;
+                ButtonAttempts.transform.GetChild(1).GetComponent<TextMeshProUGUI>().color = Color.grey;
             }
         }
     }
