@@ -448,9 +448,9 @@ public class Character : MonoBehaviour {
         CombatGameController.instance.PC.ExecuteParticleEnemy ("Rage");
         
         // Each boost is multiplied in place, and only once per character.
-        Stats._DEFB = (int)Stats._DEFB*2;
-        Stats._STRB = (int)Stats._STRB*2;
-        Stats._VTB = (int)Stats._VTB*2;
+        Stats._DEFB = Stats._DEFB*2;
+        Stats._STRB = Stats._STRB*2;
+        Stats._VTB = Stats._VTB*2;
         Stats._EV = Stats._EV*3;
         Stats._CRTPer = Stats._CRTPer*3;
     }
