@@ -76,11 +76,10 @@ public class CompareScreen : MonoBehaviour
         {
             CompareID = id;
             ChangeActive(id);
-            Element el = elEquipped;
             // The equipped element is taken from elEquipped, so after the two-element InitCompare
             // a rarity change keeps showing the element chosen there.
-            FillElementMarks(ActElement, el, DataManager.instance._CompareData[CompareID].RarityID, DataManager.instance._CompareData[CompareID].RarityLVL, DataManager.instance._CompareData[CompareID].RarityNameWithoutLVL);//aqui acaba de llenar los elementos con sus marks
-            FillBarsCompare(ActElement, el, CompareID);
+            FillElementMarks(ActElement, elEquipped, DataManager.instance._CompareData[CompareID].RarityID, DataManager.instance._CompareData[CompareID].RarityLVL, DataManager.instance._CompareData[CompareID].RarityNameWithoutLVL);//aqui acaba de llenar los elementos con sus marks
+            FillBarsCompare(ActElement, elEquipped, CompareID);
         }
     }
 
