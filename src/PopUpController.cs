@@ -144,7 +144,7 @@ public class PopUpController : MonoBehaviour
     {
         // Level-up (type 0) shows only in the Lobby scene while SetLevelUP allows it; otherwise
         // it is passed over and stays queued.
-        if (id == 0)
+        if (id == (int)PopUpType.LevelUp)
         {
             return (SceneManager.GetActiveScene().name == "Lobby" && LevelUPBool == true);
         }
@@ -170,7 +170,7 @@ public class PopUpController : MonoBehaviour
     /// </summary>
     public void CloseLevelUp()
     {
-        ClosePopUp(0);
+        ClosePopUp((int)PopUpType.LevelUp);
         if (DataManager.instance.loginModel.last_tutorial_funnel.order == 19)
         {
             OnboardingController.instance.OBState = OnBoardingState.ImproveTutorial;
@@ -199,18 +199,18 @@ public class PopUpController : MonoBehaviour
     {
         switch(id)
         {
-            case 0:
+            case (int)PopUpType.LevelUp:
                 FillLevelUpInfo();
                 break;
-            case 1:
+            case (int)PopUpType.Warning:
                 FillInfoWarning(pos);
                 // A warning closes itself after 2.5 seconds.
                 Invoke("CooldownWarningActive", 2.5f);
                 break;
-            case 4:
+            case (int)PopUpType.InfoPopUp:
                 FillInfoInfo(pos);
                 break;
-            case 7:
+            case (int)PopUpType.WarnBuy:
                 FillWarnBuy();
                 break;
         }
@@ -220,34 +220,34 @@ public class PopUpController : MonoBehaviour
     {
         if (typewarning == 0)
         {
-            PopUpsGO[7].transform.GetChild(0).transform.GetChild(0).GetComponent<TextMeshProUGUI>().text = "You do not haver enough magatamas, buy more here";
+            PopUpsGO[(int)PopUpType.WarnBuy].transform.GetChild(0).transform.GetChild(0).GetComponent<TextMeshProUGUI>().text = "You do not haver enough magatamas, buy more here";
         }
         else if (typewarning == 1)
         {
-            PopUpsGO[7].transform.GetChild(0).transform.GetChild(0).GetComponent<TextMeshProUGUI>().text = "You do not haver enough essence, buy more here";
+            PopUpsGO[(int)PopUpType.WarnBuy].transform.GetChild(0).transform.GetChild(0).GetComponent<TextMeshProUGUI>().text = "You do not haver enough essence, buy more here";
         }
         else if (typewarning == 2)
         {
-            PopUpsGO[7].transform.GetChild(0).transform.GetChild(0).GetComponent<TextMeshProUGUI>().text = "You do not haver enough mons, buy more here";
+            PopUpsGO[(int)PopUpType.WarnBuy].transform.GetChild(0).transform.GetChild(0).GetComponent<TextMeshProUGUI>().text = "You do not haver enough mons, buy more here";
         }
     }
 
     private void FillLevelUpInfo()
     {
-        PopUpsGO[0].transform.GetChild(3).GetComponent<TMPro.TextMeshProUGUI>().text = DataManager.instance._LevelUpInfo.Description;
-        PopUpsGO[0].transform.GetChild(4).transform.GetChild(0).transform.GetChild(1).GetComponent<TMPro.TextMeshProUGUI>().text = DataManager.instance._LevelUpInfo.LevelAct.ToString();
-        PopUpsGO[0].transform.GetChild(4).transform.GetChild(0).transform.GetChild(3).GetComponent<TMPro.TextMeshProUGUI>().text = DataManager.instance._LevelUpInfo.LevelAnt.ToString();
-        PopUpsGO[0].transform.GetChild(4).transform.GetChild(1).transform.GetChild(1).GetComponent<TMPro.TextMeshProUGUI>().text = DataManager.instance._LevelUpInfo.Old_max_energy.ToString();
-        PopUpsGO[0].transform.GetChild(4).transform.GetChild(1).transform.GetChild(3).GetComponent<TMPro.TextMeshProUGUI>().text = DataManager.instance._LevelUpInfo.New_max_energy.ToString();
-        PopUpsGO[0].transform.GetChild(4).transform.GetChild(2).transform.GetChild(1).GetComponent<TMPro.TextMeshProUGUI>().text = DataManager.instance._LevelUpInfo.EnergyAct.ToString();
-        PopUpsGO[0].transform.GetChild(4).transform.GetChild(2).transform.GetChild(3).GetComponent<TMPro.TextMeshProUGUI>().text = DataManager.instance.loginModel.current_energy.ToString();
+        PopUpsGO[(int)PopUpType.LevelUp].transform.GetChild(3).GetComponent<TMPro.TextMeshProUGUI>().text = DataManager.instance._LevelUpInfo.Description;
+        PopUpsGO[(int)PopUpType.LevelUp].transform.GetChild(4).transform.GetChild(0).transform.GetChild(1).GetComponent<TMPro.TextMeshProUGUI>().text = DataManager.instance._LevelUpInfo.LevelAct.ToString();
+        PopUpsGO[(int)PopUpType.LevelUp].transform.GetChild(4).transform.GetChild(0).transform.GetChild(3).GetComponent<TMPro.TextMeshProUGUI>().text = DataManager.instance._LevelUpInfo.LevelAnt.ToString();
+        PopUpsGO[(int)PopUpType.LevelUp].transform.GetChild(4).transform.GetChild(1).transform.GetChild(1).GetComponent<TMPro.TextMeshProUGUI>().text = DataManager.instance._LevelUpInfo.Old_max_energy.ToString();
+        PopUpsGO[(int)PopUpType.LevelUp].transform.GetChild(4).transform.GetChild(1).transform.GetChild(3).GetComponent<TMPro.TextMeshProUGUI>().text = DataManager.instance._LevelUpInfo.New_max_energy.ToString();
+        PopUpsGO[(int)PopUpType.LevelUp].transform.GetChild(4).transform.GetChild(2).transform.GetChild(1).GetComponent<TMPro.TextMeshProUGUI>().text = DataManager.instance._LevelUpInfo.EnergyAct.ToString();
+        PopUpsGO[(int)PopUpType.LevelUp].transform.GetChild(4).transform.GetChild(2).transform.GetChild(3).GetComponent<TMPro.TextMeshProUGUI>().text = DataManager.instance.loginModel.current_energy.ToString();
     }
 
     private void FillInfoWarning(int id)
     {
         Debug.Log("Entra aqui");
         Debug.Log(PopUpList[id].Text);
-        PopUpsGO[1].transform.GetChild(0).transform.GetChild(1).GetComponent<TMPro.TextMeshProUGUI>().text = PopUpList[id].Text;
+        PopUpsGO[(int)PopUpType.Warning].transform.GetChild(0).transform.GetChild(1).GetComponent<TMPro.TextMeshProUGUI>().text = PopUpList[id].Text;
     }
     private void FillInfoInfo(int id)
     {
@@ -257,18 +257,18 @@ public class PopUpController : MonoBehaviour
         {
             PopUpList[id].Title = "Information";
         }
-        PopUpsGO[4].transform.GetChild(0).transform.GetChild(0).transform.GetChild(2).GetComponent<TMPro.TextMeshProUGUI>().text = PopUpList[id].Title;
-        PopUpsGO[4].transform.GetChild(0).transform.GetChild(0).transform.GetChild(1).GetComponent<TMPro.TextMeshProUGUI>().text = PopUpList[id].Text;
+        PopUpsGO[(int)PopUpType.InfoPopUp].transform.GetChild(0).transform.GetChild(0).transform.GetChild(2).GetComponent<TMPro.TextMeshProUGUI>().text = PopUpList[id].Title;
+        PopUpsGO[(int)PopUpType.InfoPopUp].transform.GetChild(0).transform.GetChild(0).transform.GetChild(1).GetComponent<TMPro.TextMeshProUGUI>().text = PopUpList[id].Text;
     }
 
     private void CooldownWarningActive()
     {
-        ClosePopUp(1);
+        ClosePopUp((int)PopUpType.Warning);
     }
 
     public void ContinueNormalCampaign()
     {
-        ClosePopUp(2);
+        ClosePopUp((int)PopUpType.WarnInventory);
         AppController.instance._DInf._Floor = 0;
         CanvasLobbyController.instance.SplashScreenScript.GetComponent<SplashScreen>().LoadDungeon(DataManager.instance.CurrentDungeonID);
     }
@@ -276,7 +276,7 @@ public class PopUpController : MonoBehaviour
     public void ContinueCursed()
     {
         PermanentCanvasController.instance.ClosePopUpPotions();
-        ClosePopUp(3);
+        ClosePopUp((int)PopUpType.WarnInventoryCursed);
         DataManager.instance.InitiatedCursed = true;
         ServerController.instance.GetCursedDungeon(1, DataManager.instance.FloorTempInit);
     }
@@ -295,13 +295,13 @@ public class PopUpController : MonoBehaviour
 
     public void ContinueAuto()
     {
-        ClosePopUp(5);
+        ClosePopUp((int)PopUpType.WarnAuto);
         CanvasLobbyController.instance._ARM.MakeAuto(false);
     }
 
     public void ContinueReclaimCampaign()
     {
-        ClosePopUp(6);
+        ClosePopUp((int)PopUpType.WarnCampaignChest);
         CanvasLobbyController.instance._CC.GetChapterChestFunction();
     }
 
@@ -334,7 +334,7 @@ public class PopUpController : MonoBehaviour
     }
     private void BuyMoreMagatamas()
     {
-        ClosePopUp(7);
+        ClosePopUp((int)PopUpType.WarnBuy);
         // The demo store may not exist in this scene.
         if (DemoStoreController.instance != null)
         {
@@ -345,12 +345,12 @@ public class PopUpController : MonoBehaviour
     }
     private void BuyMoreMons()
     {
-        ClosePopUp(7);
+        ClosePopUp((int)PopUpType.WarnBuy);
         PermanentCanvasController.instance.BuyScreenMons.SetActive(true);
     }
     private void BuyMoreEssence()
     {
-        ClosePopUp(7);
+        ClosePopUp((int)PopUpType.WarnBuy);
         CanvasLobbyController.instance._market.SetMovingScroll();
         CanvasLobbyController.instance._footer.PressAction((int)Screens.Market, (int)MarketScreens.Essence);
     }
