@@ -233,7 +233,7 @@ public class ShopCrateController : MonoBehaviour
         {
         instantiatedGems[itemShowCounter]=Instantiate(rarityGems[rarityItems[itemShowCounter]],gemsSpawnPos[itemShowCounter].position,Quaternion.identity);
         instantiatedGems[itemShowCounter].transform.rotation=gemsSpawnPos[itemShowCounter].rotation;
-        GameObject a=Instantiate(rarityRevealExplosion[rarityItems[itemShowCounter]],gemsSpawnPos[itemShowCounter].position,Quaternion.identity);
+        Instantiate(rarityRevealExplosion[rarityItems[itemShowCounter]],gemsSpawnPos[itemShowCounter].position,Quaternion.identity);
         revealItemsBT[itemShowCounter].SetActive(true);
         itemShowCounter++;}
     }
@@ -339,7 +339,7 @@ public class ShopCrateController : MonoBehaviour
 
         }
 
-        GameObject a=Instantiate(rarityRevealExplosion[rarityItems[num]],gemsSpawnPos[num].position,Quaternion.identity);
+        Instantiate(rarityRevealExplosion[rarityItems[num]],gemsSpawnPos[num].position,Quaternion.identity);
         // The gem placeholder is replaced by the revealed icon.
         Destroy(instantiatedGems[num]);
         revealItemsBT[num].SetActive(false);
