@@ -424,9 +424,9 @@ public class SpecialOfferScreen : MonoBehaviour
 
         // Text reads like "800 $ -> 50 $" for the example offer.
         BuyButton.transform.GetChild(0).GetComponent<Text>().text = _SpecialOffers[(int)OfType]._Offers[_SpecialOffers[(int)OfType].ActualOffer].OriginalPrice.ToString() + " $ -> " + _SpecialOffers[(int)OfType]._Offers[_SpecialOffers[(int)OfType].ActualOffer].OfferPrice.ToString() + " $";
-        int MinPrice = _SpecialOffers[(int)OfType]._Offers[_SpecialOffers[(int)OfType].ActualOffer].OriginalPrice;
-        int Price = _SpecialOffers[(int)OfType]._Offers[_SpecialOffers[(int)OfType].ActualOffer].OfferPrice;
-        float percentage = 1f - ((float)Price / MinPrice);
+        int OriginalPrice = _SpecialOffers[(int)OfType]._Offers[_SpecialOffers[(int)OfType].ActualOffer].OriginalPrice;
+        int OfferPrice = _SpecialOffers[(int)OfType]._Offers[_SpecialOffers[(int)OfType].ActualOffer].OfferPrice;
+        float percentage = 1f - ((float)OfferPrice / OriginalPrice);
         int decimals = Mathf.FloorToInt(percentage * 100);
         BuyButton.transform.GetChild(2).GetComponent<Text>().text = "SAVE " + decimals.ToString() + " %";
     }
