@@ -20,6 +20,17 @@ public class UpgradeTests : TestGame
         return ts.UC;
     }
 
+    /// <summary>The gem tab's picker, its first gem button, and the set until the reply is in.</summary>
+    static void SetFirstListedGem(UpgradeController uc)
+    {
+        Program.Tap("Tab3");
+        Program.Tap("SelectGem");
+        Engine.Frames(5);
+        Program.Tap("GemButton(Clone)");
+        Program.Tap("EquipGem");
+        Assert.True(Engine.RunUntil(() => uc.ActElement.GemEquipped.Equipped, 300));
+    }
+
     [Fact]
     public void An_improve_charges_the_price_the_screen_showed_and_raises_the_piece_to_the_servers_level()
     {
@@ -105,12 +116,7 @@ public class UpgradeTests : TestGame
         TavernScreen ts = EquipmentTests.OpenSlot(EquipType.Weapon);
         int strength = AppController.instance.PlayerStats._STRB, vitality = AppController.instance.PlayerStats._VTB;
         UpgradeController uc = OpenImprove(ts, 94);
-        Program.Tap("Tab3");
-        Program.Tap("SelectGem");
-        Engine.Frames(5);
-        Program.Tap("GemButton(Clone)");
-        Program.Tap("EquipGem");
-        Assert.True(Engine.RunUntil(() => uc.ActElement.GemEquipped.Equipped, 300));
+        SetFirstListedGem(uc);
         Engine.Frames(15);
         Assert.Equal(strength + 3, AppController.instance.PlayerStats._STRB);
         Assert.Equal(vitality, AppController.instance.PlayerStats._VTB);
@@ -129,12 +135,7 @@ public class UpgradeTests : TestGame
         server.Player["equipment_equipped"][5]["id_equipment"] = 94;
         TavernScreen ts = EquipmentTests.OpenSlot(EquipType.Weapon);
         UpgradeController uc = OpenImprove(ts, 94);
-        Program.Tap("Tab3");
-        Program.Tap("SelectGem");
-        Engine.Frames(5);
-        Program.Tap("GemButton(Clone)");
-        Program.Tap("EquipGem");
-        Assert.True(Engine.RunUntil(() => uc.ActElement.GemEquipped.Equipped, 300));
+        SetFirstListedGem(uc);
         Assert.Equal(2, uc.ActElement.GemEquipped.ID);
     }
 
