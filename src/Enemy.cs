@@ -847,14 +847,13 @@ public class Enemy : Character
     public void ApplyDmgBossPercentage(float percentatge)
     {
         float damage = (_target.GetComponent<Character>().Stats.getVTGameplay() * percentatge) / 100;
-        // The value passed on is the HP left after the cut, clamped at 0, rather than the damage
-        // itself.
+        // The cut passed on is the damage, clamped so that the HP left does not go under 0.
         float currHP = _target.GetComponent<Character>().Stats.getCurrentHP() - damage;
 
         if (currHP < 0) { currHP = 0; }
 
         _target.GetComponent<Player>().PlayRecievingDamageSFX();
-        _target.GetComponent<Character>().CheckAttackRecivedPenetrationImblockable(currHP, 1, true, false, true);
+        _target.GetComponent<Character>().CheckAttackRecivedPenetrationImblockable(_target.GetComponent<Character>().Stats.getCurrentHP() - currHP, 1, true, false, true);
 
         CombatGameController.instance._player.GetComponent<Player>().recievingDamageType = damageTypeMelee;
     }

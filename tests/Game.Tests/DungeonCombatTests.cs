@@ -171,6 +171,14 @@ public class DungeonCombatTests
     }
 
     [Fact]
+    public void Yuki_Onnas_ultimate_takes_five_percent_of_the_players_life()
+    {
+        YukiOnna yuki = (YukiOnna)Fight("YukiOnna");
+        yuki.ApplyDmgUlti();
+        Assert.Equal(200 - 10, ThePlayer.Stats.getCurrentHP());
+    }
+
+    [Fact]
     public void Masuku_takes_damage_only_from_high_slashes_unless_stunned()
     {
         Enemy masuku = Fight("Masuku");
