@@ -506,13 +506,13 @@ public class QuestScreen : MonoBehaviour
                 }
                 else
                 {
-                    // Stored before the request so the reply listener knows which row was claimed.
-                    positionTemp = position;
                     // ConectingBool lets only one server request run at a time. Taps made while a
                     // request is running are dropped.
                     if(!DataManager.instance.ConectingBool)
                     {
                         DataManager.instance.ConectingBool = true;
+                        // Stored with the request so the reply listener knows which row was claimed.
+                        positionTemp = position;
 
                         if(_Dailys[position].Type == DailyType.Energy)
                         {
@@ -970,12 +970,12 @@ public class QuestScreen : MonoBehaviour
 
   /// <summary>
   /// The popup holds layouts for one, two and three rewards. Num = count - 1 picks the layout, so
-  /// two rewards show child 1.
+  /// two rewards show child 1; past three, the third layout shows the first three rewards.
   /// </summary>
   void ReclaimRewardMision(String title)
     {
         ReclaimPopUP.SetActive(true);
-        int Num = _rewardList.Count -1;
+        int Num = Mathf.Min(_rewardList.Count, 3) -1;
 
         // All three layouts are hidden first so only the chosen one is visible.
         for(int i = 0 ; i < 3 ;i++)
@@ -983,7 +983,7 @@ public class QuestScreen : MonoBehaviour
             ReclaimPopUP.transform.GetChild(1).transform.GetChild(i).gameObject.SetActive(false);
         }
         ReclaimPopUP.transform.GetChild(1).transform.GetChild(Num).gameObject.SetActive(true);
-         for(int i = 0; i < _rewardList.Count;i++)
+         for(int i = 0; i <= Num;i++)
         {
             if(_rewardList[i].Type == RewardQuestType.EXP)
             {

@@ -28,6 +28,8 @@ public class QuestTests : TestGame
         LoginModel before = DataManager.instance.loginModel;
 
         Row("Defeat 10 enemies").ButtonGO();
+        // A second claim tapped while the first is sent is dropped.
+        Row("Buy a potion").ButtonGO();
         Assert.True(Engine.RunUntil(() => DataManager.instance.loginModel != before, 300));
         Assert.True(quests.ReclaimPopUP.activeSelf);
 
@@ -39,6 +41,7 @@ public class QuestTests : TestGame
         Assert.True(after.daily_list.daily_quest_list.First(q => q.id == 2).is_reclaimed);
         Assert.True((bool)Daily(server, 2)["is_reclaimed"]);
         Assert.True(quests._Dailys.First(d => d.ID == 2).Reclamed);
+        Assert.False(quests._Dailys.First(d => d.ID == 6).Reclamed);
         Assert.Equal("Challenge", FmodLobbyController.instance.LastSFX);
 
         quests.ContinueReclaim();
@@ -96,6 +99,11 @@ public class QuestTests : TestGame
         quests.ReclaimAll();
         Assert.True(Engine.RunUntil(() => DataManager.instance.loginModel != before, 300));
         Assert.True(quests.ReclaimPopUP.activeSelf);
+        // Four rewards: the popup's three layouts stay three, the last of them with its three rows.
+        Transform layouts = quests.ReclaimPopUP.transform.GetChild(1);
+        Assert.Equal(3, layouts.childCount);
+        Assert.True(layouts.GetChild(2).gameObject.activeSelf);
+        Assert.Equal(3, layouts.GetChild(2).childCount);
 
         LoginModel after = DataManager.instance.loginModel;
         Assert.Equal(before.mons + 500 + 200, after.mons);
